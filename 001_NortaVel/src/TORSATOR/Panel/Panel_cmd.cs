@@ -1,0 +1,19 @@
+using Gis_browser;
+using ZwSoft.ZwCAD.Runtime;
+using NortaVel;
+
+namespace TORSATOR
+{
+    class Panel_cmd : Gis_cmd
+    {
+		const string commandName = "TorsaTor_Panel";
+        public override string cmdname() { return commandName; }
+
+        [CommandMethod("TorsaTor_Panel")]
+        public static void GML_Import()
+        {
+            NortaVel_Panel_mem.Enable();
+            NortaVel_Panel.Initialize();
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using System.Xml;
+
+namespace TORSATOR
+{
+    public interface IZWGMLDisplay
+    {
+        void Display(XmlNode node);
+    }
+}

@@ -1,0 +1,47 @@
+using GeoAPI.Geometries;
+using NetTopologySuite.Geometries;
+using System.Windows.Forms;
+using DotSpatial.Data;
+using GIS;
+using GIS.Shp;
+using System.IO;
+using ZWLibrary;
+using ZWTests;
+using ZwSoft.ZwCAD.DatabaseServices;
+using ZwSoft.ZwCAD.Geometry;
+
+namespace TORSATOR.SHP.tests
+{
+    class t_i_306_import : T_TestCase
+    {
+        public string Path = @"m:\____Zgłoszenia\__NORTAVEL\#306\przeznaczenie_terenu.shp";
+
+        public override void Evaluate()
+        {
+            Logger_Command logger = new Logger_Command();
+            SHP_Importer io = new SHP_Importer(Path, new Import.SHP_ImportLog(logger, this.GetType().FullName));
+
+            io.Options = new SHP_Import_options() {
+                FillByHatches = true,
+                Hatching = new Hatch_Options(),
+                SelectedPath = Path
+            };
+
+            var status = io.Initialize();
+
+            io.Evaluate();
+            var entities_shp = io.Drawn;
+
+            TorsaTorDecorators decorator = new TorsaTorDecorators(io.Drawn);
+            decorator.Add(new SHP_Importer_FillDecorator(new Hatch_Options()));
+            decorator.Evaluate();
+
+            var gml1 = new GML_Entity(entities_shp[0]);
+            var gml2 = new GML_Entity(entities_shp[1]);
+
+            ZWAssert.True(gml1.IsInitialized());
+            ZWAssert.True(gml2.IsInitialized());
+        }
+
+    }
+}

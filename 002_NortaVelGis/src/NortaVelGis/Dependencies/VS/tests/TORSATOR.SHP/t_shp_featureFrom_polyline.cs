@@ -1,0 +1,34 @@
+using GeoAPI.Geometries;
+using NetTopologySuite.Geometries;
+using ZWLibrary;
+using ZWTests;
+using ZwSoft.ZwCAD.DatabaseServices;
+using ZwSoft.ZwCAD.Runtime;
+
+namespace TORSATOR.SHP.tests
+{
+    class t_shp_featureFrom_polyline : T_TestCase
+    {
+        public override ErrorStatus Initialize()
+        {
+            startTransaction();
+            return ErrorStatus.OK;
+        }
+
+        public override void Evaluate()
+        {
+            ObjectId id = new ZWObjectId("E2F", tr).Id;
+            TORSATOR.Model.Geometry.services.IZWGeometryReader reader = new TORSATOR.Model.Geometry.services.AnyEntityCoordinatesReader(id, tr);
+
+            IGeometry entity = reader.Geometry();
+
+            tr.Commit();
+
+            var gm = entity as Polygon;
+
+            ZWAssert.NotNull(gm);
+
+            ZWAssert.Equals(gm.NumPoints, 22);
+        }
+    }
+}

@@ -1,0 +1,41 @@
+using System;
+using System.Xml;
+using ZWLibrary;
+using ZwSoft.ZwCAD.DatabaseServices;
+
+namespace TORSATOR.GML
+{
+    internal class GML_MultiPolygon : GML_MultiDrawer
+    {
+        internal GML_MultiPolygon(XmlNode node, bool inverted, Transaction tr) : base(node, inverted, tr)
+        {
+        }
+
+        internal static string xPath
+        {
+            get => "descendant::gml:MultiPolygon";
+        }
+
+        internal static string xItemsPath => GML_Polygon.xPath;
+
+        protected override string XPath()
+        {
+            return xPath;
+        }
+
+        protected override void Draw(XmlNode data)
+        {
+            try {
+                XmlNodeList polygonsData = node.SelectNodes(xItemsPath, NameSpaceManager);
+                if (polygonsData.Count == 0) return;
+                foreach (XmlNode data2 in polygonsData) {
+                    GML_Polygon drawer = new GML_Polygon(data2.ParentNode, _drawInverted, _tr);
+                    _drawers.Add(drawer);
+                }
+                base.Draw();
+            } catch (Exception e) {
+                ZWPrinter.Print(e.Message);
+            }
+        }
+    }
+}

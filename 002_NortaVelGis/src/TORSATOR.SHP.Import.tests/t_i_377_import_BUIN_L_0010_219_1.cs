@@ -1,0 +1,41 @@
+using DotSpatial.Data;
+
+using Library;
+
+using ZWTests;
+
+namespace TORSATOR.SHP.Import.tests
+{
+    class t_i_377_import_BUIN_L_0010_219_1 : t_i_377_import_BUIN_L_draw_item
+    {
+        protected Config cfg_0010_219_1
+        {
+            get
+            {
+                var cfg = new Config("0010_219_1");
+                cfg.Set("IsLinear", "+");
+                return cfg;
+            }
+        }
+
+
+        public override void Evaluate()
+        {
+            draw(cfg_0010_219_1);
+
+            var part = shape.Range.Parts[0];
+            var gmlEntity = ShpEntityFactory.Create(drawer.Drawn.ObjectId, tr);
+            var coordinates = gmlEntity.Coordinates;
+            ZWAssert.Equals(coordinates.Count, part.NumVertices);
+            ZWAssert.Equals(coordinates[0], new ZwSoft.ZwCAD.Geometry.Point3d(part.Vertices[0], part.Vertices[1], 0), 0.001);
+        }
+
+        protected override SHP_Drawer createDrawer()
+        {
+            var part = shape.Range.Parts[0];
+            return drawersFactory.CreateDrawer(part, shape);
+        }
+
+        protected override string symbol => "0010_219_1";
+    }
+}

@@ -1,0 +1,57 @@
+using Library;
+
+using DotSpatial.Data;
+
+using ZWTests;
+
+namespace TORSATOR.SHP.Import.tests
+{
+    class t_i_377_import_BUIT_A : t_i_377_import_base
+    {
+        public override string SHPPath => @"b:\NortaVel\2026\Official\development\OT_BUIT\PL.PZGiK.238.BDOT10k.2461__OT_BUIT_A.shx";
+        private string LibraryPath => @"b:\NortaVel\2026\Official\development\BDOT 10k\";
+        public override string SymbolsPath => $@"{LibraryPath}Symbols\";
+        private Configs configs
+        {
+            get
+            {
+                var symbolsPath = LibraryPath + @"Symbols.ini";
+                var cr = new Config_Reader(symbolsPath, "=");
+                var cfgs = cr.Configs;
+                return cfgs;
+            }
+        }
+        protected AllDrawersFactory drawersFactory
+        {
+            get
+            {
+                var mSpace = tr.GetObject(db.CurrentSpaceId, ZwSoft.ZwCAD.DatabaseServices.OpenMode.ForWrite) as ZwSoft.ZwCAD.DatabaseServices.BlockTableRecord;
+                var drawersFactory = new AllDrawersFactory(LibraryPath, sf.DataTable, "KOD10K", configs, ref mSpace, tr, FeatureType.Polygon,
+                    new SHP_ImportLog(new ZWLibrary.Logger_Command(), GetType().FullName));
+                return drawersFactory;
+            }
+        }
+
+        public override void Evaluate()
+        {
+            var features = sf.Features;
+            foreach (var feature in features)
+            {
+                var shape = feature.ToShape();
+
+                var importer = drawersFactory;
+                foreach (var part in shape.Range.Parts)
+                {
+                    var drawer = importer.CreateDrawer(part, shape);
+                    if (drawer == null)
+                        continue;
+                    drawer.Draw();
+
+                    var populator = new ShpDataAppender(drawer.Drawn, tr);
+                    populator.AppendData(sf.Name, sf.DataTable.Columns, shape.Attributes);
+                    ZWAssert.True(new GML_Entity(drawer.Drawn.ObjectId).IsInitialized());
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using System;
+
+using DotSpatial.Data;
+
+using ZWTests;
+
+namespace TORSATOR.SHP.Import.tests
+{
+    class t_i_377_import_BUTR_0010_433_2 : t_i_377_import_BUTR_L
+    {
+        public override void Evaluate()
+        {
+            var features = sf.SelectByAttribute("[KOD10K] IN('" + symbol + "')");
+            var feature = features[0];
+            var shape = feature.ToShape();
+
+            var part = shape.Range.Parts[0];
+            var drawer = drawersFactory.CreateDrawer(part, shape);
+            drawer.Draw();
+
+            var populator = new ShpDataAppender(drawer.Drawn, tr);
+            populator.AppendData(sf.Name, sf.DataTable.Columns, shape.Attributes);
+            ZWAssert.True(new GML_Entity(drawer.Drawn.ObjectId).IsInitialized());
+        }
+
+        protected string symbol => "0010_433_2";
+    }
+}

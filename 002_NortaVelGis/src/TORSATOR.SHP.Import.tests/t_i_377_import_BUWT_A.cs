@@ -1,0 +1,34 @@
+using DotSpatial.Data;
+
+
+using ZWTests;
+
+namespace TORSATOR.SHP.Import.tests
+{
+    class t_i_377_import_BUWT_A : t_i_431_import_base
+    {
+        public override string SHPPath => @"b:\NortaVel\2026\Official\development\#431 import SHP symboli BDOT10k\OT_BUWT\PL.PZGiK.283.BDOT10k.1261__OT_BUWT_A.shx";
+        public override void Evaluate()
+        {
+            var features = sf.Features;
+            foreach (var feature in features)
+            {
+                var shape = feature.ToShape();
+
+                var importer = drawersFactory;
+                foreach (var part in shape.Range.Parts)
+                {
+                    var drawer = importer.CreateDrawer(part, shape);
+                    if (drawer == null)
+                        continue;
+                    drawer.Draw();
+
+                    var populator = new ShpDataAppender(drawer.Drawn, tr);
+                    populator.AppendData(sf.Name, sf.DataTable.Columns, shape.Attributes);
+                    ZWAssert.True(new GML_Entity(drawer.Drawn.ObjectId).IsInitialized());
+                }
+            }
+        }
+        protected override FeatureType FeatureType => FeatureType.Polygon;
+    }
+}

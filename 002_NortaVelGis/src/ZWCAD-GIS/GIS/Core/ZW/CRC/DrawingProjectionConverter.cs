@@ -1,0 +1,26 @@
+using DotSpatial.Projections;
+using GIS.CRC;
+using NetTopologySuite.Geometries;
+using System.Linq;
+using ZwSoft.ZwCAD.DatabaseServices;
+using ZwSoft.ZwCAD.Geometry;
+using Point = NetTopologySuite.Geometries.Point;
+
+using ZWLibrary;
+using ZwSoft.ZwCAD.ApplicationServices;
+
+namespace TORSATOR
+{
+    public class DrawingProjectionConverter : FixedValuesObjectsCRCConverter
+    {
+        public DrawingProjectionConverter() : base(null, null, null)
+        {
+        }
+
+        public DrawingProjectionConverter(ProjectionInfo source, ProjectionInfo target) : base(null, source, target)
+        {
+        }
+
+        public override ObjectIdCollection ObjectsToConvert { get =>  SSGet.All();  }
+    }
+}

@@ -1,0 +1,11 @@
+using DotSpatial.Data;
+using ZwSoft.ZwCAD.DatabaseServices;
+using ZwSoft.ZwCAD.Geometry;
+using CAD = ZwSoft.ZwCAD;
+using ZWAssert = ZWTests.ZWAssert;
+
+namespace TORSATOR.SHP.Import.tests {
+    class t_import_Gliwice_PTTR_A : t_import_Gliwice {
+        public t_import_Gliwice_PTTR_A() : base("PTTR_A", FeatureType.Polygon) { }
+    }
+}

@@ -1,0 +1,16 @@
+using DotSpatial.Data;
+using ZwSoft.ZwCAD.DatabaseServices;
+using TORSATOR.SHP.Export;
+using ZWLibrary;
+using ZWTests;
+
+namespace TORSATOR.SHP.tests
+{
+    class t_shp_export_SWKN_L_0010_606 : t_shp_export_ByCode
+    {
+        public t_shp_export_SWKN_L_0010_606()
+            :base( "SWKN_L", "0010_606" , @"b:\NortaVel\2026\Official\development\#431 import SHP symboli BDOT10k\2466 powiat gliwice\PL.PZGiK.238.BDOT10k.2466__OT_SWKN_L.shp")
+        {
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using GIS;
+using WFS.Model;
+
+namespace WFS
+{
+    public class WFSServers : GisServers
+    {
+        public WFSServers(string servers, string cacheStore, string configurationsPath)
+        : base(servers, new WFSConfigProvider(), cacheStore, configurationsPath)
+        {
+        }
+    }
+}

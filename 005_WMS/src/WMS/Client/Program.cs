@@ -1,0 +1,12 @@
+using System;
+
+namespace WMS
+{
+    class Program
+    {
+        [STAThread]
+        static void Main(string[] args)
+        {
+        }
+    }
+}

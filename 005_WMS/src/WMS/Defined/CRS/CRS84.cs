@@ -1,0 +1,18 @@
+using GIS.Model;
+
+namespace WMS
+{
+    internal class CRS84 : WMSCRS
+    {
+        public CRS84(WMSVersion v) : base(v)
+        {
+
+        }
+
+        protected override string ver()
+        {
+            return "84";
+        }
+
+    }
+}

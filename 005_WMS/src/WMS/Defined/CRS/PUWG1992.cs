@@ -1,0 +1,18 @@
+using GIS.Model;
+
+namespace WMS
+{
+    public class PUWG1992 : WMSEPSG
+    {
+        public PUWG1992(WMSVersion v) : base(v)
+        {
+
+        }
+
+        public override string EPSG()
+        {
+            return "2180";
+        }
+    }
+
+}

@@ -1,0 +1,27 @@
+namespace WMS
+{
+    public class WMSPng : WMSImage
+    {
+        public WMSPng() : base()
+        {
+
+        }
+
+        public WMSPng(int w, int h) : base(w, h)
+        {
+
+        }
+
+        public override string Extension()
+        {
+            return "png";
+        }
+
+        public override string ToString()
+        {
+            WMSTransparent tr = new WMSTransparent(true);
+            return base.ToString() + "&" + tr.ToString();
+        }
+    }
+
+}
