@@ -15,7 +15,6 @@ using Core = ZwSoft.ZwCAD.ApplicationServices.Core;
 
 using NortaVel;
 using ZWLibrary;
-using TORSATOR.Editors;
 namespace TORSATOR
 {
     public class GML_Import_cmd : Gis_cmd
@@ -98,6 +97,7 @@ namespace TORSATOR
         void evaluate()
         {
             importer.Inverted = DrawInverted;
+            GML_Importer.drawer = new SimpleWFSDrawer();
             importer.Evaluate(Path);
         }
 

@@ -18,7 +18,7 @@ namespace TORSATOR.WMS
 
         virtual protected string Path
         {
-            get { return NortaVel.NortaVelApp.Path() + @"Configuration\WMS_ImagesSizes.cfg"; }
+            get { return NortaVel.NortaVelApp.Path() + "Configuration/WMS_ImagesSizes.cfg"; }
         }
     }
 }

@@ -3,6 +3,7 @@ using ZW_CRS;
 using Gis_browser;
 using TORSATOR;
 using ZwSoft.ZwCAD.ApplicationServices;
+using Core = ZwSoft.ZwCAD.ApplicationServices.Core;
 using ZwSoft.ZwCAD.Internal;
 using ZWMS;
 using NortaVel;

@@ -155,7 +155,7 @@ public class TorsaTor_Text : Library.ITextProvider {
     try {
       string assemblyPath = Assembly.GetExecutingAssembly().Location;
       string folder = Path.GetDirectoryName(assemblyPath);
-      Assembly asm = Assembly.UnsafeLoadFrom(folder + "\\TorsaTor_LP.dll");
+      Assembly asm = Assembly.UnsafeLoadFrom(folder + "/TorsaTor_LP.dll");
       resourceManager = new ResourceManager("LP.Properties.Resources", asm);
     }
     catch (Exception Ex) {

@@ -2,7 +2,7 @@ using ZWLibrary;
 
 namespace TORSATOR
 {
-	class TorsaTorPrinter : GIS.Printer
+	class TorsaTorPrinter : global::WMS.Printer
 	{
 		public override void Print (string msg)
 		{

@@ -1,7 +1,5 @@
 using System;
 using System.Windows.Forms;
-using TORSATOR.BDOT500;
-using TORSATOR.Table;
 using ZWLibrary;
 using System.Collections.Generic;
 using System.Data;

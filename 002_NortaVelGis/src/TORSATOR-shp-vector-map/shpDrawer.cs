@@ -526,7 +526,7 @@ namespace TORSATOR.SHP.Drawers
             {
                 Line l = e.Current as Line;
                 Polyline p = default;
-                ZWLibrary.ZWDrawer.AddPolyline(l.StartPoint,l.EndPoint,tr,ref p, space);
+                ZWLibrary.ZWDrawer.AddPolyline(l.StartPoint,l.EndPoint,tr,out p, space);
                 ZWLibrary.Decorators.PropertiesClone.Format(p, Fill);
                 result.Add(p);
             }

@@ -26,9 +26,9 @@ namespace NortaVel
 
         public static GisServers servers
         {
-            get { return new WMS.WMSServers(NortaVelApp.Path() + "Configuration\\WMSServers.cfg", NortaVelApp.Path() + "Configuration\\Configurations.cfg", NortaVelApp.Path() + "Configuration\\"); }
+            get { return new WMS.WMSServers(NortaVelApp.Path() + "Configuration/WMSServers.cfg", NortaVelApp.Path() + "Configuration/Configurations.cfg", NortaVelApp.Path() + "Configuration/"); }
         }
-        private string mapsPath { get { return NortaVelApp.AppData + "\\Maps\\"; } }
+        private string mapsPath { get { return NortaVelApp.AppData + "/Maps/"; } }
 
         private List<int> sizes
 		{

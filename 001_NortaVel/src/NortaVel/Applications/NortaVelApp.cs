@@ -13,16 +13,16 @@ namespace NortaVel
 			get
 			{
 				return System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData) 
-					+ "\\Brametix\\" + ApplicationName + "\\" + Version;
+					+ "/Brametix/" + ApplicationName + "/" + Version;
 			}
 		}
-		public static string NamedProjectionsPath { get { return Path() + "Configuration\\Projections.cfg";}}
+		public static string NamedProjectionsPath { get { return Path() + "Configuration/Projections.cfg";}}
 		public static string PrjFilesPath { get { return Path() + "Projections";}}
 		public static string LibrariesPath { get { return Path() + "ZWMaps\\";}}
 		internal static string Path() {
             string s = System.Reflection.Assembly.GetExecutingAssembly().Location;
             string d = System.IO.Path.GetDirectoryName(s);
-            return d+ "\\";
+            return d+ "/";
 		}
 	}
 }

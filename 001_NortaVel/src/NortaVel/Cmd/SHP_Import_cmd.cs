@@ -122,7 +122,7 @@ namespace NortaVel
         {
             get
             {
-                return new WFS.WFSServers(NortaVelApp.Path() + "Configuration\\WFSServers.cfg", NortaVelApp.Path() + "Configuration\\Configurations.cfg", NortaVelApp.Path() + "Configuration\\");
+                return new WFS.WFSServers(NortaVelApp.Path() + "Configuration/WFSServers.cfg", NortaVelApp.Path() + "Configuration/Configurations.cfg", NortaVelApp.Path() + "Configuration/");
             }
         }
 
@@ -131,7 +131,7 @@ namespace NortaVel
         {
             IWFSDrawer drawer = (IWFSDrawer)Activator.CreateInstance(drawerType);
             WFS.WFS_Import_Form d = new TORSATOR.WFS.ZWWFS_Import_Form(new TorsaTor_Text(), servers,
-                GIS.CRC.NamedProjections.Read(NortaVelApp.NamedProjectionsPath), ZW_CRS.ActiveCRS.CRS, new GIS.Utils.GisImport_Log(newLog(),commandName), mem, NortaVelApp.AppData + "\\Maps\\", drawer);
+                GIS.CRC.NamedProjections.Read(NortaVelApp.NamedProjectionsPath), ZW_CRS.ActiveCRS.CRS, new GIS.Utils.GisImport_Log(newLog(),commandName), mem, NortaVelApp.AppData + "/Maps/", drawer);
             d.ShowDialog();
             mem = d.State;
         }

@@ -9,7 +9,7 @@ namespace TORSATOR
         {
         }
 
-        public override GeoAPI.Geometries.IGeometry feature
+        public override IGeometry feature
         {
             get
             {

@@ -20,7 +20,7 @@ namespace TORSATOR
                 for (int i = 0; i < _coordinates.Count; i++)
                 {
                     Geo.Point3d pt = _coordinates[i];
-                    coordinates[i] = new Coordinate(pt.X, pt.Y, pt.Z);
+                    coordinates[i] = new CoordinateZ(pt.X, pt.Y, pt.Z);
                 }            
 
                 return new NTS.LineString(coordinates);

@@ -22,7 +22,7 @@ namespace TORSATOR
                 for (int i = 0; i < polyline.NumberOfVertices; i++)
                 {
                     Geo.Point3d pt = polyline.GetPoint3dAt(i);
-                    _coordinates.Add(new Coordinate(pt.X, pt.Y, pt.Z));
+                    _coordinates.Add(new CoordinateZ(pt.X, pt.Y, pt.Z));
                 }
                 if (polyline.Closed && _coordinates[0].Distance(_coordinates.Last()) > 0.0001)
                 {

@@ -1,6 +1,7 @@
 using DotSpatial.Projections;
 using NetTopologySuite.Geometries;
 using ZwSoft.ZwCAD.Geometry;
+using WFS;
 namespace TORSATOR.WFS
 {
 	internal class WFS_Area_Factory

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 
 using global::WMS;
 using global::WMS.Utils;
+using GIS.Model;
 
 using ZwSoft.ZwCAD.ApplicationServices;
 using ZwSoft.ZwCAD.DatabaseServices;

@@ -14,13 +14,13 @@ public class ZWWMS_Import_Form : WMS_Import_dlg {
   private System.ComponentModel.IContainer components = null;
 
   public ZWWMS_Import_Form(Library.ITextProvider texts,
-                           GIS.GisServers servers,
+                           global::GIS.GisServers servers,
                            string mapsPath,
-                           GIS.Projections projections,
+                           global::GIS.Projections projections,
                            DotSpatial.Projections.ProjectionInfo fixedProjection,
                            List<int> sizes,
-                           GIS.Utils.GisImport_Log log,
-                           GIS.Dialog.Gis_Import_dlg_state mem)
+                           global::GIS.Utils.GisImport_Log log,
+                           global::GIS.Dialog.Gis_Import_dlg_state mem)
     : base(texts, servers, mapsPath, projections, fixedProjection, sizes, log, mem) {
     gisServers.Log = log;
 

@@ -16,7 +16,7 @@ namespace TORSATOR
             LayerOptions = new GIS.SHP_Import_LayerOptions() { Layer = "0", RandomColors = true, Mode = GIS.SHP_Import_LayerOptions.LayeringMode.NONE };
             Labeling = new GIS.Label_options()
             {
-                Attachment = AttachmentPoint.MiddleCenter,
+                Attachment = (int)AttachmentPoint.MiddleCenter,
                 TextHeight = 0.0025,
                 StyleName =  TextStyles.Active,
                 Wipeout =  true,

@@ -42,7 +42,7 @@ namespace TORSATOR
             { 
                 var space = tr.GetObject(db.CurrentSpaceId, OpenMode.ForWrite) as BlockTableRecord;  
                 var drawerFactory = new AllDrawersFactory( Options.FormatsPath, sf.DataTable, Options.FormatColumn, SymbolsConfigs, ref space, tr,FeatureType.Unspecified ,log);
-                drawerFactory.TypesConfigs = new Config_Reader(Options.FormatsPath + "\\config.ini", "=").Configs;
+                drawerFactory.TypesConfigs = new Config_Reader(Options.FormatsPath + "/config.ini", "=").Configs;
                 drawer = new ShpDrawer(sf, drawerFactory, Options );
                 var dt = sf.Attributes.Table;
                 drawer.DataColumns = dt.Columns;

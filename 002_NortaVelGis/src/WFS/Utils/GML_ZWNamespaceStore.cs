@@ -38,7 +38,7 @@ namespace TORSATOR
         public override List<string> readData()
         {
             List<string> lst;
-            bool ok = store.Read(out lst );
+            store.Read(out lst );
             return lst;
         }
     }

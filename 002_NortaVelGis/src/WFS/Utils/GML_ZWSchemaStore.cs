@@ -33,7 +33,7 @@ namespace TORSATOR
         public override Dictionary<string , string> Read()
         {
             List<string> lst;
-            bool ok = store.Read( out lst );
+            store.Read( out lst );
             Dictionary<string, string> result = new Dictionary<string, string>();
             lst.ForEach( s => { var arr = s.Split( SEPARATOR ); if( arr.Length == 2 )result[ arr[0] ] = arr[1]; } );
             return result;

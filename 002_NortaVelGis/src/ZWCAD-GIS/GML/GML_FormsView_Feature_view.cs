@@ -1,10 +1,11 @@
 using DotSpatial.Projections;
 
 using System.Windows.Forms;
+using System.Xml;
 
 using ZwSoft.ZwCAD.DatabaseServices;
 
-namespace GML_FormsView
+namespace GML
 {
     public class GML_Feature_view : UserControl
     {
@@ -14,6 +15,10 @@ namespace GML_FormsView
         {
             InitializeComponent();
             Anchor = AnchorStyles.Left | AnchorStyles.Right;
+        }
+
+        public virtual void Display(XmlNode node)
+        {
         }
 
         protected override void Dispose(bool disposing)

@@ -5,6 +5,7 @@ using System.Data;
 using System.Windows.Forms;
 using System.Collections.Generic;
 using Library;
+using Point = System.Drawing.Point;
 using Library.Controls;
 using GIS;
 using GIS.Controls;

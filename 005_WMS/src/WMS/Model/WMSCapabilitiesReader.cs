@@ -9,6 +9,7 @@ using System.Xml;
 using System.Xml.Linq;
 using WMS.Model;
 using GIS.Utils;
+using BBox = Library.BBox;
 
 namespace WMS
 {

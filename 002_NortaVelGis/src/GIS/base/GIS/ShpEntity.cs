@@ -30,7 +30,7 @@ namespace TORSATOR
         }
         
 
-        public virtual GeoAPI.Geometries.IGeometry feature { get; }
+        public virtual IGeometry feature { get; }
         public virtual Point3d Centroid() { return new Point3d(); }
 
         internal virtual bool IsInitialized()

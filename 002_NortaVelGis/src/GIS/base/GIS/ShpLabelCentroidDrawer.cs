@@ -12,7 +12,7 @@ namespace TORSATOR
         public ShpLabelCentroidDrawer(ShpEntity item, Transaction tr, GIS.Label_options opts) : base(item, tr, opts) { }
         protected override Point3d Location()
         {
-            GeoAPI.Geometries.IPoint g = _item.feature.Centroid;
+            IPoint g = _item.feature.Centroid;
             double alt = g.Z;
             if (double.IsNaN(alt))
             {

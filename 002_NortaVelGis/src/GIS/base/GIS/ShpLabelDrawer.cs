@@ -143,7 +143,7 @@ namespace TORSATOR
             if (_item is SHP.model.ShpPolyLine)
             {
                 SHP.model.ShpPolyLine item = _item as SHP.model.ShpPolyLine;
-                if (_opts.Linear.Position == TORSATOR.GIS.Linear_Label_options.LinearLabelPosition.Middle) return item.MidPoint;
+                if (_opts.Linear.Position == GIS.Linear_Label_options.LinearLabelPosition.Middle) return item.MidPoint;
                 if (_opts.Linear.Position == GIS.Linear_Label_options.LinearLabelPosition.Left) return item.Start;
                 return item.End;
             }

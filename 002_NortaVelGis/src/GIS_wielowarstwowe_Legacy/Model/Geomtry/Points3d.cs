@@ -49,7 +49,7 @@ namespace TORSATOR.Model.Geometry
             List<Coordinate> coordinates = new List<Coordinate>();
             foreach (Point3d point in points)
             {
-                coordinates.Add(new Coordinate(point.X, point.Y, point.Z));
+                coordinates.Add(new CoordinateZ(point.X, point.Y, point.Z));
             }
             LinearRing ring = new LinearRing(coordinates.ToArray());
             return new Polygon(ring);

@@ -1,5 +1,4 @@
 using DotSpatial.Data;
-using TORSATOR.Drawers;
 using ZwSoft.ZwCAD.DatabaseServices;
 using Library;
 using ZWLibrary;

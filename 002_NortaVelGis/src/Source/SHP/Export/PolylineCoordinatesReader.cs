@@ -24,7 +24,7 @@ namespace TORSATOR.SHP.Export
       for (int i = 0; i < polyline.NumberOfVertices; i++) 
         {
         var v = polyline.GetPoint3dAt(i);
-        rs.Add(new Coordinate(v.X, v.Y, v.Z));
+        rs.Add(new CoordinateZ(v.X, v.Y, v.Z));
         }
 
       return rs;

@@ -22,7 +22,7 @@ namespace TORSATOR.SHP.model
       for (int i = 0; i < c.Count; i++)
       {
         Point3d pi = c[i];
-        seq[i] = new Coordinate(pi.X, pi.Y, pi.Z);
+        seq[i] = new CoordinateZ(pi.X, pi.Y, pi.Z);
       }
 
       LineString rs = new LineString(seq);

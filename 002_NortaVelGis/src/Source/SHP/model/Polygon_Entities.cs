@@ -29,11 +29,11 @@ class ShpCircle : ShpPolygon
 
         foreach (Point3d i in c)
         {
-          coordinates.Add(new Coordinate(i.X, i.Y, i.Z));
+          coordinates.Add(new CoordinateZ(i.X, i.Y, i.Z));
         }
 
         // add closed point - first point
-        coordinates.Add(new Coordinate(c[0].X, c[0].Y, c[0].Z));
+        coordinates.Add(new CoordinateZ(c[0].X, c[0].Y, c[0].Z));
 
         Polygon rs = new Polygon(new LinearRing(coordinates.ToArray()));
         return rs;

@@ -3,6 +3,7 @@ using GIS.Model;
 using GIS.Utils;
 using Library;
 using NetTopologySuite.Geometries;
+using Point = NetTopologySuite.Geometries.Point;
 using System;
 using System.Threading;
 using System.IO;

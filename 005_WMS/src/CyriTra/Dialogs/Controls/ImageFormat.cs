@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Globalization;
 using Library;
+using Point = System.Drawing.Point;
 using DotSpatial.Projections;
 using WMS.Utils;
 using GIS.Utils;

@@ -43,13 +43,13 @@ namespace TORSATOR
 				{
 					var coordinates = ReadCoordinates(linestring.InnerText);
 
-					GeoAPI.Geometries.ILineString line = new LineString(coordinates.ToArray());
+					ILineString line = new LineString(coordinates.ToArray());
 					Draw(line);
 				}
 			}
 		}
 
-		protected System.Collections.Generic.List<GeoAPI.Geometries.Coordinate> ReadCoordinates(string coords_str)
+		protected System.Collections.Generic.List<Coordinate> ReadCoordinates(string coords_str)
 		{
 			var coords_str_array = coords_str.Split(" ".ToArray());
 

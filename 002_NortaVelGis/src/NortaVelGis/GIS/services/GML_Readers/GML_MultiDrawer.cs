@@ -14,6 +14,10 @@ namespace TORSATOR.GML
         {
         }
 
+        protected override string XPath() => "*";
+
+        protected override void Draw(XmlNode data) { }
+
         internal void Add(GML_Drawer drawer)
         {
             _drawers.Add(drawer);

@@ -119,7 +119,7 @@ namespace TORSATOR
 
 		protected IGeometry Geometry(XmlNode gmlNode)
 		{
-			GMLReader reader = new GMLReader();
+			var reader = new NetTopologySuite.IO.GML2.GMLReader();
 			return reader.Read(gmlNode.OuterXml.ToString());
 		}
 

@@ -1,0 +1,25 @@
+namespace WMS
+{
+    public class WMSSvg : WMSImage
+    {
+        public WMSSvg() : base()
+        {
+
+        }
+
+        public WMSSvg(int w, int h) : base(w, h)
+        {
+
+        }
+
+        public override string Extension()
+        {
+            return "svg";
+        }
+
+        public override string ToString()
+        {
+            return base.ToString().Replace("image/svg", "image/svg+xml");
+        }
+    }
+}

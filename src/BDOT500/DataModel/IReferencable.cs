@@ -1,0 +1,7 @@
+namespace BDOT500.DataModel
+{
+    public interface IReferencable
+    {
+        string Referenced { get; set; }
+    }
+}

@@ -1,0 +1,18 @@
+using System.Resources;
+
+namespace GIS
+{
+    public class Gis_Texts : Library.ITextProvider
+    {
+        static ResourceManager ResourceManager { get { return EVBERO.Properties.Resources.ResourceManager; } }
+        public static string Get(string ID)
+        {
+            return new Gis_Texts().get(ID);
+        }
+        public string get(string ID)
+        {
+            string s = ResourceManager.GetString(ID);
+            return s ?? ID;
+        }
+    }
+}

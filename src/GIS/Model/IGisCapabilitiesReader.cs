@@ -1,0 +1,7 @@
+namespace GIS.Model
+{
+    public interface IGisCapabilitiesReader
+    {
+        IGisDataConfig Load(string path);
+    }
+}

@@ -1,0 +1,9 @@
+namespace GIS.Model
+{
+    public interface IGisDataConfig
+    {
+        bool IsValid { get; }
+        string Title { get; set; }
+        GisLayers Layers { get; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace GIS.Model
+{
+    public interface IGisRequest
+    {
+    }
+
+    public interface IPaginatedGisRequest : IGisRequest
+    {
+        void SetRange(int startIndex, int count);
+    }
+}

@@ -1,0 +1,10 @@
+namespace Library
+{
+    public class Logger_Debug : Logger
+    {
+        public override void Print(string message)
+        {
+            System.Diagnostics.Debug.WriteLine(message);
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Library.UserInput
+{
+    public interface IAreaSelector
+    {
+        void Select();
+        BBox Selected();
+    }
+}

@@ -1,0 +1,7 @@
+namespace License
+{
+    public abstract class ILicense
+    {
+        public abstract bool IsActive();
+    }
+}

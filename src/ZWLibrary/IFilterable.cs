@@ -1,0 +1,10 @@
+using ZwSoft.ZwCAD.DatabaseServices;
+
+namespace ZWLibrary
+{
+    // Picks from a set of entities those of one kind.
+    public interface IFilterable
+    {
+        ObjectIdCollection Filter();
+    }
+}

@@ -1,0 +1,7 @@
+using System;
+
+namespace ZWTests
+{
+    [AttributeUsage(AttributeTargets.Method)]
+    public class TestMethod : Attribute { }
+}
