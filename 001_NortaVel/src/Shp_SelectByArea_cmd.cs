@@ -51,7 +51,7 @@ namespace TORSATOR
         {
             // if any element is selected, we take it before querying
             ObjectIdCollection selected = SSGet.GetActive();
-            if ( selected != null )
+            if ( selected != null && selected.Count == 1 )
             {
                 if (selected.Count == 1)
                     Item = selected[0];

@@ -15,9 +15,9 @@ namespace ZWTests
             {
                 string result = run(t);
                 if (result != "OK") failed++;
-                ZWPrinter.Print(t.Name + ": " + result);
+                ZWPrinter.Print("\n" + t.Name + ": " + result);
             }
-            ZWPrinter.Print(GetType().Name + ": " + (_tests.Count - failed) + " passed, " + failed + " failed");
+            ZWPrinter.Print("\n" + GetType().Name + ": " + (_tests.Count - failed) + " passed, " + failed + " failed");
         }
         static string run(Type t)
         {
@@ -35,7 +35,8 @@ namespace ZWTests
             catch (System.Exception x)
             {
                 if (x is System.Reflection.TargetInvocationException && x.InnerException != null) x = x.InnerException;
-                return "FAILED: " + x.Message;
+                var rx = x as ZwSoft.ZwCAD.Runtime.Exception;
+                return "FAILED: " + (rx != null && x.Message != rx.ErrorStatus.ToString() ? rx.ErrorStatus + " " : "") + x.Message;
             }
             finally
             {

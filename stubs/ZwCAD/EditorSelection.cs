@@ -179,6 +179,7 @@ namespace ZwSoft.ZwCAD.EditorInput
         List<ObjectId> Collect(SelectionFilter filter, List<Point3d> polygon, bool inside)
         {
             var result = new List<ObjectId>();
+            if (polygon != null && polygon.Count < 3) return result;   // no area: CAD answers Error
             var db = Document.Database;
             using (var tr = db.TransactionManager.StartTransaction())
             {

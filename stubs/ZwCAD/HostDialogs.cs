@@ -10,7 +10,7 @@ using System.Windows.Forms;
 namespace ZwCADHost
 {
     // While a modal form is open, a WinForms timer (it ticks inside the modal loop) feeds it the next script lines:
-    //   [name]=value   sets the control named so (TextBox/ComboBox text or item, CheckBox/RadioButton true/false,
+    //   [name]=value   sets the control named so (TextBox/ComboBox text or item (committed, as a user's pick), CheckBox/RadioButton true/false,
     //                  NumericUpDown number, ListBox/CheckedListBox items "a|b" selected/checked, TreeView node path
     //                  "A/B/C" selected and checked ("-A/B" unchecks), TabControl tab)
     //   [name]         clicks the button so named (or whose text is that); [OK]/[Cancel] = accept/cancel button;
@@ -133,6 +133,10 @@ namespace ZwCADHost
             else Host.WriteLine("No button \"" + name + "\" in the dialog.");
         }
 
+        // a node by its path of texts joined by "/" (texts may hold "/" themselves, e.g. a server address)
+        static IEnumerable<TreeNode> Nodes(TreeNodeCollection nodes) => nodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(Nodes(n.Nodes)));
+        static string NodePath(TreeNode n) => n.Parent == null ? n.Text : NodePath(n.Parent) + "/" + n.Text;
+
         static bool Bool(string v) => !new[] { "false", "0", "no", "off", "" }.Contains(v.ToLowerInvariant());
 
         static void Set(Control c, string value)
@@ -150,7 +154,7 @@ namespace ZwCADHost
                 case ComboBox cmb:
                     int k = -1;
                     for (int i = 0; i < cmb.Items.Count && k < 0; i++) if (cmb.GetItemText(cmb.Items[i]).Equals(value, StringComparison.OrdinalIgnoreCase)) k = i;
-                    if (k >= 0) cmb.SelectedIndex = k;
+                    if (k >= 0) { cmb.SelectedIndex = k; typeof(ComboBox).GetMethod("OnSelectionChangeCommitted", Any).Invoke(cmb, new object[] { EventArgs.Empty }); }
                     else if (cmb.DropDownStyle != ComboBoxStyle.DropDownList) cmb.Text = value;
                     else Host.WriteLine("No item \"" + value + "\" in " + c.Name + ".");
                     break;
@@ -164,14 +168,8 @@ namespace ZwCADHost
                     break;
                 case TreeView tv:
                     bool on = !value.StartsWith("-");
-                    TreeNode node = null;
-                    var nodes = tv.Nodes;
-                    foreach (var part in value.TrimStart('-').Split('/'))
-                    {
-                        node = nodes.Cast<TreeNode>().FirstOrDefault(n => n.Text.Equals(part.Trim(), StringComparison.OrdinalIgnoreCase));
-                        if (node == null) break;
-                        nodes = node.Nodes;
-                    }
+                    var path = string.Join("/", value.TrimStart('-').Split('/').Select(p => p.Trim()));
+                    var node = Nodes(tv.Nodes).FirstOrDefault(n => NodePath(n).Equals(path, StringComparison.OrdinalIgnoreCase));
                     if (node == null) { Host.WriteLine("No node \"" + value + "\" in " + c.Name + "."); break; }
                     tv.SelectedNode = node;
                     if (tv.CheckBoxes) node.Checked = on;

@@ -405,7 +405,7 @@ namespace TORSATOR.SHP.Drawers
             get
             {
                 int i = DataColumns.IndexOf("KOD10K");
-                object data = Shape.Attributes[i];
+                object data = i < 0 ? null : Shape.Attributes[i];
                 if (data == null)
                     return "";
                 else
@@ -421,6 +421,7 @@ namespace TORSATOR.SHP.Drawers
                 BlockTableRecord blockThis = BlockFactory.CreatePseudoAnonymous(spaceBlockName, tr);
                 IdMapping mapping = new IdMapping();
                 db.DeepCloneObjects(Items, blockThis.ObjectId, mapping, true);
+                foreach (ObjectId id in Items) tr.GetObject(id, OpenMode.ForWrite).Erase();
 
                 // Create and insert new block reference
                 batchBlock = new BlockReference(Point3d.Origin, blockThis.ObjectId);

@@ -64,7 +64,7 @@ namespace GIS.CRC
         public CRCSelector_ByList(ITextProvider txts, Projections projections, ProjectionInfo fixedProjection)
             : base(txts, projections, fixedProjection)
         {
-            list = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Left = 8, Top = 18, Anchor = AnchorStyles.Left | AnchorStyles.Top | AnchorStyles.Right };
+            list = new ComboBox { Name = "crc_list", DropDownStyle = ComboBoxStyle.DropDownList, Left = 8, Top = 18, Anchor = AnchorStyles.Left | AnchorStyles.Top | AnchorStyles.Right };
             list.SelectedIndexChanged += (s, e) => { if (!showing && list.SelectedIndex >= 0) CRC = _available[list.SelectedIndex]; };
             group.Controls.Add(list);
             Resize += (s, e) => list.Width = Width - 16;

@@ -23,7 +23,7 @@ namespace GIS.CRC
 
             Label message_lbl = new Label { Text = message, Location = new Point(12, 9), Size = new Size(336, string.IsNullOrEmpty(message) ? 0 : 40) };
             Label list_lbl = new Label { Text = label, Location = new Point(12, message_lbl.Bottom + 4), AutoSize = true };
-            list = new ListBox { Location = new Point(12, list_lbl.Bottom + 4), Size = new Size(336, 250 - message_lbl.Height) };
+            list = new ListBox { Name = "crc_list", Location = new Point(12, list_lbl.Bottom + 4), Size = new Size(336, 250 - message_lbl.Height) };
             foreach (ProjectionInfo p in items)
                 list.Items.Add(names.NameOf(p));
             list.SelectedIndex = items.FindIndex(p => Projections.Same(p, selected));

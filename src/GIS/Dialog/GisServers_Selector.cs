@@ -21,7 +21,7 @@ namespace GIS.Dialog
             _txts = txts;
             Height = 52;
             GroupBox group = new GroupBox { Dock = DockStyle.Fill, Text = txts.get("IDS_server_group_label") };
-            list = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Left = 8, Top = 19, Anchor = AnchorStyles.Left | AnchorStyles.Top | AnchorStyles.Right };
+            list = new ComboBox { Name = "servers_list", DropDownStyle = ComboBoxStyle.DropDownList, Left = 8, Top = 19, Anchor = AnchorStyles.Left | AnchorStyles.Top | AnchorStyles.Right };
             list.SelectionChangeCommitted += (s, e) => ServerSelected?.Invoke(this, EventArgs.Empty);
             cfg_btn = new Button { Text = "...", Top = 18, Width = 30, Anchor = AnchorStyles.Top | AnchorStyles.Right };
             cfg_btn.Click += (s, e) => EditServers();

@@ -21,10 +21,10 @@ namespace GIS.Dialog
         {
             _txts = txts;
             GroupBox group = new GroupBox { Dock = DockStyle.Fill, Text = txts.get("IDS_DataGroup_label") };
-            tree = new TreeView { CheckBoxes = true, ShowNodeToolTips = true, Left = 8, Top = 19, Anchor = AnchorStyles.Left | AnchorStyles.Top | AnchorStyles.Right | AnchorStyles.Bottom };
+            tree = new TreeView { Name = "data_tree", CheckBoxes = true, ShowNodeToolTips = true, Left = 8, Top = 19, Anchor = AnchorStyles.Left | AnchorStyles.Top | AnchorStyles.Right | AnchorStyles.Bottom };
             tree.AfterCheck += (s, e) => { if (e.Action != TreeViewAction.Unknown) NodeChecked?.Invoke(this, new DataEventArgs(Data())); };
             tree.NodeMouseClick += (s, e) => NodeClicked?.Invoke(this, e);
-            reverse_btn = new CheckBox { Appearance = Appearance.Button, Text = txts.get("IDS_DataReverse_btn_label"), Left = 8, Width = 113, Height = 23, TextAlign = System.Drawing.ContentAlignment.MiddleCenter, Anchor = AnchorStyles.Left | AnchorStyles.Bottom };
+            reverse_btn = new CheckBox { Name = "reverse_btn", Appearance = Appearance.Button, Text = txts.get("IDS_DataReverse_btn_label"), Left = 8, Width = 113, Height = 23, TextAlign = System.Drawing.ContentAlignment.MiddleCenter, Anchor = AnchorStyles.Left | AnchorStyles.Bottom };
             reverse_btn.CheckedChanged += (s, e) => InvertedChanged?.Invoke(this, EventArgs.Empty);
             group.Controls.Add(tree);
             group.Controls.Add(reverse_btn);

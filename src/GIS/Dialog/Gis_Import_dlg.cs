@@ -109,7 +109,7 @@ namespace GIS.Dialog
             settings_group.Controls.AddRange(new Control[] { load_btn, save_btn });
 
             AnchorStyles bottom = AnchorStyles.Bottom | AnchorStyles.Right;
-            Close_btn = new Button { Size = new Size(75, 23), Location = new Point(ClientSize.Width - margin - 75, FooterY), Anchor = bottom };
+            Close_btn = new Button { Name = "Close_btn", Size = new Size(75, 23), Location = new Point(ClientSize.Width - margin - 75, FooterY), Anchor = bottom };
             Close_btn.Click += (s, e) => Close();
             Cancel = new Button { Size = new Size(75, 23), Location = new Point(Close_btn.Left - gap - 75, FooterY), Anchor = bottom };
             Cancel.Click += (s, e) => { if (cts != null) canceled?.Invoke(e); };

@@ -95,7 +95,8 @@ namespace DotSpatial.Data
                 {
                     for (int i = 0; i < columns.Count; i++)
                         writer.Fields[i].Value = Value(feature.DataRow?[columns[i]], columns[i].DataType);
-                    writer.Geometry = feature.Geometry;
+                    // an area in a line file (DotSpatial's LineShapefile takes any feature): its rings as lines
+                    writer.Geometry = shapeType == ShapeType.PolyLine && feature.Geometry is NetTopologySuite.Geometries.IPolygonal ? feature.Geometry.Boundary : feature.Geometry;
                     writer.Write();
                 }
             }

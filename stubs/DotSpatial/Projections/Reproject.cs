@@ -14,7 +14,7 @@ namespace DotSpatial.Projections
         {
             var transform = Transform(source, dest);
             for (int i = startIndex; i < startIndex + numPoints; i++)
-                (xy[2 * i], xy[2 * i + 1]) = transform.Transform(xy[2 * i], xy[2 * i + 1]);
+                transform.Transform(ref xy[2 * i], ref xy[2 * i + 1]);   // not the ValueTuple overload: the test host's netstandard.dll maps ValueTuple elsewhere (MissingMethodException)
         }
 
         static MathTransform Transform(ProjectionInfo source, ProjectionInfo dest)

@@ -26,7 +26,7 @@ namespace TORSATOR
             ShpEntity en = ShpEntityFactory.Create(Item,tr); ;
             var g =  en.feature;
             var env = g.Envelope;
-            double area = env.Coordinates[0].Distance(env.Coordinates[2])  * 0.001;
+            double area = env.Coordinates[0].Distance(env.Coordinates[env.Coordinates.Length / 2])  * 0.001;
             g = g.Buffer(area);
             ObjectIdCollection res = SSGet.ByCrossingPoligon(Coordinates(g));
             if (res == null)

@@ -103,7 +103,7 @@ namespace TORSATOR
             foreach (ObjectId id in Selected)
             {
                 var sh = ShpEntityFactory.Create(id, _tr);
-                if (sh is ShpPoint) continue;
+                if (sh is SHP.model.ShpPoint) continue;
                 if (sh is ShpPointAsBlock) continue;
                 return false;
             }
@@ -116,7 +116,7 @@ namespace TORSATOR
                 foreach (ObjectId id in Selected)
                 {
                     var sh = ShpEntityFactory.Create(id, _tr);
-                    if (sh is ShpPolygon) continue;
+                    if (sh is SHP.model.ShpPolygon) continue;
                     if (sh is ShpHatch) continue; 
                     if (sh is ShpCircle) continue;
                     if (sh is ShpAreaAsBlock)continue ;

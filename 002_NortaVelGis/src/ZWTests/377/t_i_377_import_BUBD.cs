@@ -1,6 +1,5 @@
 using DotSpatial.Data;
 using System;
-using TORSATOR.GML.Entities;
 using ZWLibrary;
 using ZWTests;
 using ZwSoft.ZwCAD.Colors;

@@ -2,8 +2,6 @@ using DotSpatial.Data;
 using System;
 using TORSATOR.SHP.Drawers.BDOT10k;
 using TORSATOR.SHP.Import;
-using TORSATOR.SHP.Import.Lines;
-using TORSATOR.SHP.Properties;
 using ZWLibrary;
 using ZWTests;
 using ZwSoft.ZwCAD.DatabaseServices;

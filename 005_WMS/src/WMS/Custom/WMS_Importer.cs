@@ -10,7 +10,7 @@ namespace WMS
     // Builds the GetMap request of the selected parameters and downloads the map image into the maps folder.
     public class WMS_Importer
     {
-        public enum Status { OK, Failed, FailedToInsert, Inserted }
+        public enum Status { OK, Failed, FailedToInsert, Inserted = OK }
 
         protected GisImport_Log _log;
         protected WMS_Map map;

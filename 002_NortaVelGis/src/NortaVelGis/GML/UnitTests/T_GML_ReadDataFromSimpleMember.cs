@@ -1,5 +1,6 @@
 using System;
 using ZWLibrary;
+using ZWTests;
 using GML;
 using ZwSoft.ZwCAD.Geometry;
 using ZwSoft.ZwCAD.DatabaseServices;

@@ -37,7 +37,7 @@ namespace TORSATOR.WFS
         public static void Test_WFS()
         { 
 			
-			string path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + @"\Maps\";
+			string path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "/Maps/";
             model = new WFS_Import_Model(null, path);
             var client = new Test_ZWWFS_Import();
             client.Run();

@@ -21,7 +21,7 @@ namespace TORSATOR.SHP.Import.tests
             for (int i = 0; i < openFile.NumRows(); i++)
             {
                 var shape = openFile.GetShape(i,true);
-                AllDrawersFactory dFactory = new AllDrawersFactory(SymbolsPath, openFile.DataTable, configsKey: "KOD10K", null, ref model, tr, FeatureType.Polygon,
+                AllDrawersFactory dFactory = new AllDrawersFactory(SymbolsPath, openFile.DataTable, column: "KOD10K", null, ref model, tr, FeatureType.Polygon,
                     new SHP_ImportLog(new ZWLibrary.Logger_Command(), this.GetType().FullName));
                 foreach (var part in shape.Range.Parts)
                 {
@@ -49,7 +49,7 @@ namespace TORSATOR.SHP.Import.tests
             for (int i = 0; i < openFile.NumRows(); i++)
             {
                 var shape = openFile.GetShape(i, true);
-                AllDrawersFactory dFactory = new AllDrawersFactory(SymbolsPath, openFile.DataTable, configsKey: "KOD10K", null, ref model, tr, FeatureType.Line,
+                AllDrawersFactory dFactory = new AllDrawersFactory(SymbolsPath, openFile.DataTable, column: "KOD10K", null, ref model, tr, FeatureType.Line,
                     new SHP_ImportLog(new ZWLibrary.Logger_Command(), GetType().FullName));
                 foreach (var part in shape.Range.Parts)
                 {
@@ -76,7 +76,7 @@ namespace TORSATOR.SHP.Import.tests
             for (int i = 0; i < openFile.NumRows(); i++)
             {
                 var shape = openFile.GetShape(i, true);
-                AllDrawersFactory dFactory = new AllDrawersFactory(SymbolsPath, openFile.DataTable, configsKey: "KOD10K", null, ref model, tr, FeatureType.Point,
+                AllDrawersFactory dFactory = new AllDrawersFactory(SymbolsPath, openFile.DataTable, column: "KOD10K", null, ref model, tr, FeatureType.Point,
                     new SHP_ImportLog(new ZWLibrary.Logger_Command(), GetType().FullName));
                 foreach (var part in shape.Range.Parts)
                 {

@@ -59,7 +59,7 @@ namespace TORSATOR.SHP.Import.tests
             get
             {
                 var model = tr.GetObject(db.CurrentSpaceId, OpenMode.ForWrite) as BlockTableRecord;
-                var dFactory = new AllDrawersFactory(LibraryPath, sf.DataTable, configsKey: "KOD10K",
+                var dFactory = new AllDrawersFactory(LibraryPath, sf.DataTable, column: "KOD10K",
                 configs, ref model, tr, FeatureType,
                 new SHP_ImportLog(new ZWLibrary.Logger_Command(), "t_i_431_import_base"));
                 return dFactory;

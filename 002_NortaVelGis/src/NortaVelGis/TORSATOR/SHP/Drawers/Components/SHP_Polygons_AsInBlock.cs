@@ -17,6 +17,12 @@ namespace TORSATOR.SHP.Drawers.Components
         {
         }
 
+        public override void Draw()
+        {
+            base.Draw();
+            if (Drawn is Polyline p) p.Closed = true;
+        }
+
         protected override Polyline createClone(Polyline px)
         {
            

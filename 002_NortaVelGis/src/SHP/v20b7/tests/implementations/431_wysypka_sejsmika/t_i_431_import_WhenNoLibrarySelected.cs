@@ -1,14 +1,12 @@
 using System.Linq;
 using DotSpatial.Data;
 using TORSATOR.SHP.Drawers.Components;
-using TORSATOR.SHP.importers;
 using TORSATOR.SHP.model;
 using TORSATOR.SHP.services;
 using Library;
 using ZWLibrary;
 using TORSATOR.SHP.Drawers;
 using ZwSoft.ZwCAD.DatabaseServices;
-using TORSATOR.SHP.forms;
 using ZWTests;
 using TORSATOR.SHP.Drawers.BDOT10k;
 

@@ -16,7 +16,7 @@ namespace TORSATOR.SHP.Import {
         protected string SymbolsPath { get {
             if(string.IsNullOrEmpty(_symbolsPath)) return _symbolsPath;
                 else if(_symbolsPath.EndsWith("\\")) return _symbolsPath;
-                else return _symbolsPath+"\\";
+                else return _symbolsPath+"/";
         } set => _symbolsPath = value; }
         public DrawersFactory(string symbolsPath, Library.Configs configs, System.Data.DataTable dt, string column, ref BlockTableRecord space, Transaction tr, SHP_ImportLog log) {
             this.tr = tr; Space = space; SymbolsPath = symbolsPath;

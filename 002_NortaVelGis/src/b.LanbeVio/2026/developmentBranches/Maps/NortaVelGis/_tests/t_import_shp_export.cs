@@ -16,6 +16,7 @@ using WMS;
 
 using Library;
 using ZWLibrary;
+using ZWTests;
 
 namespace TORSATOR.SHP.tests
 {
