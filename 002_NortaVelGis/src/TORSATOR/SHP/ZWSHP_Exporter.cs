@@ -47,7 +47,7 @@ namespace TORSATOR
             var points = entities.Filter(typeof(DBPoint), _tr);
             if (points.Count > 0) Selected = points;
             var blocks = entities.Filter(typeof(BlockReference), _tr);
-            if (blocks.Count > 0) Selected = blocks;
+            if (blocks.Count > 0) Selected.Add(blocks);
             var polylines = entities.Filter(typeof(Polyline), _tr);
             if (polylines.Count > 0) Selected.Add(polylines);
             var lines = entities.Filter(typeof(Line), _tr);
