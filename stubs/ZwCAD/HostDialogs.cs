@@ -6,6 +6,9 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using SynchronizationContext = System.Threading.SynchronizationContext;
+using SendOrPostCallback = System.Threading.SendOrPostCallback;
+using Interlocked = System.Threading.Interlocked;
 
 namespace ZwCADHost
 {
@@ -18,17 +21,21 @@ namespace ZwCADHost
     //   a file dialog takes the next line whole: a path (relative to the current folder), or [Cancel].
     // If the next line is not for the dialog (not in [..] form) or the input has ended, the dialog's title and text are
     // printed and it is closed with its default button (MessageBox) or Cancel.
+    // A line's async handler (async void, e.g. a click that awaits a download) runs on after its first await: the dialog's
+    // next line waits until it has finished, as for a handler that runs to its end at once.
     internal static class Dialogs
     {
         const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
         [ThreadStatic] static Timer timer;
-        static Form seen;
+        static Form seen, last;
         static readonly HashSet<Form> busy = new HashSet<Form>();
         static readonly Dictionary<Form, int> closeTries = new Dictionary<Form, int>();
 
         internal static void Install()
         {
             if (timer != null) return;
+            WindowsFormsSynchronizationContext.AutoInstall = false;   // else each new control puts a plain one back
+            SynchronizationContext.SetSynchronizationContext(new Busy(new WindowsFormsSynchronizationContext()));
             timer = new Timer { Interval = 40 };
             timer.Tick += OnTick;
             timer.Start();
@@ -38,7 +45,7 @@ namespace ZwCADHost
         {
             Form top = null;
             foreach (Form f in Application.OpenForms) if (f.Modal && f.Visible && !f.IsDisposed) top = f;
-            if (top == null || busy.Contains(top)) return;
+            if (top == null || busy.Contains(top) || Busy.Ops > 0 && top == last) return;
             if (top != seen) { seen = top; return; }   // one tick for Load/Shown to run
             busy.Add(top);
             top.BeginInvoke(new Action(() =>
@@ -60,7 +67,20 @@ namespace ZwCADHost
             Host.NewLine();
             if (msgBox) { Host.WriteLine("[MessageBox] " + f.Text + ": " + MessageText(f) + " " + line); Click(f, Buttons(f), line.Trim('[', ']')); }
             else if (owner != null) { Host.WriteLine("[" + f.Text + "] " + line); AnswerFileDialog(f, owner, line); }
-            else { Host.WriteLine("[" + f.Text + "] " + line); Apply(f, line); }
+            else { Host.WriteLine("[" + f.Text + "] " + line); last = f; Apply(f, line); }
+        }
+
+        // The host thread's context: counts the async void handlers still running (their builder calls OperationStarted/Completed).
+        sealed class Busy : SynchronizationContext
+        {
+            public static int Ops;
+            readonly SynchronizationContext inner;
+            public Busy(SynchronizationContext inner) { this.inner = inner; }
+            public override void Post(SendOrPostCallback d, object state) => inner.Post(d, state);
+            public override void Send(SendOrPostCallback d, object state) => inner.Send(d, state);
+            public override SynchronizationContext CreateCopy() => this;
+            public override void OperationStarted() => Interlocked.Increment(ref Ops);
+            public override void OperationCompleted() => Interlocked.Decrement(ref Ops);
         }
 
         static string MessageText(Form f) => (string)f.GetType().GetField("msgbox_text", Any)?.GetValue(f) ?? "";

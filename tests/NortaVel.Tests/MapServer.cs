@@ -13,7 +13,7 @@ namespace NortaVel.Tests
     sealed class MapServer : IDisposable
     {
         readonly Process p;
-        readonly string cfg, shipped;
+        readonly string cfg, shipped, temp;
         public readonly string Url;
 
         public MapServer(string serversCfg, string stopAfter = null)
@@ -22,12 +22,14 @@ namespace NortaVel.Tests
             l.Start();
             int port = ((IPEndPoint)l.LocalEndpoint).Port;
             l.Stop();
+            temp = Path.Combine(Path.GetTempPath(), "nortavel-mapserver-" + port);   // serve.sh's folder
             Url = "http://127.0.0.1:" + port + "/cgi-bin/mapserv";
             cfg = Path.Combine(Path.GetDirectoryName(Cad.PluginPath), "Configuration", serversCfg);
             shipped = File.ReadAllText(cfg);
             File.WriteAllText(cfg, Url + "\n");
             p = Process.Start(new ProcessStartInfo("sh", "\"" + Path.Combine(Folder(), "serve.sh") + "\" " + port) { UseShellExecute = false, RedirectStandardError = true });
-            p.ErrorDataReceived += (s, e) => { if (stopAfter != null && e.Data != null && e.Data.Contains(stopAfter)) lock (p) if (!p.HasExited) p.Kill(); };
+            // python logs a request before it forks its CGI: a kill at once may cut that answer, so the kill waits a little
+            p.ErrorDataReceived += (s, e) => { if (stopAfter != null && e.Data != null && e.Data.Contains(stopAfter)) { Thread.Sleep(50); lock (p) if (!p.HasExited) p.Kill(); } };
             p.BeginErrorReadLine();
             for (int i = 0; ; i++)
                 try { using (var c = new TcpClient()) c.Connect(IPAddress.Loopback, port); break; }
@@ -41,6 +43,7 @@ namespace NortaVel.Tests
             lock (p) if (!p.HasExited) p.Kill();
             p.WaitForExit();
             File.WriteAllText(cfg, shipped);
+            if (Directory.Exists(temp)) Directory.Delete(temp, true);
         }
     }
 }

@@ -27,7 +27,7 @@ namespace NortaVel.Tests
         static T Get<T>(string handle, Transaction tr) where T : DBObject => (T)tr.GetObject(Db.GetObjectId(false, new Handle(Convert.ToInt64(handle, 16)), 0), OpenMode.ForRead);
 
         // a new drawing in that coordinate system (ZW_CRS.ActiveCRS)
-        static void NewDrawing(string crs) => Tr(tr =>
+        internal static void NewDrawing(string crs) => Tr(tr =>
         {
             Cad.Host.NewDrawing();
             ZWLibrary.XRecord.Append(tr.GetObject(ZWLibrary.Blocks.ModelSpace(tr), OpenMode.ForWrite), ZW_CRS.ActiveCRS.KEY, crs, tr);

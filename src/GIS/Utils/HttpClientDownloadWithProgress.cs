@@ -53,6 +53,7 @@ namespace GIS.Utils
             long totalBytesRead = 0L;
             long readCount = 0L;
             byte[] buffer = new byte[8192];
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(_destinationFilePath)));
 
             using (FileStream fileStream = new FileStream(_destinationFilePath, FileMode.Create, FileAccess.Write, FileShare.None, 8192, true))
             {

@@ -43,7 +43,7 @@ namespace NortaVel
         public static void Initialize()
 		{
 			_isDisabled = false;
-			string e = Environment.GetEnvironmentVariable(DISABLED_MEM_NAME, EnvironmentVariableTarget.User);
+			string e = Microsoft.Win32.Registry.GetValue(@"HKEY_CURRENT_USER\Environment", DISABLED_MEM_NAME, null) as string;
 			if (!string.IsNullOrEmpty(e)) {
 				if ( e.Equals(DISABLED_MEM_SIGN)) {
 					_isDisabled = true;
@@ -55,7 +55,7 @@ namespace NortaVel
 		{
 			string mem = "";
 			if (_isDisabled) { mem = DISABLED_MEM_SIGN;	}
-            Environment.SetEnvironmentVariable(DISABLED_MEM_NAME, mem, EnvironmentVariableTarget.User);
+            Microsoft.Win32.Registry.SetValue(@"HKEY_CURRENT_USER\Environment", DISABLED_MEM_NAME, mem);
 		}
 
     }

@@ -18,7 +18,6 @@ namespace BDOT500.GUI.Views
             {
                 FeatureBase f = item.Value;
                 string category = f.TypeName + " " + f.Id;
-                _properties.Add(new FeatureProperty(item.Key, f, "gml:id", category, FeatureProperty.Kind.Id));
                 foreach (string name in f.Attributes)
                     _properties.Add(new FeatureProperty(item.Key, f, name, category, FeatureProperty.Kind.Attribute));
                 if (f is IReferencable)
@@ -35,7 +34,7 @@ namespace BDOT500.GUI.Views
 
     public class FeatureProperty : PropertyDescriptor
     {
-        public enum Kind { Id, Attribute, Link, Direction }
+        public enum Kind { Attribute, Link, Direction }
 
         private readonly string _key;
         private readonly FeatureBase _feature;
@@ -50,7 +49,7 @@ namespace BDOT500.GUI.Views
 
         public override Type ComponentType => typeof(FeaturesView);
         public override Type PropertyType => typeof(string);
-        public override bool IsReadOnly => _kind == Kind.Id;
+        public override bool IsReadOnly => false;
         public override bool CanResetValue(object component) => false;
         public override void ResetValue(object component) { }
         public override bool ShouldSerializeValue(object component) => false;
@@ -59,7 +58,6 @@ namespace BDOT500.GUI.Views
         {
             switch (_kind)
             {
-                case Kind.Id: return _feature.Id;
                 case Kind.Link: return ((IReferencable)_feature).Referenced;
                 case Kind.Direction: return _feature.Direction;
                 default: return _feature[_name];

@@ -22,6 +22,7 @@ namespace TORSATOR
 
         public void Draw()
         {
+            Drawers.Clear();
             try
             {
                 importNameSpaces();
@@ -31,6 +32,7 @@ namespace TORSATOR
             finally
             {
                 _tr?.Commit();
+                _tr = null;
             }
         }
 

@@ -91,7 +91,6 @@ namespace WFS
                     {
                         downloader.ProgressChanged += onDownloadingStep;
                         downloader.DownloadCanceled += onCancel;
-                        downloader.DownloadCompleted += onDownloaded;
                         Task task = downloader.StartDownload();
                         task.Wait();
                     }
@@ -115,7 +114,7 @@ namespace WFS
                 else
                     totalFeatures = int.MaxValue;
 
-                int featuresInBatch = batchDoc.Descendants(gml + "member").Count();
+                int featuresInBatch = batchDoc.Descendants(gml + "member").Where(m => m.Element(gml + "FeatureCollection") == null).Count();
 
                 if (featuresInBatch == 0 || featuresInBatch < count)
                 {
@@ -147,13 +146,13 @@ namespace WFS
 
             // Ersten Batch laden als Basis
             XDocument baseDoc = XDocument.Load(batchFiles[0]);
-            List<XElement> allMembers = new List<XElement>(baseDoc.Descendants(gml + "member"));
+            List<XElement> allMembers = new List<XElement>(baseDoc.Descendants(gml + "member").Where(m => m.Element(gml + "FeatureCollection") == null));
 
             // Restliche Batches durchgehen und deren Features hinzufügen
             for (int i = 1; i < batchFiles.Count; i++)
             {
                 XDocument batchDoc = XDocument.Load(batchFiles[i]);
-                allMembers.AddRange(batchDoc.Descendants(gml + "member"));
+                allMembers.AddRange(batchDoc.Descendants(gml + "member").Where(m => m.Element(gml + "FeatureCollection") == null));
             }
 
             // Entferne alle vorhandenen <member> aus der Basis-Datei

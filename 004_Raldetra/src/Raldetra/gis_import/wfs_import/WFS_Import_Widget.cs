@@ -266,6 +266,7 @@ namespace WFS
             if (!cts.IsCancellationRequested)
             {
                 draw();
+                drawn?.Invoke();
             }
             else
             {
