@@ -76,7 +76,12 @@ namespace ZwCADHost
             public static int Ops;
             readonly SynchronizationContext inner;
             public Busy(SynchronizationContext inner) { this.inner = inner; }
-            public override void Post(SendOrPostCallback d, object state) => inner.Post(d, state);
+            // an async handler's exception comes back here: printed as a command's error, and the dialog goes on
+            public override void Post(SendOrPostCallback d, object state) => inner.Post(s =>
+            {
+                try { d(s); }
+                catch (System.Exception e) { Host.PrintException("Command " + ZwSoft.ZwCAD.ApplicationServices.Core.Application.GetSystemVariable("CMDNAMES"), e); }
+            }, state);
             public override void Send(SendOrPostCallback d, object state) => inner.Send(d, state);
             public override SynchronizationContext CreateCopy() => this;
             public override void OperationStarted() => Interlocked.Increment(ref Ops);

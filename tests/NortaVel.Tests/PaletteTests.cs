@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using DotSpatial.Projections;
 using Xunit;
@@ -54,14 +55,15 @@ namespace NortaVel.Tests
         static string Tree() => Cad.Host.Invoke(() => string.Join("|", Nodes(All(Tab("GML")).OfType<TreeView>().Single().Nodes, 0)));
         static IEnumerable<string> Nodes(TreeNodeCollection n, int d) => n.Cast<TreeNode>().SelectMany(t => new[] { d + t.Text }.Concat(Nodes(t.Nodes, d + 1)));
 
-        // as a user: picks the row, types the value in its box, presses Enter
-        static void Edit(string label, string value) => Cad.Host.Invoke(() =>
+        // as a user: picks the row, types the value in its box, presses Enter: its key message is posted (Mono's XplatUI.PostMessage,
+        // as Windows' PostMessage) and the host's message loop delivers it
+        static void Edit(string label, string value) => Cad.Host.Run(() =>
         {
             Items(Root()).Single(i => i.Label == label).Select();
             var box = All(Grid).OfType<TextBox>().Single();
             box.Text = value;
-            var enter = Message.Create(box.Handle, 0x100, (IntPtr)Keys.Enter, IntPtr.Zero);   // WM_KEYDOWN
-            box.PreProcessMessage(ref enter);
+            var post = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUI").GetMethods(BindingFlags.Static | BindingFlags.NonPublic).Single(m => m.Name == "PostMessage" && m.GetParameters().Length == 4);
+            post.Invoke(null, new[] { box.Handle, Enum.ToObject(post.GetParameters()[1].ParameterType, 0x100), (IntPtr)Keys.Enter, IntPtr.Zero });   // WM_KEYDOWN
         });
 
         // as a user: picks the row and clicks its "..." button; the prompts take the lines
