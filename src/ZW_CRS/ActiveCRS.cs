@@ -33,6 +33,17 @@ namespace ZW_CRS
                     return ProjectionInfo.FromEpsgCode(code);
                 return ProjectionInfo.FromEsriString(text);
             }
+            set
+            {
+                var doc = Application.DocumentManager.MdiActiveDocument;
+                using (var tr = doc.Database.TransactionManager.StartTransaction())
+                {
+                    var ms = tr.GetObject(Blocks.ModelSpace(tr), OpenMode.ForWrite);
+                    XRecord.Remove(ms, KEY, tr);
+                    XRecord.Append(ms, KEY, value.AuthorityCode > 0 ? "EPSG:" + value.AuthorityCode : value.ToEsriString(), tr);
+                    tr.Commit();
+                }
+            }
         }
     }
 }

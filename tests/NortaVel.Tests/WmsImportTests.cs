@@ -58,8 +58,9 @@ namespace NortaVel.Tests
             {
                 NewDrawing("EPSG:2180");
                 string triangle = Add(Poly(500200, 500200, 500800, 500200, 500500, 500700));
-                string u = server.Url, output = Cad.Host.Run("WMS_Import", "[servers_list]=" + u, "[data_tree]=" + u + "/Działki", "[data_tree]=" + u + "/Drogi",
+                string u = server.Url, output = Cad.Host.Run("WMS_Import", "[servers_list]=" + u, "[Insert_btn]", "[InsertArea_btn]", "[data_tree]=" + u + "/Działki", "[data_tree]=" + u + "/Drogi",
                     "[Insert_btn]", "500100,500100", "500900,500700", "[OK]", "[InsertArea_btn]", triangle, "[Close_btn]");
+                Assert.Equal(3, output.Replace("\r", "").Split(new[] { "Layers invalid: \n" }, StringSplitOptions.None).Length);   // no layer: nothing asked
                 Assert.Contains("REQUEST=GetMap&VERSION=1.3.0&FORMAT=image/png&WIDTH=2048&HEIGHT=1536&TRANSPARENT=TRUE&LAYERS=dzialki,drogi&CRS=EPSG:2180&BBOX=500100,500100,500700,500900", output);
                 Assert.Contains("[MessageBox] : WMS import complete", output);
                 var images = Images();
@@ -95,6 +96,8 @@ namespace NortaVel.Tests
                 string poly = Add(Poly(xy));
                 string output = Cad.Host.Run("WMS_Import", "[servers_list]=" + server.Url, "[crc_list]=PUWG 1992", "[OK]", "[Close_btn]");
                 Assert.Contains("Drawing converted from EPSG:3857 to PUWG 1992", output);
+                Assert.Equal(2180, Cad.Host.Invoke(() => ZW_CRS.ActiveCRS.CRS.AuthorityCode));
+                Assert.DoesNotContain("Drawing converted", Cad.Host.Run("WMS_Import", "[servers_list]=" + server.Url, "[crc_list]=PUWG 1992", "[OK]", "[Close_btn]"));   // served now
                 Reproject.ReprojectPoints(xy, null, ProjectionInfo.FromEpsgCode(3857), ProjectionInfo.FromEpsgCode(2180), 0, 3);
                 string P(double x, double y) => Math.Round(x, 3) + "," + Math.Round(y, 3);
                 Assert.Equal(string.Join(" ", new[] { 0, 2, 4, 0, 2, 4 }.Select(i => P(xy[i], xy[i + 1]))), Tr(tr =>

@@ -43,6 +43,7 @@ namespace NortaVel
             ZwSoft.ZwCAD.Runtime.ErrorStatus e = base.Init();
             if (e != ZwSoft.ZwCAD.Runtime.ErrorStatus.OK) return e;
             Projections prjns = GIS.CRC.NamedProjections.Read(NortaVelApp.NamedProjectionsPath);
+            System.IO.Directory.CreateDirectory(mapsPath);
             WMS_Import_dlg d = new TORSATOR.WMS.ZWWMS_Import_Form(new WMS.WMS_Text(), servers,
                                     mapsPath, prjns, ZW_CRS.ActiveCRS.CRS, sizes, ZWMS.ZWMS_Module.Log, mem);
             d.ShowDialog();

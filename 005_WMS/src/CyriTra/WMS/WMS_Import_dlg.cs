@@ -158,7 +158,8 @@ namespace WMS.Dialogs
         }
         protected virtual void Insert_Click(object sender, EventArgs e)
         {
-            this.Insert();
+            if (validateForInsertMap())
+                this.Insert();
         }
         protected virtual WMS_Importer NewImporter() => new WMS_Importer(SelectedParams(), MapsLocalization, _imageSizes, log);
         protected virtual Boolean Insert()
@@ -275,7 +276,8 @@ namespace WMS.Dialogs
         }
         private void InsertArea_btn_Click(object sender, EventArgs e)
         {
-            this.InsertInRange();
+            if (validateForInsertMap())
+                this.InsertInRange();
         }
         protected virtual void InsertInRange() { }
         protected override void DisableDrawButtons()

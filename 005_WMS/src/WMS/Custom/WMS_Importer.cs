@@ -80,6 +80,8 @@ namespace WMS
                 _log.Exception(ex);
                 Result = Status.Failed;
             }
+            if (Result != Status.OK && map != null)
+                File.Delete(map.RasterPath);
         }
     }
 }

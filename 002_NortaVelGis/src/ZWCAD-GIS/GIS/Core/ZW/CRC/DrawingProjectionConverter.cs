@@ -22,5 +22,12 @@ namespace TORSATOR
         }
 
         public override ObjectIdCollection ObjectsToConvert { get =>  SSGet.All();  }
+
+        // the drawing is in Target now: its record (ZW_CRS.ActiveCRS) says so
+        public override void Convert()
+        {
+            base.Convert();
+            ZW_CRS.ActiveCRS.CRS = Target;
+        }
     }
 }

@@ -32,7 +32,7 @@ namespace TORSATOR
 
 		public virtual ObjectIdCollection ObjectsToConvert { get => _items; }
 
-		public void Convert()
+		public virtual void Convert()
 		{
 			if (ObjectsToConvert == null)
                 return;
