@@ -5,10 +5,6 @@ namespace GIS
     public class Gis_Texts : Library.ITextProvider
     {
         static ResourceManager ResourceManager { get { return EVBERO.Properties.Resources.ResourceManager; } }
-        public static string Get(string ID)
-        {
-            return new Gis_Texts().get(ID);
-        }
         public string get(string ID)
         {
             string s = ResourceManager.GetString(ID);

@@ -5,6 +5,5 @@ namespace ZWLibrary
     // Picks from a set of entities those of one kind.
     public interface IFilterable
     {
-        ObjectIdCollection Filter();
     }
 }

@@ -3,14 +3,8 @@
 global using IGeometry = NetTopologySuite.Geometries.Geometry;
 global using IPoint = NetTopologySuite.Geometries.Point;
 global using ILineString = NetTopologySuite.Geometries.LineString;
-global using ILinearRing = NetTopologySuite.Geometries.LinearRing;
-global using IPolygon = NetTopologySuite.Geometries.Polygon;
-global using IMultiPolygon = NetTopologySuite.Geometries.MultiPolygon;
-global using IGeometryCollection = NetTopologySuite.Geometries.GeometryCollection;
-global using IGeometryFactory = NetTopologySuite.Geometries.GeometryFactory;
 global using Coordinate = NetTopologySuite.Geometries.Coordinate;
 global using CoordinateZ = NetTopologySuite.Geometries.CoordinateZ;
-global using Envelope = NetTopologySuite.Geometries.Envelope;
 
 namespace GeoAPI.Geometries { internal static class GeoApiNamespacePlaceholder { } }
 namespace GeoAPI.Operation { internal static class GeoApiOperationNamespacePlaceholder { } }

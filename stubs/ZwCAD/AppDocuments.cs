@@ -58,8 +58,6 @@ namespace ZwSoft.ZwCAD.ApplicationServices
     public static partial class Application
     {
         public static DocumentCollection DocumentManager => Core.Application.DocumentManager;
-        public static object GetSystemVariable(string name) => Core.Application.GetSystemVariable(name);
-        public static void SetSystemVariable(string name, object value) => Core.Application.SetSystemVariable(name, value);
     }
 
     public delegate void DocumentCollectionEventHandler(object sender, DocumentCollectionEventArgs e);

@@ -3,9 +3,9 @@ using System;
 
 namespace ZwSoft.ZwCAD.Colors
 {
-    public enum ColorMethod { ByLayer = 192, ByBlock = 193, ByColor = 194, ByAci = 195, ByPen = 196, Foreground = 197, LayerOff = 198, LayerFrozen = 199, None = 200 }
+    public enum ColorMethod { ByLayer = 192, ByBlock = 193, ByColor = 194, ByAci = 195 }
 
-    public enum TransparencyMethod { ByLayer = 0, ByBlock = 1, ByAlpha = 2, ErrorValue = 8 }
+    public enum TransparencyMethod { ByLayer = 0, ByAlpha = 2 }
 
     [Serializable]
     public sealed partial class Color : IEquatable<Color>
@@ -30,7 +30,6 @@ namespace ZwSoft.ZwCAD.Colors
 
         public bool IsByLayer => ColorMethod == ColorMethod.ByLayer;
         public bool IsByBlock => ColorMethod == ColorMethod.ByBlock;
-        public bool IsByAci => ColorMethod == ColorMethod.ByAci;
         public bool IsByColor => ColorMethod == ColorMethod.ByColor;
         public short ColorIndex => ColorMethod == ColorMethod.ByColor ? NearestAci(r, g, b) : aci;
         public byte Red => ColorValue.R;
@@ -90,14 +89,9 @@ namespace ZwSoft.ZwCAD.Colors
     public partial struct Transparency
     {
         public Transparency(byte alpha) { Alpha = alpha; TransparencyMethod = TransparencyMethod.ByAlpha; }
-        public Transparency(TransparencyMethod transparencyMethod) { Alpha = 255; TransparencyMethod = transparencyMethod; }
         public byte Alpha { get; }
         public TransparencyMethod TransparencyMethod { get; }
         public bool IsByAlpha => TransparencyMethod == TransparencyMethod.ByAlpha;
-        public bool IsByLayer => TransparencyMethod == TransparencyMethod.ByLayer;
-        public bool IsByBlock => TransparencyMethod == TransparencyMethod.ByBlock;
-        public bool IsClear => IsByAlpha && Alpha == 0;
-        public bool IsSolid => IsByAlpha && Alpha == 255;
         public override string ToString() => IsByAlpha ? Alpha.ToString() : TransparencyMethod.ToString();
     }
 }

@@ -12,13 +12,11 @@ namespace ZwSoft.ZwCAD.DatabaseServices
     public partial class Database
     {
         public void ReadDwgFile(string fileName, FileOpenMode mode, bool allowCPConversion, string password) => ReadDwg(fileName);
-        public void ReadDwgFile(string fileName, FileShare shareOption, bool allowCPConversion, string password) => ReadDwg(fileName);
         void ReadDwg(string fileName)
         {
             if (string.IsNullOrEmpty(fileName) || !File.Exists(fileName)) throw new RtException(ErrorStatus.FileNotFound, fileName);
             Filename = Path.GetFullPath(fileName);
         }
-        public void CloseInput(bool closeFile) { }
 
         // Moves 'nu' into the place (handle, owner) of 'old', which leaves the database.
         internal void Swap(DBObject old, DBObject nu)
@@ -51,21 +49,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
             var ids = new ObjectIdCollection(((BlockTableRecord)dataBase.ModelSpaceId.Obj).LiveEntities.Select(e => e.ObjectId).ToArray());
             WblockCloneObjects(ids, btr.ObjectId, new IdMapping(), DuplicateRecordCloning.Ignore, false);
             return btr.ObjectId;
-        }
-        public ObjectId Insert(string sourceBlockName, string destinationBlockName, Database dataBase, bool preserveSourceDatabase)
-        {
-            var src = dataBase.BlockTableObj[sourceBlockName];
-            var ids = new ObjectIdCollection(((BlockTableRecord)src.Obj).LiveEntities.Select(e => e.ObjectId).ToArray());
-            var btr = new BlockTableRecord { Name = destinationBlockName, Origin = ((BlockTableRecord)src.Obj).Origin }; BlockTableObj.Add(btr);
-            WblockCloneObjects(ids, btr.ObjectId, new IdMapping(), DuplicateRecordCloning.Ignore, false);
-            return btr.ObjectId;
-        }
-        public void Insert(Matrix3d transform, Database fromDatabase, bool preserveSourceDatabase)
-        {
-            var map = new IdMapping();
-            var ids = new ObjectIdCollection(((BlockTableRecord)fromDatabase.ModelSpaceId.Obj).LiveEntities.Select(e => e.ObjectId).ToArray());
-            WblockCloneObjects(ids, ModelSpaceId, map, DuplicateRecordCloning.Ignore, false);
-            foreach (ObjectId i in ids) (map[i].Value.Obj as Entity)?.TransformBy(transform);
         }
     }
 

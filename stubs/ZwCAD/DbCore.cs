@@ -19,8 +19,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
         public Handle(long value) { Value = value; }
         public long Value { get; }
         public int CompareTo(Handle other) => Value.CompareTo(other.Value);
-        public static bool operator ==(Handle a, Handle b) => a.Value == b.Value;
-        public static bool operator !=(Handle a, Handle b) => a.Value != b.Value;
         public override bool Equals(object o) => o is Handle h && h.Value == Value;
         public override int GetHashCode() => Value.GetHashCode();
         public override string ToString() => Value.ToString("X");
@@ -37,13 +35,8 @@ namespace ZwSoft.ZwCAD.DatabaseServices
         internal DBObject Obj => db?.Find(h);
         public bool IsValid => Obj != null;
         public bool IsErased => Obj?.IsErased ?? false;
-        public bool IsEffectivelyErased => Obj == null || Obj.IsErased;
-        public bool IsResident => IsValid;
-        public bool IsWellBehaved => IsValid;
         public Handle Handle => new Handle(h);
         public Database Database => db;
-        public Database OriginalDatabase => db;
-        public long OldIdPtr => h;
         public RXClass ObjectClass => Obj == null ? null : RXObject.GetClass(Obj.GetType());
         public DBObject GetObject(OpenMode mode) => GetObject(mode, false, false);
         public DBObject GetObject(OpenMode mode, bool openErased) => GetObject(mode, openErased, false);
@@ -56,8 +49,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
         public int CompareTo(ObjectId other) => h.CompareTo(other.h);
         public static bool operator ==(ObjectId a, ObjectId b) => a.db == b.db && a.h == b.h;
         public static bool operator !=(ObjectId a, ObjectId b) => !(a == b);
-        public static bool operator <(ObjectId a, ObjectId b) => a.h < b.h;
-        public static bool operator >(ObjectId a, ObjectId b) => a.h > b.h;
         public override bool Equals(object o) => o is ObjectId i && i == this;
         public override int GetHashCode() => h.GetHashCode();
         public override string ToString() => "(" + h + ")";
@@ -118,16 +109,7 @@ namespace ZwSoft.ZwCAD.DatabaseServices
         protected internal TransactionManager(Database database) { Db = database; }
         internal Database Db { get; }
         public virtual Transaction StartTransaction() => Db.Begin();
-        public virtual Transaction StartOpenCloseTransaction() => Db.Begin();
         public Transaction TopTransaction => Db.Top;
-        public int NumberOfActiveTransactions => Db.transactions.Count;
-        public DBObject GetObject(ObjectId id, OpenMode mode) => GetObject(id, mode, false, false);
-        public DBObject GetObject(ObjectId id, OpenMode mode, bool openErased) => GetObject(id, mode, openErased, false);
-        public DBObject GetObject(ObjectId id, OpenMode mode, bool openErased, bool forceOpenOnLockedLayer) => (Db.Top ?? throw new RtException(ErrorStatus.InvalidOpenState, "no active transaction")).GetObject(id, mode, openErased);
-        public void AddNewlyCreatedDBObject(DBObject obj, bool createIt) => Db.Top?.AddNewlyCreatedDBObject(obj, createIt);
-        public void QueueForGraphicsFlush() { }
-        public void FlushGraphics() { }
-        public void EnableGraphicsFlush(bool doEnable) { }
     }
 
     // Records what a transaction did so that Abort (or Dispose without Commit) can undo it.
@@ -209,9 +191,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
         public Database Database => db;
         public bool IsErased => erased;
         public bool IsWriteEnabled => writeEnabled;
-        public bool IsReadEnabled => true;
-        public bool IsNewObject => db == null;
-        public bool IsPersistent => db != null;
         public ObjectId ExtensionDictionary => db == null || extDict == 0 || db.Find(extDict) == null ? ObjectId.Null : new ObjectId(db, extDict);
 
         public void CreateExtensionDictionary()
@@ -220,14 +199,9 @@ namespace ZwSoft.ZwCAD.DatabaseServices
             if (db == null) throw new RtException(ErrorStatus.NotInDatabase);
             extDict = db.AddObject(new DBDictionary(), this).h;
         }
-        public void ReleaseExtensionDictionary() { var d = ExtensionDictionary; if (!d.IsNull) { d.Obj.Erase(); extDict = 0; } }
 
         public void UpgradeOpen() { if (!writeEnabled) { if (db?.Top != null) db.Top.NoteOpened(this, true); writeEnabled = true; } }
         public void DowngradeOpen() { writeEnabled = false; }
-        public void UpgradeFromNotify() { }
-        public void DowngradeToNotify(bool wasWritable) { }
-        public void Close() { writeEnabled = false; }
-        public void Cancel() { writeEnabled = false; }
 
         public void Erase() => Erase(true);
         public void Erase(bool erasing)
@@ -282,7 +256,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 
         public ObjectIdCollection GetPersistentReactorIds() => new ObjectIdCollection(reactors.Where(r => r.IsValid).ToArray());
         public void AddPersistentReactor(ObjectId id) { if (!reactors.Contains(id)) reactors.Add(id); }
-        public void RemovePersistentReactor(ObjectId id) { reactors.Remove(id); }
 
         // A member-wise copy that belongs to no database (lists copied, extension dictionary and reactors dropped).
         public override object Clone()
@@ -297,7 +270,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
         internal virtual void OnCloned(DBObject source) { }
         internal virtual void OnAdded() { }
         internal virtual void OnForgotten() { }
-        internal virtual IEnumerable<DBObject> Owned() { var d = ExtensionDictionary; if (!d.IsNull) yield return d.Obj; }
         public override string ToString() => GetType().FullName;
     }
 
@@ -387,12 +359,10 @@ namespace ZwSoft.ZwCAD.DatabaseServices
         public TransactionManager TransactionManager { get; }
         public event ObjectErasedEventHandler ObjectErased;
         public string Filename { get; internal set; } = "";
-        public string OriginalFileName => Filename;
 
         internal Transaction Top => transactions.Count == 0 ? null : transactions[transactions.Count - 1];
         internal Transaction Begin() { var t = new Transaction(this, Top); transactions.Add(t); return t; }
         internal DBObject Find(long h) => objects.TryGetValue(h, out var o) ? o : null;
-        internal IEnumerable<DBObject> AllObjects => objects.Values;
         internal void RaiseErased(DBObject o, bool erased) => ObjectErased?.Invoke(this, new ObjectErasedEventArgs(o, erased));
 
         internal ObjectId AddObject(DBObject o, DBObject ownerObject)
@@ -461,9 +431,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
         internal ObjectId PaperSpaceId => BlockTableObj[BlockTableRecord.PaperSpace];
         public ObjectId CurrentSpaceId => TileMode ? ModelSpaceId : PaperSpaceId;
         public ObjectId LayerZero => ((LayerTable)Find(layerTable))["0"];
-        public ObjectId ContinuousLinetype => ((LinetypeTable)Find(linetypeTable))["Continuous"];
-        public ObjectId ByLayerLinetype => ((LinetypeTable)Find(linetypeTable))["ByLayer"];
-        public ObjectId ByBlockLinetype => ((LinetypeTable)Find(linetypeTable))["ByBlock"];
         public ObjectId Clayer { get; set; }
         public ObjectId Textstyle { get; set; }
         public ObjectId Tablestyle { get; set; }
@@ -471,10 +438,8 @@ namespace ZwSoft.ZwCAD.DatabaseServices
         public bool TileMode { get; set; } = true;
         public double Elevation { get; set; }
         public double Pelevation { get; set; }
-        public Point3d Ucsorg { get; set; } = Point3d.Origin;
         public Vector3d Ucsxdir { get; set; } = Vector3d.XAxis;
         public Vector3d Ucsydir { get; set; } = Vector3d.YAxis;
-        public Point3d Pucsorg { get; set; } = Point3d.Origin;
         public Vector3d Pucsxdir { get; set; } = Vector3d.XAxis;
         public Vector3d Pucsydir { get; set; } = Vector3d.YAxis;
         public Point3d Extmin => SpaceExtents(ModelSpaceId).MinPoint;

@@ -77,9 +77,6 @@ namespace ZwSoft.ZwCAD.EditorInput
         public PromptResult GetKeywords(PromptKeywordOptions options)
             => Ask(options, options.AllowNone, options.AllowArbitraryInput, s => null, (s, t) => new PromptResult(s, t), "Invalid option keyword.");
 
-        public PromptResult GetString(PromptStringOptions options)
-            => Ask(options, true, false, s => new PromptResult(PromptStatus.OK, options.AllowSpaces ? s : s.Split(' ')[0]), (s, t) => new PromptResult(s, t), "");
-
         public PromptDoubleResult GetDouble(PromptDoubleOptions options)
             => (PromptDoubleResult)Ask(options, options.AllowNone, false, s =>
                 double.TryParse(s, NumberStyles.Float, Inv, out var v) ? new PromptDoubleResult(PromptStatus.OK, v) : null,

@@ -8,16 +8,15 @@ using ZwSoft.ZwCAD.Geometry;
 
 namespace ZwSoft.ZwCAD.EditorInput
 {
-    public enum PromptStatus { None = 5000, Modeless = 5027, Other = 5028, OK = 5100, Keyword = -5005, Cancel = -5002, Error = -5001 }
+    public enum PromptStatus { None = 5000, OK = 5100, Keyword = -5005, Cancel = -5002, Error = -5001 }
 
     public enum SamplerStatus { OK = 0, NoChange = 1, Cancel = 2 }
 
     [Flags]
     public enum UserInputControls
     {
-        GovernedByOrthoMode = 1, NullResponseAccepted = 2, DontEchoCancelForCtrlC = 4, DontUpdateLastPoint = 8, NoDwgLimitsChecking = 16,
-        NoZeroResponseAccepted = 32, NoNegativeResponseAccepted = 64, Accept3dCoordinates = 128, AcceptMouseUpAsPoint = 256,
-        AnyBlankTerminatesInput = 512, InitialBlankTerminatesInput = 1024, AcceptOtherInputString = 2048,
+        GovernedByOrthoMode = 1, NullResponseAccepted = 2,
+        NoZeroResponseAccepted = 32,
     }
 
     public partial class Keyword
@@ -35,7 +34,6 @@ namespace ZwSoft.ZwCAD.EditorInput
         public void Add(string globalName, string localName, string displayName) => list.Add(new Keyword(globalName, localName, displayName));
         public void Clear() => list.Clear();
         public int Count => list.Count;
-        public Keyword this[int i] => list[i];
         public string Default { get; set; }
         public string GetDisplayString(bool showNoDefault) => string.Join("/", list.Select(k => k.DisplayName));
         public IEnumerator GetEnumerator() => list.GetEnumerator();
@@ -82,15 +80,6 @@ namespace ZwSoft.ZwCAD.EditorInput
         public PromptKeywordOptions(string messageAndKeywords, string globalKeywords) : base(messageAndKeywords) { SetMessageAndKeywords(messageAndKeywords, globalKeywords); }
         public bool AllowNone { get; set; }
         public bool AllowArbitraryInput { get; set; }
-    }
-
-    public partial class PromptStringOptions : PromptOptions
-    {
-        public PromptStringOptions(string message) : base(message) { }
-        public bool AllowSpaces { get; set; }
-        public string DefaultValue { get; set; } = "";
-        public bool UseDefaultValue { get; set; }
-        internal override string DefaultText => UseDefaultValue ? DefaultValue : null;
     }
 
     public abstract partial class PromptNumericalOptions : PromptOptions

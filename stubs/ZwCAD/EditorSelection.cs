@@ -125,10 +125,8 @@ namespace ZwSoft.ZwCAD.EditorInput
             Document.OnImpliedSelectionChanged();
         }
 
-        public void SetImpliedSelection(SelectionSet selectionSet) => SetImpliedSelection(selectionSet?.GetObjectIds());
 
         public PromptSelectionResult GetSelection() => GetSelection(new PromptSelectionOptions(), null);
-        public PromptSelectionResult GetSelection(SelectionFilter filter) => GetSelection(new PromptSelectionOptions(), filter);
         public PromptSelectionResult GetSelection(PromptSelectionOptions options) => GetSelection(options, null);
 
         // The next line: handles separated by spaces, or ALL, or "C x1,y1 x2,y2" (crossing window),
@@ -164,7 +162,6 @@ namespace ZwSoft.ZwCAD.EditorInput
 
         public PromptSelectionResult SelectAll() => Result(Collect(null, null, false));
         public PromptSelectionResult SelectAll(SelectionFilter filter) => Result(Collect(filter, null, false));
-        public PromptSelectionResult SelectCrossingWindow(Point3d pt1, Point3d pt2) => SelectCrossingWindow(pt1, pt2, null);
         public PromptSelectionResult SelectCrossingWindow(Point3d pt1, Point3d pt2, SelectionFilter filter) => Result(Collect(filter, Rect(pt1, pt2), false));
         public PromptSelectionResult SelectCrossingPolygon(Point3dCollection polygon) => SelectCrossingPolygon(polygon, null);
         public PromptSelectionResult SelectCrossingPolygon(Point3dCollection polygon, SelectionFilter filter) => Result(Collect(filter, polygon.Cast<Point3d>().ToList(), false));

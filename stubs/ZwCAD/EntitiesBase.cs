@@ -11,16 +11,13 @@ using RtException = ZwSoft.ZwCAD.Runtime.Exception;
 namespace ZwSoft.ZwCAD.DatabaseServices
 {
     public enum Intersect { OnBothOperands = 0, ExtendThis = 1, ExtendArgument = 2, ExtendBoth = 3 }
-    public enum LineWeight { ByLayer = -1, ByBlock = -2, ByLineWeightDefault = -3, LineWeight000 = 0, LineWeight005 = 5, LineWeight009 = 9, LineWeight013 = 13, LineWeight015 = 15, LineWeight018 = 18, LineWeight020 = 20, LineWeight025 = 25, LineWeight030 = 30, LineWeight035 = 35, LineWeight040 = 40, LineWeight050 = 50, LineWeight053 = 53, LineWeight060 = 60, LineWeight070 = 70, LineWeight080 = 80, LineWeight090 = 90, LineWeight100 = 100, LineWeight106 = 106, LineWeight120 = 120, LineWeight140 = 140, LineWeight158 = 158, LineWeight200 = 200, LineWeight211 = 211 }
+    public enum LineWeight { ByLayer = -1 }
 
     public partial class HyperLink
     {
         public HyperLink() { }
         public string Name { get; set; } = "";
-        public string Description { get; set; } = "";
         public string SubLocation { get; set; } = "";
-        public string DisplayString => string.IsNullOrEmpty(Description) ? Name : Description;
-        public int Flags { get; set; }
     }
 
     public partial class HyperLinkCollection : System.Collections.ObjectModel.Collection<HyperLink>, IDisposable
@@ -52,17 +49,7 @@ namespace ZwSoft.ZwCAD.DatabaseServices
                 layer = t == null ? value : ((SymbolTableRecord)t[value].Obj).Name;
             }
         }
-        public ObjectId LayerId
-        {
-            get { var t = Db == null ? null : Table(Db, Db.LayerTableId); return t != null && t.Has(layer) ? t[layer] : ObjectId.Null; }
-            set { layer = ((LayerTableRecord)value.GetObject(OpenMode.ForRead)).Name; }
-        }
         public string Linetype { get => linetype; set => linetype = value; }
-        public ObjectId LinetypeId
-        {
-            get { var t = Db == null ? null : Table(Db, Db.LinetypeTableId); return t != null && t.Has(linetype) ? t[linetype] : ObjectId.Null; }
-            set { linetype = ((LinetypeTableRecord)value.GetObject(OpenMode.ForRead)).Name; }
-        }
         public double LinetypeScale { get => linetypeScale; set => linetypeScale = value; }
         public LineWeight LineWeight { get => lineWeight; set => lineWeight = value; }
         public Color Color { get => Copy(color); set => color = Copy(value); }
@@ -70,9 +57,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
         public bool Visible { get => visible; set => visible = value; }
         public Transparency Transparency { get => transparency; set => transparency = value; }
         public HyperLinkCollection Hyperlinks => hyperlinks;
-        public ObjectId BlockId => OwnerId;
-        public string BlockName => (OwnerId.Obj as BlockTableRecord)?.Name ?? "";
-        public bool IsPlanar => true;
 
         public void SetDatabaseDefaults() => SetDatabaseDefaults(Db);
         public void SetDatabaseDefaults(Database database)
@@ -91,14 +75,8 @@ namespace ZwSoft.ZwCAD.DatabaseServices
         internal virtual Extents3d Extents() => throw new RtException(ErrorStatus.NullExtents);
         public Extents3d GeometricExtents { get { var e = Extents(); if (e.IsEmpty) throw new RtException(ErrorStatus.NullExtents); return e; } }
         public Extents3d GeomExtents => GeometricExtents;
-        public Extents3d? Bounds { get { try { return GeometricExtents; } catch (RtException) { return null; } } }
         public virtual void TransformBy(Matrix3d transform) => throw new RtException(ErrorStatus.NotImplementedYet, GetType().Name + ".TransformBy");
-        public Entity GetTransformedCopy(Matrix3d transform) { var c = (Entity)Clone(); c.TransformBy(transform); return c; }
         public virtual void Explode(DBObjectCollection entitySet) => throw new RtException(ErrorStatus.NotApplicable, GetType().Name + " cannot be exploded");
-        public void Highlight() { }
-        public void Unhighlight() { }
-        public void RecordGraphicsModified(bool setModified) { }
-        public void Draw() { }
 
         public void IntersectWith(Entity entityPointer, Intersect intersectType, Point3dCollection points, IntPtr thisGraphicSystemMarker, IntPtr otherGraphicSystemMarker)
             => IntersectWith(entityPointer, intersectType, null, points, thisGraphicSystemMarker, otherGraphicSystemMarker);
@@ -302,11 +280,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
                 var p = new Point3d(c.X + r * Math.Cos(k * Math.PI / 2), c.Y + r * Math.Sin(k * Math.PI / 2), c.Z);
                 if (Frac(p) <= 1) e.AddPoint(p);
             }
-        }
-        public Seg Transform(Matrix3d m)
-        {
-            var x = m * Vector3d.XAxis; var y = m * Vector3d.YAxis;
-            return new Seg(m * A, m * B, x.X * y.Y - x.Y * y.X < 0 ? -Bulge : Bulge);
         }
         public Seg? Offset(double d)
         {

@@ -12,14 +12,10 @@ namespace ZwSoft.ZwCAD.DatabaseServices
     public partial class Line : Curve
     {
         internal Point3d start, end;
-        public Line() { }
         public Line(Point3d pointer1, Point3d pointer2) { start = pointer1; end = pointer2; }
         public override Point3d StartPoint { get => start; set => start = value; }
         public override Point3d EndPoint { get => end; set => end = value; }
         public double Length => start.DistanceTo(end);
-        public Vector3d Delta => end - start;
-        public double Angle { get { double a = Math.Atan2(end.Y - start.Y, end.X - start.X); return a < 0 ? a + 2 * Math.PI : a; } }
-        public double Thickness { get; set; }
         internal override List<Seg> Segs() => new List<Seg> { new Seg(start, end, 0) };
         internal override double P2S(double p) => Length == 0 ? 0 : p / Length;
         internal override double S2P(double s) => s * Length;
@@ -36,16 +32,12 @@ namespace ZwSoft.ZwCAD.DatabaseServices
     public partial class Arc : Curve
     {
         internal Point3d center; internal double radius, startAngle, endAngle;
-        public Arc() { }
         public Arc(Point3d center, double radius, double startAngle, double endAngle) { this.center = center; this.radius = radius; this.startAngle = startAngle; this.endAngle = endAngle; }
-        public Arc(Point3d center, Vector3d normal, double radius, double startAngle, double endAngle) : this(center, radius, startAngle, endAngle) { }
         public Point3d Center { get => center; set => center = value; }
         public double Radius { get => radius; set => radius = value; }
         public double StartAngle { get => startAngle; set => startAngle = value; }
         public double EndAngle { get => endAngle; set => endAngle = value; }
         public double TotalAngle { get { double s = (endAngle - startAngle) % (2 * Math.PI); return s <= 1e-12 ? s + 2 * Math.PI : s; } }
-        public double Length => radius * TotalAngle;
-        public double Thickness { get; set; }
         int Pieces => TotalAngle > Math.PI + 1e-9 ? 2 : 1;
         internal Point3d At(double a) => new Point3d(center.X + radius * Math.Cos(a), center.Y + radius * Math.Sin(a), center.Z);
         internal override List<Seg> Segs()
@@ -77,13 +69,9 @@ namespace ZwSoft.ZwCAD.DatabaseServices
     public partial class Circle : Curve
     {
         internal Point3d center; internal double radius;
-        public Circle() { }
         public Circle(Point3d center, Vector3d normal, double radius) { this.center = center; this.radius = radius; }
         public Point3d Center { get => center; set => center = value; }
         public double Radius { get => radius; set => radius = value; }
-        public double Diameter { get => 2 * radius; set => radius = value / 2; }
-        public double Circumference { get => 2 * Math.PI * radius; set => radius = value / (2 * Math.PI); }
-        public double Thickness { get; set; }
         public override bool Closed => true;
         internal override List<Seg> Segs()
         {
@@ -106,17 +94,9 @@ namespace ZwSoft.ZwCAD.DatabaseServices
     {
         internal Point3d center; internal Vector3d majorAxis = Vector3d.XAxis, normal = Vector3d.ZAxis; internal double ratio = 1, startAngle, endAngle = 2 * Math.PI;
         const int N = 96;
-        public Ellipse() { }
-        public Ellipse(Point3d center, Vector3d unitNormal, Vector3d majorAxis, double radiusRatio, double startAngle, double endAngle)
-        { this.center = center; normal = unitNormal; this.majorAxis = majorAxis; ratio = radiusRatio; this.startAngle = startAngle; this.endAngle = endAngle; }
         public Point3d Center { get => center; set => center = value; }
         public Vector3d MajorAxis => majorAxis;
         public Vector3d MinorAxis => normal.CrossProduct(majorAxis).GetNormal() * (majorAxis.Length * ratio);
-        public double MajorRadius => majorAxis.Length;
-        public double MinorRadius => majorAxis.Length * ratio;
-        public double RadiusRatio { get => ratio; set => ratio = value; }
-        public double StartAngle { get => startAngle; set => startAngle = value; }
-        public double EndAngle { get => endAngle; set => endAngle = value; }
         public override Vector3d Normal { get => normal; set => normal = value; }
         double Sweep { get { double s = (endAngle - startAngle) % (2 * Math.PI); return s <= 1e-12 ? s + 2 * Math.PI : s; } }
         public override bool Closed => Math.Abs(Sweep - 2 * Math.PI) < 1e-9;
@@ -133,9 +113,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
     {
         internal List<Point3d> fit = new List<Point3d>(), ctrl = new List<Point3d>();
         internal int degree = 3; internal bool closed;
-        public Spline() { }
-        public Spline(Point3dCollection fitPoints, int order, double fitTolerance) { fit = fitPoints.ToList(); degree = Math.Max(1, order - 1); }
-        public int Degree => degree;
         public int NumFitPoints => fit.Count;
         public int NumControlPoints => ctrl.Count;
         public Point3d GetFitPointAt(int index) => fit[index];
@@ -183,17 +160,11 @@ namespace ZwSoft.ZwCAD.DatabaseServices
         internal List<PV> v = new List<PV>();
         internal bool closed; internal double elevation; internal Vector3d normal = Vector3d.ZAxis;
         public Polyline() { }
-        public Polyline(int vertices) { }
         public int NumberOfVertices => v.Count;
         public override bool Closed { get => closed; set => closed = value; }
         public double Elevation { get => elevation; set => elevation = value; }
         public override Vector3d Normal { get => normal; set => normal = value.GetNormal(); }
-        public double Thickness { get; set; }
-        public bool Plinegen { get; set; }
         public double Length => Segs().Sum(s => s.Length);
-        public bool HasBulges => v.Any(x => x.B != 0);
-        public bool HasWidth => v.Any(x => x.SW != 0 || x.EW != 0);
-        public bool IsOnlyLines => !HasBulges;
         public double ConstantWidth
         {
             get => v.Count == 0 ? 0 : v[0].SW;
@@ -206,17 +177,10 @@ namespace ZwSoft.ZwCAD.DatabaseServices
             if (index < 0 || index > v.Count) throw new RtException(ErrorStatus.InvalidIndex, "vertex index " + index);
             v.Insert(index, new PV { P = pt, B = bulge, SW = startWidth, EW = endWidth });
         }
-        public void RemoveVertexAt(int index) { At(index); v.RemoveAt(index); }
-        public void Reset(bool reuse, int vertices) { if (!reuse) v.Clear(); else if (vertices < v.Count) v.RemoveRange(vertices, v.Count - vertices); }
         public Point2d GetPoint2dAt(int index) => At(index).P;
         public Point3d GetPoint3dAt(int index) => W(At(index).P);
         public void SetPointAt(int index, Point2d pt) { var x = At(index); x.P = pt; v[index] = x; }
         public double GetBulgeAt(int index) => At(index).B;
-        public void SetBulgeAt(int index, double bulge) { var x = At(index); x.B = bulge; v[index] = x; }
-        public double GetStartWidthAt(int index) => At(index).SW;
-        public double GetEndWidthAt(int index) => At(index).EW;
-        public void SetStartWidthAt(int index, double startWidth) { var x = At(index); x.SW = startWidth; v[index] = x; }
-        public void SetEndWidthAt(int index, double endWidth) { var x = At(index); x.EW = endWidth; v[index] = x; }
         internal override Point3d? Single => v.Count == 1 ? W(v[0].P) : (Point3d?)null;
         internal override List<Seg> Segs()
         {
@@ -274,12 +238,10 @@ namespace ZwSoft.ZwCAD.DatabaseServices
     public partial class Vertex2d : Entity
     {
         public Vertex2d() { }
-        public Vertex2d(Point3d position, double bulge, double startWidth, double endWidth, double tangent) { Position = position; Bulge = bulge; StartWidth = startWidth; EndWidth = endWidth; Tangent = tangent; }
         public Point3d Position { get; set; }
         public double Bulge { get; set; }
         public double StartWidth { get; set; }
         public double EndWidth { get; set; }
-        public double Tangent { get; set; }
         internal override Extents3d Extents() => new Extents3d(Position, Position);
         public override void TransformBy(Matrix3d m) => Position = m * Position;
     }
@@ -308,7 +270,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
         internal override void OnAdded() { foreach (var x in verts) if (x.db == null) db.AddObject(x, this); }
         internal override void OnCloned(DBObject source) { verts = verts.Select(x => (TV)x.Clone()).ToList(); }
         void IOwner.RemoveChild(long h) => verts.RemoveAll(x => x.handle == h);
-        internal override IEnumerable<DBObject> Owned() => base.Owned().Concat(verts);
         public override void TransformBy(Matrix3d m) { foreach (var x in verts) x.TransformBy(m); }
         public override void Explode(DBObjectCollection entitySet) { foreach (var s in Segs()) { var e = Polyline.SegEntity(s); e.SetPropertiesFrom(this); entitySet.Add(e); } }
         internal override Point3d? Single => Live.Count() == 1 ? Live.Select(x => x.GeometricExtents.MinPoint).First() : (Point3d?)null;
@@ -316,15 +277,8 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 
     public partial class Polyline2d : VertexOwningCurve<Vertex2d>
     {
-        public Polyline2d() { }
-        public Polyline2d(Poly2dType type, Point3dCollection vertices, double elevation, bool closed, double startWidth, double endWidth, IEnumerable<double> bulges)
-        {
-            PolyType = type; Elevation = elevation; this.closed = closed; var b = bulges?.ToList();
-            for (int i = 0; i < vertices.Count; i++) verts.Add(new Vertex2d(vertices[i], b != null && i < b.Count ? b[i] : 0, startWidth, endWidth, 0));
-        }
         public Poly2dType PolyType { get; set; }
         public double Elevation { get; set; }
-        public double ConstantWidth { get => verts.Count == 0 ? 0 : verts[0].StartWidth; set { foreach (var x in verts) { x.StartWidth = x.EndWidth = value; } } }
         public ObjectId AppendVertex(Vertex2d vertexToAppend) => AppendV(vertexToAppend);
         internal override List<Seg> Segs()
         {
@@ -337,8 +291,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 
     public partial class Polyline3d : VertexOwningCurve<PolylineVertex3d>
     {
-        public Polyline3d() { }
-        public Polyline3d(Poly3dType type, Point3dCollection vertices, bool closed) { PolyType = type; this.closed = closed; foreach (Point3d p in vertices) verts.Add(new PolylineVertex3d(p)); }
         public Poly3dType PolyType { get; set; }
         public ObjectId AppendVertex(PolylineVertex3d vertexToAppend) => AppendV(vertexToAppend);
         public override Point3d StartPoint { get => base.StartPoint; set { var l = Live.ToList(); if (l.Count > 0) l[0].Position = value; } }

@@ -23,9 +23,9 @@ namespace ZwSoft.ZwCAD.DatabaseServices
         public override void TransformBy(Matrix3d m) => position = m * position;
     }
 
-    public enum AttachmentPoint { TopLeft = 1, TopCenter = 2, TopRight = 3, MiddleLeft = 4, MiddleCenter = 5, MiddleRight = 6, BottomLeft = 7, BottomCenter = 8, BottomRight = 9, BaseLeft = 10, BaseCenter = 11, BaseRight = 12, BaseAlign = 13, BottomAlign = 14, MiddleAlign = 15, TopAlign = 16, BaseFit = 17, BottomFit = 18, MiddleFit = 19, TopFit = 20, BaseMid = 21, BottomMid = 22, MiddleMid = 23, TopMid = 24 }
-    public enum TextHorizontalMode { TextLeft = 0, TextCenter = 1, TextRight = 2, TextAlign = 3, TextMid = 4, TextFit = 5 }
-    public enum TextVerticalMode { TextBase = 0, TextBottom = 1, TextVerticalMid = 2, TextTop = 3 }
+    public enum AttachmentPoint { TopLeft = 1, MiddleCenter = 5 }
+    public enum TextHorizontalMode { TextLeft = 0, TextRight = 2 }
+    public enum TextVerticalMode { TextBase = 0, TextVerticalMid = 2, TextTop = 3 }
 
     static partial class TextBox
     {
@@ -43,27 +43,15 @@ namespace ZwSoft.ZwCAD.DatabaseServices
     public partial class DBText : Entity
     {
         internal Point3d position, alignment;
-        public DBText() { }
         public Point3d Position { get => position; set => position = value; }
         public Point3d AlignmentPoint { get => alignment; set => alignment = value; }
         public string TextString { get; set; } = "";
         public double Height { get; set; } = 2.5;
         public double Rotation { get; set; }
         public double WidthFactor { get; set; } = 1;
-        public double Oblique { get; set; }
-        public double Thickness { get; set; }
-        public Vector3d Normal { get; set; } = Vector3d.ZAxis;
-        public ObjectId TextStyleId { get; set; }
-        public string TextStyleName => (TextStyleId.Obj as SymbolTableRecord)?.Name ?? "Standard";
         public TextHorizontalMode HorizontalMode { get; set; }
         public TextVerticalMode VerticalMode { get; set; }
         public bool IsDefaultAlignment => HorizontalMode == TextHorizontalMode.TextLeft && VerticalMode == TextVerticalMode.TextBase;
-        public AttachmentPoint Justify
-        {
-            get => IsDefaultAlignment ? AttachmentPoint.BaseLeft : (AttachmentPoint)(VerticalMode == TextVerticalMode.TextBase ? 10 + (int)HorizontalMode : (3 - (int)VerticalMode) * 3 + 1 + (int)HorizontalMode);
-            set { int v = (int)value; if (v >= 10 && v <= 12) { VerticalMode = TextVerticalMode.TextBase; HorizontalMode = (TextHorizontalMode)(v - 10); } else if (v <= 9) { VerticalMode = (TextVerticalMode)(3 - (v - 1) / 3); HorizontalMode = (TextHorizontalMode)((v - 1) % 3); } }
-        }
-        public void AdjustAlignment(Database alignmentDb) { }
         internal override Extents3d Extents()
         {
             double w = TextString.Length * Height * 0.6 * WidthFactor;
@@ -89,14 +77,9 @@ namespace ZwSoft.ZwCAD.DatabaseServices
         public double Width { get; set; }
         public double Height { get; set; }
         public double Rotation { get; set; }
-        public Vector3d Direction { get => new Vector3d(Math.Cos(Rotation), Math.Sin(Rotation), 0); set => Rotation = Math.Atan2(value.Y, value.X); }
-        public Vector3d Normal { get; set; } = Vector3d.ZAxis;
         public AttachmentPoint Attachment { get; set; } = AttachmentPoint.TopLeft;
         public ObjectId TextStyleId { get; set; }
         public bool BackgroundFill { get; set; }
-        public bool UseBackgroundColor { get; set; }
-        public double BackgroundScaleFactor { get; set; } = 1.5;
-        public Colors.Color BackgroundFillColor { get; set; }
         public double LineSpacingFactor { get; set; } = 1;
         string[] Lines => Text.Split('\n');
         public double ActualWidth => Math.Max(Width, Lines.Max(l => l.Length) * TextHeight * 0.6);
@@ -135,15 +118,10 @@ namespace ZwSoft.ZwCAD.DatabaseServices
         public Point3d Position { get => position; set => position = value; }
         public double Rotation { get => rotation; set => rotation = value; }
         public Scale3d ScaleFactors { get => scale; set => scale = value; }
-        public Vector3d Normal { get => normal; set => normal = value; }
         public ObjectId BlockTableRecord { get => blockRecord; set => blockRecord = value; }
-        public ObjectId DynamicBlockTableRecord => blockRecord;
-        public ObjectId AnonymousBlockTableRecord => ObjectId.Null;
         public string Name => (blockRecord.Obj as BlockTableRecord)?.Name ?? "";
         public bool IsDynamicBlock => false;
         public DynamicBlockReferencePropertyCollection DynamicBlockReferencePropertyCollection => dynProps;
-        public void ResetBlock() { }
-        public void ConvertToStaticBlock() { }
         internal BlockTableRecord Record => blockRecord.Obj as BlockTableRecord;
         public Matrix3d BlockTransform =>
             Matrix3d.Displacement(position.GetAsVector()) * Matrix3d.Rotation(rotation, normal, Point3d.Origin) * Matrix3d.Scaling(scale)
@@ -178,8 +156,8 @@ namespace ZwSoft.ZwCAD.DatabaseServices
     }
 
     [Flags]
-    public enum HatchLoopTypes { Default = 0, External = 1, Polyline = 2, Derived = 4, Textbox = 8, Outermost = 16, NotClosed = 32, SelfIntersecting = 64, TextIsland = 128, Duplicate = 256 }
-    public enum HatchPatternType { UserDefined = 0, PreDefined = 1, CustomDefined = 2 }
+    public enum HatchLoopTypes { Default = 0, External = 1, Outermost = 16 }
+    public enum HatchPatternType { UserDefined = 0, PreDefined = 1 }
 
     public partial class HatchLoop
     {
@@ -206,18 +184,11 @@ namespace ZwSoft.ZwCAD.DatabaseServices
         public void SetHatchPattern(HatchPatternType patType, string patName) { patternType = patType; patternName = patName ?? ""; }
         public double PatternScale { get => patternScale; set => patternScale = value; }
         public double PatternAngle { get => patternAngle; set => patternAngle = value; }
-        public double PatternSpace { get => patternSpace; set => patternSpace = value; }
-        public bool PatternDouble { get => patternDouble; set => patternDouble = value; }
         public Point2d Origin { get => origin; set => origin = value; }
         public bool Associative { get => associative; set => associative = value; }
-        public double Elevation { get => elevation; set => elevation = value; }
-        public Vector3d Normal { get; set; } = Vector3d.ZAxis;
         public bool IsSolidFill => string.Equals(patternName, "SOLID", StringComparison.OrdinalIgnoreCase);
-        public Colors.Color BackgroundColor { get; set; }
         public int NumberOfLoops => loops.Count;
         public HatchLoop GetLoopAt(int loopIndex) => loopIndex >= 0 && loopIndex < loops.Count ? loops[loopIndex] : throw new RtException(ErrorStatus.InvalidIndex);
-        public void RemoveLoopAt(int loopIndex) { GetLoopAt(loopIndex); loops.RemoveAt(loopIndex); }
-        public void AppendLoop(HatchLoop loop) => loops.Add(loop);
         public void AppendLoop(HatchLoopTypes loopType, ObjectIdCollection dbObjIds)
         {
             var loop = new HatchLoop(loopType);
@@ -233,20 +204,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
         }
         public ObjectIdCollection GetAssociatedObjectIds() => new ObjectIdCollection(associative ? loops.SelectMany(l => l.sources).Where(i => i.IsValid).ToArray() : new ObjectId[0]);
         public void EvaluateHatch(bool underEstimateNumLines) { if (loops.Count == 0) throw new RtException(ErrorStatus.InvalidInput, "hatch without loops"); }
-        public double Area
-        {
-            get
-            {
-                double a = 0;
-                foreach (var l in loops)
-                {
-                    var s = l.Segs(0).ToList(); double la = 0;
-                    foreach (var g in s) la += (g.A.X * g.B.Y - g.B.X * g.A.Y) / 2 + g.SegmentArea;
-                    a += (l.LoopType & (HatchLoopTypes.External | HatchLoopTypes.Outermost)) != 0 || a == 0 ? Math.Abs(la) : -Math.Abs(la);
-                }
-                return Math.Abs(a);
-            }
-        }
         internal override Extents3d Extents() { var e = new Extents3d(); foreach (var l in loops) foreach (var s in l.Segs(elevation)) s.AddTo(ref e); return e; }
         public override void TransformBy(Matrix3d m)
         {
@@ -300,7 +257,7 @@ namespace ZwSoft.ZwCAD.DatabaseServices
         }
     }
 
-    public enum ClipBoundaryType { Invalid = 0, Rect = 1, Poly = 2 }
+    public enum ClipBoundaryType { Rect = 1, Poly = 2 }
 
     public partial class RasterImageDef : DBObject
     {
@@ -364,11 +321,7 @@ namespace ZwSoft.ZwCAD.DatabaseServices
             set { origin = value.Origin; u = value.Xaxis; v = value.Yaxis; }
         }
         public bool ShowImage { get; set; } = true;
-        public double Width => u.Length;
-        public double Height => v.Length;
-        public double Rotation => Math.Atan2(u.Y, u.X);
         internal Vector2d PixelSize => (imageDef.Obj as RasterImageDef)?.Size ?? new Vector2d(1, 1);
-        public Vector2d ImageSize(bool bGetCachedValue) => PixelSize;
         public Matrix3d PixelToModelTransform
         {
             get
@@ -387,8 +340,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
             if (clip.Count > 0 && clip[0] != clip[clip.Count - 1]) clip.Add(clip[0]);
             clipped = true;
         }
-        public Point2dCollection GetClipBoundary() => new Point2dCollection(clip.ToArray());
-        public ClipBoundaryType ClipBoundaryType => clipType;
         public bool IsClipped { get => clipped && clip.Count > 0; set => clipped = value; }
         public Point3dCollection GetVertices()
         {
@@ -431,8 +382,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
         public CellRange Cells => new CellRange(this);
         public RowsCollection Rows => new RowsCollection(rows);
         public ColumnsCollection Columns => new ColumnsCollection(cols);
-        public int NumRows => rows.Count;
-        public int NumColumns => cols.Count;
         public double Width => cols.Sum(c => c.width);
         public double Height => rows.Sum(r => r.height);
         public void SetSize(int rows, int columns)
@@ -444,13 +393,7 @@ namespace ZwSoft.ZwCAD.DatabaseServices
             if (cols.Count > columns) cols.RemoveRange(columns, cols.Count - columns);
             foreach (var r in cells) { while (r.Count < columns) r.Add(new Cell()); if (r.Count > columns) r.RemoveRange(columns, r.Count - columns); }
         }
-        public void SetRowHeight(double height) { foreach (var r in rows) r.height = height; }
-        public void SetColumnWidth(double width) { foreach (var c in cols) c.width = width; }
-        public void InsertRows(int row, double height, int rows) { for (int i = 0; i < rows; i++) { this.rows.Insert(row, new Row { height = height }); cells.Insert(row, cols.Select(_ => new Cell()).ToList()); } }
-        public void InsertColumns(int column, double width, int columns) { for (int i = 0; i < columns; i++) { cols.Insert(column, new Column { width = width }); foreach (var r in cells) r.Insert(column, new Cell()); } }
-        public void DeleteRows(int row, int rows) { this.rows.RemoveRange(row, rows); cells.RemoveRange(row, rows); }
         public void GenerateLayout() { }
-        public void RecomputeTableBlock(bool forceUpdate) { }
         internal override Extents3d Extents() => TextBox.Of(position, Width * scale.X, Height * scale.Y, rotation, 0, 1);
         public override void TransformBy(Matrix3d m)
         {
@@ -507,8 +450,5 @@ namespace ZwSoft.ZwCAD.DatabaseServices.Filters
         public SpatialFilter() { }
         public SpatialFilterDefinition Definition { get => definition; set => definition = value; }
         public bool Inverted { get; set; }
-        public Matrix3d OriginalInverseBlockTransform { get; set; } = Matrix3d.Identity;
-        public Matrix3d ClipSpaceToWorldCoordinateSystemTransform => Matrix3d.PlaneToWorld(definition?.Normal ?? Vector3d.ZAxis);
-        public Point2dCollection GetQueryBounds() => definition?.Points;
     }
 }

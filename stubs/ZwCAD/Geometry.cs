@@ -19,24 +19,16 @@ namespace ZwSoft.ZwCAD.Geometry
     public partial struct Point2d
     {
         public Point2d(double x, double y) { X = x; Y = y; }
-        public Point2d(double[] xy) : this(xy[0], xy[1]) { }
         public double X { get; }
         public double Y { get; }
-        public double this[int i] => i == 0 ? X : Y;
         public static Point2d Origin => new Point2d(0, 0);
         public double GetDistanceTo(Point2d p) => (p - this).Length;
-        public Vector2d GetVectorTo(Point2d p) => p - this;
         public Vector2d GetAsVector() => new Vector2d(X, Y);
-        public Point2d Add(Vector2d v) => this + v;
-        public Point2d Subtract(Vector2d v) => this - v;
-        public Point2d RotateBy(double angle, Point2d center) => center + (this - center).RotateBy(angle);
         public bool IsEqualTo(Point2d p) => IsEqualTo(p, Tolerance.Global);
         public bool IsEqualTo(Point2d p, Tolerance t) => GetDistanceTo(p) <= t.EqualPoint;
-        public double[] ToArray() => new[] { X, Y };
         public static Point2d operator +(Point2d p, Vector2d v) => new Point2d(p.X + v.X, p.Y + v.Y);
         public static Point2d operator -(Point2d p, Vector2d v) => new Point2d(p.X - v.X, p.Y - v.Y);
         public static Vector2d operator -(Point2d a, Point2d b) => new Vector2d(a.X - b.X, a.Y - b.Y);
-        public static Point2d operator *(Point2d p, double s) => new Point2d(p.X * s, p.Y * s);
         public static bool operator ==(Point2d a, Point2d b) => a.IsEqualTo(b);
         public static bool operator !=(Point2d a, Point2d b) => !a.IsEqualTo(b);
         public override bool Equals(object o) => o is Point2d p && p.X == X && p.Y == Y;
@@ -48,33 +40,21 @@ namespace ZwSoft.ZwCAD.Geometry
     public partial struct Point3d
     {
         public Point3d(double x, double y, double z) { X = x; Y = y; Z = z; }
-        public Point3d(double[] xyz) : this(xyz[0], xyz[1], xyz.Length > 2 ? xyz[2] : 0) { }
-        public Point3d(Plane plane, Point2d p) { this = plane.Origin + plane.XAxis * p.X + plane.YAxis * p.Y; }
         public double X { get; }
         public double Y { get; }
         public double Z { get; }
-        public double this[int i] => i == 0 ? X : i == 1 ? Y : Z;
         public static Point3d Origin => new Point3d(0, 0, 0);
         public double DistanceTo(Point3d p) => (p - this).Length;
-        public Vector3d GetVectorTo(Point3d p) => p - this;
         public Vector3d GetAsVector() => new Vector3d(X, Y, Z);
-        public Point3d Add(Vector3d v) => this + v;
-        public Point3d Subtract(Vector3d v) => this - v;
-        public Point3d MultiplyBy(double s) => new Point3d(X * s, Y * s, Z * s);
-        public Point3d DivideBy(double s) => new Point3d(X / s, Y / s, Z / s);
         public Point3d TransformBy(Matrix3d m) => m.Apply(this);
         public Point3d RotateBy(double angle, Vector3d axis, Point3d center) => TransformBy(Matrix3d.Rotation(angle, axis, center));
         public Point2d Convert2d(Plane plane) { var v = this - plane.Origin; return new Point2d(v.DotProduct(plane.XAxis), v.DotProduct(plane.YAxis)); }
         public bool IsEqualTo(Point3d p) => IsEqualTo(p, Tolerance.Global);
         public bool IsEqualTo(Point3d p, Tolerance t) => DistanceTo(p) <= t.EqualPoint;
-        public double[] ToArray() => new[] { X, Y, Z };
         public static Point3d operator +(Point3d p, Vector3d v) => new Point3d(p.X + v.X, p.Y + v.Y, p.Z + v.Z);
         public static Point3d operator -(Point3d p, Vector3d v) => new Point3d(p.X - v.X, p.Y - v.Y, p.Z - v.Z);
         public static Vector3d operator -(Point3d a, Point3d b) => new Vector3d(a.X - b.X, a.Y - b.Y, a.Z - b.Z);
-        public static Point3d operator *(Point3d p, double s) => p.MultiplyBy(s);
-        public static Point3d operator *(double s, Point3d p) => p.MultiplyBy(s);
         public static Point3d operator *(Matrix3d m, Point3d p) => m.Apply(p);
-        public static Point3d operator /(Point3d p, double s) => p.DivideBy(s);
         public static bool operator ==(Point3d a, Point3d b) => a.IsEqualTo(b);
         public static bool operator !=(Point3d a, Point3d b) => !a.IsEqualTo(b);
         public override bool Equals(object o) => o is Point3d p && p.X == X && p.Y == Y && p.Z == Z;
@@ -88,25 +68,13 @@ namespace ZwSoft.ZwCAD.Geometry
         public Vector2d(double x, double y) { X = x; Y = y; }
         public double X { get; }
         public double Y { get; }
-        public static Vector2d XAxis => new Vector2d(1, 0);
-        public static Vector2d YAxis => new Vector2d(0, 1);
         public double Length => Math.Sqrt(X * X + Y * Y);
         public double Angle { get { double a = Math.Atan2(Y, X); return a < 0 ? a + 2 * Math.PI : a; } }
-        public Vector2d GetNormal() { double l = Length; return l == 0 ? this : new Vector2d(X / l, Y / l); }
         public double DotProduct(Vector2d v) => X * v.X + Y * v.Y;
-        public double GetAngleTo(Vector2d v) => Math.Acos(Math.Max(-1, Math.Min(1, GetNormal().DotProduct(v.GetNormal()))));
-        public Vector2d RotateBy(double a) => new Vector2d(X * Math.Cos(a) - Y * Math.Sin(a), X * Math.Sin(a) + Y * Math.Cos(a));
-        public Vector2d GetPerpendicularVector() => new Vector2d(-Y, X);
-        public Vector2d Negate() => new Vector2d(-X, -Y);
         public Vector2d MultiplyBy(double s) => new Vector2d(X * s, Y * s);
         public Vector2d DivideBy(double s) => new Vector2d(X / s, Y / s);
-        public bool IsZeroLength() => Length <= Tolerance.Global.EqualVector;
-        public double[] ToArray() => new[] { X, Y };
-        public static Vector2d operator +(Vector2d a, Vector2d b) => new Vector2d(a.X + b.X, a.Y + b.Y);
         public static Vector2d operator -(Vector2d a, Vector2d b) => new Vector2d(a.X - b.X, a.Y - b.Y);
-        public static Vector2d operator -(Vector2d a) => a.Negate();
         public static Vector2d operator *(Vector2d a, double s) => a.MultiplyBy(s);
-        public static Vector2d operator *(double s, Vector2d a) => a.MultiplyBy(s);
         public static Vector2d operator /(Vector2d a, double s) => a.DivideBy(s);
         public static bool operator ==(Vector2d a, Vector2d b) => (a - b).Length <= Tolerance.Global.EqualVector;
         public static bool operator !=(Vector2d a, Vector2d b) => !(a == b);
@@ -119,7 +87,6 @@ namespace ZwSoft.ZwCAD.Geometry
     public partial struct Vector3d
     {
         public Vector3d(double x, double y, double z) { X = x; Y = y; Z = z; }
-        public Vector3d(double[] xyz) : this(xyz[0], xyz[1], xyz.Length > 2 ? xyz[2] : 0) { }
         public double X { get; }
         public double Y { get; }
         public double Z { get; }
@@ -129,7 +96,6 @@ namespace ZwSoft.ZwCAD.Geometry
         public double Length => Math.Sqrt(X * X + Y * Y + Z * Z);
         public double LengthSqrd => X * X + Y * Y + Z * Z;
         public Vector3d GetNormal() { double l = Length; return l == 0 ? this : this / l; }
-        public Vector3d Normal => GetNormal();
         public double DotProduct(Vector3d v) => X * v.X + Y * v.Y + Z * v.Z;
         public Vector3d CrossProduct(Vector3d v) => new Vector3d(Y * v.Z - Z * v.Y, Z * v.X - X * v.Z, X * v.Y - Y * v.X);
         public double GetAngleTo(Vector3d v)
@@ -152,24 +118,12 @@ namespace ZwSoft.ZwCAD.Geometry
         public Vector3d Negate() => new Vector3d(-X, -Y, -Z);
         public Vector3d MultiplyBy(double s) => new Vector3d(X * s, Y * s, Z * s);
         public Vector3d DivideBy(double s) => new Vector3d(X / s, Y / s, Z / s);
-        public Vector3d Add(Vector3d v) => this + v;
-        public Vector3d Subtract(Vector3d v) => this - v;
-        public Vector2d Convert2d(Plane plane) => new Vector2d(DotProduct(plane.XAxis), DotProduct(plane.YAxis));
-        public bool IsZeroLength() => Length <= Tolerance.Global.EqualVector;
-        public bool IsParallelTo(Vector3d v) => CrossProduct(v).Length <= 1e-10 * Math.Max(1, Length * v.Length);
-        public bool IsPerpendicularTo(Vector3d v) => Math.Abs(GetNormal().DotProduct(v.GetNormal())) <= 1e-10;
-        public bool IsCodirectionalTo(Vector3d v) => IsParallelTo(v) && DotProduct(v) > 0;
         public bool IsEqualTo(Vector3d v) => (this - v).Length <= Tolerance.Global.EqualVector;
-        public double[] ToArray() => new[] { X, Y, Z };
-        public static Vector3d operator +(Vector3d a, Vector3d b) => new Vector3d(a.X + b.X, a.Y + b.Y, a.Z + b.Z);
         public static Vector3d operator -(Vector3d a, Vector3d b) => new Vector3d(a.X - b.X, a.Y - b.Y, a.Z - b.Z);
         public static Vector3d operator -(Vector3d a) => a.Negate();
         public static Vector3d operator *(Vector3d a, double s) => a.MultiplyBy(s);
-        public static Vector3d operator *(double s, Vector3d a) => a.MultiplyBy(s);
         public static Vector3d operator *(Matrix3d m, Vector3d v) => m.Apply(v);
         public static Vector3d operator /(Vector3d a, double s) => a.DivideBy(s);
-        public static bool operator ==(Vector3d a, Vector3d b) => a.IsEqualTo(b);
-        public static bool operator !=(Vector3d a, Vector3d b) => !a.IsEqualTo(b);
         public override bool Equals(object o) => o is Vector3d v && v.X == X && v.Y == Y && v.Z == Z;
         public override int GetHashCode() => X.GetHashCode() ^ (Y.GetHashCode() * 397) ^ (Z.GetHashCode() * 7919);
         public override string ToString() => "(" + G.S(X) + "," + G.S(Y) + "," + G.S(Z) + ")";
@@ -183,11 +137,6 @@ namespace ZwSoft.ZwCAD.Geometry
         public double X { get; }
         public double Y { get; }
         public double Z { get; }
-        public double this[int i] => i == 0 ? X : i == 1 ? Y : Z;
-        public static Scale3d Identity => new Scale3d(1);
-        public bool IsProportional() => X == Y && Y == Z;
-        public static Scale3d operator *(Scale3d a, double s) => new Scale3d(a.X * s, a.Y * s, a.Z * s);
-        public static Scale3d operator *(Scale3d a, Scale3d b) => new Scale3d(a.X * b.X, a.Y * b.Y, a.Z * b.Z);
         public override string ToString() => "(" + G.S(X) + "," + G.S(Y) + "," + G.S(Z) + ")";
     }
 
@@ -207,7 +156,6 @@ namespace ZwSoft.ZwCAD.Geometry
         readonly double[] m;
         public Matrix3d(double[] value) { m = (double[])value.Clone(); }
         double A(int r, int c) => m == null ? (r == c ? 1 : 0) : m[r * 4 + c];
-        public double this[int row, int column] => A(row, column);
         public static Matrix3d Identity => new Matrix3d(new double[] { 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1 });
         internal Point3d Apply(Point3d p)
         {
@@ -235,15 +183,7 @@ namespace ZwSoft.ZwCAD.Geometry
         public static Matrix3d PlaneToWorld(Vector3d normal) => PlaneToWorld(new Plane(Point3d.Origin, normal));
         public static Matrix3d PlaneToWorld(Plane plane) => FromAxes(plane.XAxis, plane.YAxis, plane.Normal, plane.Origin);
         public static Matrix3d WorldToPlane(Vector3d normal) => PlaneToWorld(normal).Inverse();
-        public static Matrix3d WorldToPlane(Plane plane) => PlaneToWorld(plane).Inverse();
-        public Vector3d Translation => new Vector3d(A(0, 3), A(1, 3), A(2, 3));
-        public CoordinateSystem3d CoordinateSystem3d => new CoordinateSystem3d(Apply(Point3d.Origin), Apply(Vector3d.XAxis), Apply(Vector3d.YAxis));
         public double Determinant => A(0, 0) * (A(1, 1) * A(2, 2) - A(1, 2) * A(2, 1)) - A(0, 1) * (A(1, 0) * A(2, 2) - A(1, 2) * A(2, 0)) + A(0, 2) * (A(1, 0) * A(2, 1) - A(1, 1) * A(2, 0));
-        public bool IsUniscaledOrtho() => Math.Abs(Apply(Vector3d.XAxis).Length - 1) < 1e-9 && Math.Abs(Apply(Vector3d.YAxis).Length - 1) < 1e-9 && Math.Abs(Math.Abs(Determinant) - 1) < 1e-9;
-        public double GetScale() => Math.Pow(Math.Abs(Determinant), 1.0 / 3);
-        public Matrix3d PreMultiplyBy(Matrix3d left) => left * this;
-        public Matrix3d PostMultiplyBy(Matrix3d right) => this * right;
-        public Matrix3d Transpose() { var r = new double[16]; for (int i = 0; i < 4; i++) for (int j = 0; j < 4; j++) r[j * 4 + i] = A(i, j); return new Matrix3d(r); }
         public double[] ToArray() { var r = new double[16]; for (int i = 0; i < 16; i++) r[i] = A(i / 4, i % 4); return r; }
         public Matrix3d Inverse()
         {
@@ -272,8 +212,6 @@ namespace ZwSoft.ZwCAD.Geometry
             return new Matrix3d(r);
         }
         public bool IsEqualTo(Matrix3d o) { for (int i = 0; i < 16; i++) if (Math.Abs(A(i / 4, i % 4) - o.A(i / 4, i % 4)) > 1e-10) return false; return true; }
-        public static bool operator ==(Matrix3d a, Matrix3d b) => a.IsEqualTo(b);
-        public static bool operator !=(Matrix3d a, Matrix3d b) => !a.IsEqualTo(b);
         public override bool Equals(object o) => o is Matrix3d m && IsEqualTo(m);
         public override int GetHashCode() => A(0, 3).GetHashCode() ^ A(1, 3).GetHashCode();
         public override string ToString() { var s = new List<string>(); for (int i = 0; i < 4; i++) s.Add("(" + G.S(A(i, 0)) + "," + G.S(A(i, 1)) + "," + G.S(A(i, 2)) + "," + G.S(A(i, 3)) + ")"); return "(" + string.Join(",", s) + ")"; }
@@ -288,15 +226,10 @@ namespace ZwSoft.ZwCAD.Geometry
             XAxis = (Math.Abs(Normal.X) < 1.0 / 64 && Math.Abs(Normal.Y) < 1.0 / 64 ? Vector3d.YAxis.CrossProduct(Normal) : Vector3d.ZAxis.CrossProduct(Normal)).GetNormal();
             YAxis = Normal.CrossProduct(XAxis).GetNormal();
         }
-        public Plane(Point3d origin, Vector3d uAxis, Vector3d vAxis) { Origin = origin; XAxis = uAxis.GetNormal(); Normal = uAxis.CrossProduct(vAxis).GetNormal(); YAxis = Normal.CrossProduct(XAxis); }
         public Point3d Origin { get; private set; }
-        public Point3d PointOnPlane => Origin;
         public Vector3d Normal { get; private set; }
         internal Vector3d XAxis { get; private set; }
         internal Vector3d YAxis { get; private set; }
-        public CoordinateSystem3d GetCoordinateSystem() => new CoordinateSystem3d(Origin, XAxis, YAxis);
-        public double DistanceTo(Point3d p) => Math.Abs((p - Origin).DotProduct(Normal));
-        public Point3d ClosestPointTo(Point3d p) => p - Normal * (p - Origin).DotProduct(Normal);
     }
 
     public abstract partial class Curve2d
@@ -312,7 +245,6 @@ namespace ZwSoft.ZwCAD.Geometry
         readonly Point2d start_, end_;
         public override Point2d StartPoint => start_;
         public override Point2d EndPoint => end_;
-        public double Length => start_.GetDistanceTo(end_);
         public override Curve2d TransformedBy(Matrix3d m) => new LineSegment2d(G.T(start_, m), G.T(end_, m));
     }
 
@@ -324,9 +256,6 @@ namespace ZwSoft.ZwCAD.Geometry
         public double Bulge { get; }
         public override Point2d StartPoint => start_;
         public override Point2d EndPoint => end_;
-        public bool IsClockWise => Bulge < 0;
-        public Point2d Center { get { var c = DatabaseServices.Seg.Center(new Point3d(start_.X, start_.Y, 0), new Point3d(end_.X, end_.Y, 0), Bulge); return new Point2d(c.X, c.Y); } }
-        public double Radius => Center.GetDistanceTo(start_);
         public override Curve2d TransformedBy(Matrix3d m) => new CircularArc2d(G.T(start_, m), G.T(end_, m), m.Determinant < 0 ? -Bulge : Bulge);
     }
 
@@ -364,7 +293,6 @@ namespace ZwSoft.ZwCAD.Geometry
         public Point3dCollection() { }
         public Point3dCollection(Point3d[] items) { foreach (var p in items) Add(p); }
         public new Point3dCollectionEnumerator GetEnumerator() => new Point3dCollectionEnumerator(this);
-        public Point3d[] ToArray() { var a = new Point3d[Count]; CopyTo(a, 0); return a; }
         public void Dispose() { }
     }
 

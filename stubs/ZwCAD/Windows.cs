@@ -5,18 +5,18 @@ using System.Windows.Forms;
 
 namespace ZwSoft.ZwCAD.Windows
 {
-    [Flags] public enum DockSides { None = 0, Left = 0x1000, Right = 0x2000, Top = 0x4000, Bottom = 0x8000 }
+    [Flags] public enum DockSides { Left = 0x1000, Right = 0x2000, Top = 0x4000, Bottom = 0x8000 }
 
     [Flags]
     public enum PaletteSetStyles
     {
-        NameEditable = 1, ShowPropertiesMenu = 2, ShowAutoHideButton = 4, ShowCloseButton = 8, Snappable = 16, ShowTabForSingle = 64,
-        UsePaletteNameAsTitleForSingle = 128, SingleRowDock = 512, EnableAutoRollUp = 1024, NoTitleBar = 32768,
+        ShowPropertiesMenu = 2, ShowAutoHideButton = 4, ShowCloseButton = 8, ShowTabForSingle = 64,
+        EnableAutoRollUp = 1024,
     }
 
-    public enum PaletteSetTitleBarLocation { Left = 0, Right = 1 }
+    public enum PaletteSetTitleBarLocation { Right = 1 }
 
-    public enum StateEventIndex { Hide = 0, Show = 1, ThemeChange = 2, ShowOnStartup = 3, HideOnStartup = 4 }
+    public enum StateEventIndex { Hide = 0, Show = 1 }
 
     public partial class PaletteSetStateEventArgs : EventArgs
     {
@@ -42,7 +42,6 @@ namespace ZwSoft.ZwCAD.Windows
 
         public event PaletteSetStateEventHandler StateChanged;
 
-        public string Name { get => form.Text; set => form.Text = value; }
         public PaletteSetStyles Style { get; set; }
         public DockSides DockEnabled { get; set; } = DockSides.Left | DockSides.Right | DockSides.Top | DockSides.Bottom;
         public PaletteSetTitleBarLocation TitleBarLocation { get; set; }

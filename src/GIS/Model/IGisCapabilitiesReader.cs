@@ -2,6 +2,5 @@ namespace GIS.Model
 {
     public interface IGisCapabilitiesReader
     {
-        IGisDataConfig Load(string path);
     }
 }

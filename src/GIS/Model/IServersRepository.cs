@@ -4,8 +4,6 @@ namespace GIS.Model
 {
     public interface IServersRepository
     {
-        IGisConfigProvider configProvider { get; }
-        GisImport_Log Log { get; set; }
         IGisDataConfig GetConfig(string serverName);
     }
 }

@@ -8,7 +8,7 @@ namespace Library.Controls
     // a group with a path box and a browse button picking a folder or a file
     public class FileLocalizator : UserControl
     {
-        public enum Mode { FOLDER_MODE, FILE_MODE }
+        public enum Mode { FOLDER_MODE }
 
         private ITextProvider _texts;
         private Mode _mode;

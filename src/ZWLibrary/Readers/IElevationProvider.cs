@@ -6,7 +6,5 @@ namespace ZWLibrary.Readers
     // Gives the elevation of entities (read from their data).
     public interface IElevationProvider
     {
-        ErrorStatus Init(ObjectIdCollection items, Transaction tr);
-        double Elevation(Entity e);
     }
 }

@@ -11,7 +11,6 @@ namespace DotSpatial.Data
     public class FeatureSet
     {
         public FeatureSet() { }
-        public FeatureSet(FeatureType featureType) { FeatureType = featureType; }
 
         public DataTable DataTable { get; set; } = new DataTable();
         public IFeatureList Features { get; } = new FeatureList();

@@ -93,8 +93,6 @@ namespace DotSpatial.Data
 
     public class Shape
     {
-        public Shape() { }
-
         public Shape(IFeature feature) : this(feature.Geometry, feature.FeatureType)
         {
             Attributes = feature.DataRow?.ItemArray;

@@ -32,7 +32,6 @@ namespace DotSpatial.Projections
         public string Name { get; set; }
         public string Authority { get; set; }
         public int AuthorityCode { get; set; }
-        public bool IsLatLon => CoordinateSystem is GeographicCoordinateSystem;
         internal CoordinateSystem CoordinateSystem { get; private set; }
 
         public static ProjectionInfo FromEpsgCode(int code) => FromAuthorityCode("EPSG", code);
