@@ -5,7 +5,7 @@ using System.Windows.Forms;
 
 namespace ZwSoft.ZwCAD.Windows
 {
-    [Flags] public enum DockSides { Left = 0x1000, Right = 0x2000, Top = 0x4000, Bottom = 0x8000 }
+    [Flags] public enum DockSides { None = 0, Left = 0x1000, Right = 0x2000, Top = 0x4000, Bottom = 0x8000 }
 
     [Flags]
     public enum PaletteSetStyles
@@ -14,7 +14,7 @@ namespace ZwSoft.ZwCAD.Windows
         EnableAutoRollUp = 1024,
     }
 
-    public enum PaletteSetTitleBarLocation { Right = 1 }
+    public enum PaletteSetTitleBarLocation { Left = 0, Right = 1 }
 
     public enum StateEventIndex { Hide = 0, Show = 1 }
 

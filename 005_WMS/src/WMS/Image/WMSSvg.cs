@@ -7,11 +7,6 @@ namespace WMS
 
         }
 
-        public WMSSvg(int w, int h) : base(w, h)
-        {
-
-        }
-
         public override string Extension()
         {
             return "svg";
