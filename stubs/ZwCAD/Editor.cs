@@ -82,7 +82,6 @@ namespace ZwSoft.ZwCAD.EditorInput
                 double.TryParse(s, NumberStyles.Float, Inv, out var v) ? new PromptDoubleResult(PromptStatus.OK, v) : null,
                 (s, t) => new PromptDoubleResult(s, 0, t), "Requires numeric value.");
 
-
         public PromptPointResult GetPoint(PromptPointOptions options)
         {
             var r = (PromptPointResult)Ask(options, options.AllowNone, options.AllowArbitraryInput, s =>

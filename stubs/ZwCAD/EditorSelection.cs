@@ -125,7 +125,6 @@ namespace ZwSoft.ZwCAD.EditorInput
             Document.OnImpliedSelectionChanged();
         }
 
-
         public PromptSelectionResult GetSelection() => GetSelection(new PromptSelectionOptions(), null);
         public PromptSelectionResult GetSelection(PromptSelectionOptions options) => GetSelection(options, null);
 

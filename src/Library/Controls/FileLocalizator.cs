@@ -5,13 +5,12 @@ using System.Windows.Forms;
 
 namespace Library.Controls
 {
-    // a group with a path box and a browse button picking a folder or a file
+    // a group with a path box and a browse button picking a folder
     public class FileLocalizator : UserControl
     {
         public enum Mode { FOLDER_MODE }
 
         private ITextProvider _texts;
-        private Mode _mode;
         private ErrorProvider errorProvider = new ErrorProvider();
         private GroupBox path_group;
         private TextBox path_edit;
@@ -23,7 +22,6 @@ namespace Library.Controls
         {
             InitializeComponent();
             _texts = texts;
-            _mode = mode;
         }
 
         public string SelectedPath
@@ -46,23 +44,15 @@ namespace Library.Controls
 
         public bool IsValidLocalization()
         {
-            bool valid = _mode == Mode.FOLDER_MODE ? Directory.Exists(SelectedPath) : File.Exists(SelectedPath);
+            bool valid = Directory.Exists(SelectedPath);
             errorProvider.SetError(path_edit, valid ? null : _texts.get("IDS_Localization_error"));
             return valid;
         }
 
         private void OnBrowse(object sender, System.EventArgs e)
         {
-            if (_mode == Mode.FOLDER_MODE)
-            {
-                using (var dlg = new FolderBrowserDialog { SelectedPath = SelectedPath, Description = GroupText })
-                    if (dlg.ShowDialog(this) == DialogResult.OK) SelectedPath = dlg.SelectedPath;
-            }
-            else
-            {
-                using (var dlg = new OpenFileDialog { FileName = SelectedPath, Title = GroupText })
-                    if (dlg.ShowDialog(this) == DialogResult.OK) SelectedPath = dlg.FileName;
-            }
+            using (var dlg = new FolderBrowserDialog { SelectedPath = SelectedPath, Description = GroupText })
+                if (dlg.ShowDialog(this) == DialogResult.OK) SelectedPath = dlg.SelectedPath;
             IsValidLocalization();
         }
 
