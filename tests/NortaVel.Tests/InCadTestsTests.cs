@@ -47,6 +47,14 @@ namespace NortaVel.Tests
             Assert.Contains("T_SHP_Select: 1 passed, 0 failed", found);
         }
     
+        // Test_WFS downloads its area once (its server is not here, so the one download fails), then draws.
+        [Fact]
+        public void Test_WFS_downloads_once()
+        {
+            string output = Cad.Host.Run("Test_WFS");
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(output, "Downloading: "));
+        }
+
         // The framework's own two-argument Equals really asserts: a failing ZWAssert fails its case, the suite goes on.
         [Fact]
         public void A_suite_reports_a_failing_ZWAssert_as_a_failure_and_runs_the_next_case()

@@ -59,7 +59,7 @@ namespace TORSATOR.Tests
             }
             catch (System.Exception ex)
             {
-
+                throw;
             }
         }        
         private void Clip(BlockReference reference, Point2dCollection boundary, bool invert)
@@ -80,7 +80,7 @@ namespace TORSATOR.Tests
             }
             catch (System.Exception ex)
             {
-
+                throw;
             }
         }
         Point2dCollection Boundary

@@ -33,11 +33,11 @@ namespace TORSATOR.SHP.Import.tests
 
             drawer.Draw();
             var drawerArea = drawer as SHP_DrawerArea;
+            ZWAssert.NotNull(drawerArea);
 
             ShpDataAppender apdr = new ShpDataAppender(drawer.Drawn, tr);
             apdr.AppendData(sf.Name, sf.DataTable.Columns, shp.Attributes);
 
-            tr.Commit();
 
 
 
@@ -50,6 +50,7 @@ namespace TORSATOR.SHP.Import.tests
             Color borderColor = new Color();
             borderColor.SetRgb(0, 0, 0);
             ZWAssert.Equals(drawerArea.Drawn.Color, borderColor);
+            tr.Commit();
 
         }
     }

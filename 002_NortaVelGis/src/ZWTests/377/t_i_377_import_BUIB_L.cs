@@ -22,7 +22,7 @@ namespace TORSATOR.SHP.Import.tests
             for (int i = 0; i < sf.NumRows(); i++)
             {
                 Shape shape = sf.GetShape(i, true);
-                AllDrawersFactory fctry = new AllDrawersFactory(SymbolsPath, sf.DataTable, "KOD10K", null, ref ms, tr, FeatureType.Polygon, new SHP_ImportLog(new Logger_Command(),this.GetType().FullName));
+                AllDrawersFactory fctry = new AllDrawersFactory(SymbolsPath, sf.DataTable, "KOD10K", null, ref ms, tr, FeatureType.Line, new SHP_ImportLog(new Logger_Command(),this.GetType().FullName));
                 foreach (PartRange prt in shape.Range.Parts)
                 {
                     var drawer = fctry.CreateDrawer(prt, shape);

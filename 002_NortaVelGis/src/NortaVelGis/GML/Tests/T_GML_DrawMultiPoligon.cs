@@ -26,10 +26,10 @@ namespace TORSATOR.GML.Tests
   </gml:boundedBy>
                                                                                                 
   <gml:featureMember>
-    <ogr:1875428944 fid=""1875428944.0"">
-      <ogr:geometryProperty><gml:MultiPolygon srsName = ""EPSG:2180"" >< gml:polygonMember><gml:Polygon><gml:outerBoundaryIs><gml:LinearRing><gml:coordinates>283532.40619309,349712.131685797 283566.48822434,349710.862154547 283568.05072434,349659.885592047 283525.17963059,349653.342623297 283532.40619309,349712.131685797</gml:coordinates></gml:LinearRing></gml:outerBoundaryIs></gml:Polygon></gml:polygonMember></gml:MultiPolygon></ogr:geometryProperty>
+    <ogr:_1875428944 fid=""1875428944.0"">
+      <ogr:geometryProperty><gml:MultiPolygon srsName = ""EPSG:2180"" ><gml:polygonMember><gml:Polygon><gml:outerBoundaryIs><gml:LinearRing><gml:coordinates>283532.40619309,349712.131685797 283566.48822434,349710.862154547 283568.05072434,349659.885592047 283525.17963059,349653.342623297 283532.40619309,349712.131685797</gml:coordinates></gml:LinearRing></gml:outerBoundaryIs></gml:Polygon></gml:polygonMember></gml:MultiPolygon></ogr:geometryProperty>
       <ogr:Name>marker</ogr:Name>
-    </ogr:1875428944>
+    </ogr:_1875428944>
   </gml:featureMember>
 </ogr:FeatureCollection>";
 

@@ -52,8 +52,8 @@ namespace TORSATOR.WFS
 			client =new WFS_Client(path,url,DataRequest,ref log);
 			client.Token = new System.Threading.CancellationToken();
 			client.ProgressChanged += Client_ProgressChanged;
-			started?.Invoke(new EventArgs());
-			Task.Run(() => Import(client)).Wait();
+			Task import = started?.Invoke(new EventArgs());
+			import?.Wait();
 			draw();
 		}
 		private void draw()

@@ -314,7 +314,7 @@ http://www.opengis.net/gml/3.2 http://schemas.opengis.net/gml/3.2.1/gml.xsd""
             var curveMember2 = MultiCurve.LastChild.FirstChild;
             ZWAssert.NotNull(curveMember2.Attributes);
             var gml_id_value4 = curveMember2.Attributes[0].Value;
-            ZWAssert.Equals(gml_id_value3, "geom.f93e7e72-99c6-4510-85d2-59619df18535");
+            ZWAssert.Equals(gml_id_value4, "geom.cfbdf85c-71f8-4e87-801a-424c0d335b1b");
             var err= EnsureDataIsNotInSingleLine();
 
             ZWAssert.Error(err);

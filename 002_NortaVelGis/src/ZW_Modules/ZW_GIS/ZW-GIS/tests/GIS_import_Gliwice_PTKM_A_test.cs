@@ -10,11 +10,11 @@ namespace TORSATOR.SHP.Import.tests {
     class t_import_Gliwice_PTKM_A : t_import_Gliwice {
         public t_import_Gliwice_PTKM_A() : base("PTKM_A", FeatureType.Polygon) { }
     }
-    class t_import_Gliwice_PTKM_A_MultiPartShape : t_import_Gliwice_PTWP_A {
+    class t_import_Gliwice_PTKM_A_MultiPartShape : t_import_Gliwice_PTKM_A {
         public override void Evaluate() {
             AllDrawersFactory factory = drawersFactory;
             var set = sf.Features;
-            for (int n = 1; n < set.Count; n++) {
+            for (int n = 0; n < set.Count; n++) {
                 var feature = set[n];
                 Shape sh = feature.ToShape();
                 if(sh.Range.NumParts <= 1 ) continue;

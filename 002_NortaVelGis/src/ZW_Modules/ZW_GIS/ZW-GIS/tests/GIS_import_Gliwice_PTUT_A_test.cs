@@ -15,7 +15,7 @@ namespace TORSATOR.SHP.Import.tests {
         public override void Evaluate() {
             AllDrawersFactory factory = drawersFactory;
             var set = sf.SelectByAttribute("[KOD10K] IN('" + symbol + "')");
-            for(int n = 1; n < set.Count; n++) {
+            for(int n = 0; n < set.Count; n++) {
                 var feature = set[n];
                 Shape sh = feature.ToShape();
                 var sdraw = factory.CreateDrawer(sh);

@@ -38,7 +38,7 @@ namespace TORSATOR.SHP.Import.tests
 
     internal class t_i_377_import_OIOR_L : t_i_377_import_OIOR_base
     {
-        public override string SHPPath => @"b:\NortaVel\2025\2.00\development\#377 SHP Import  punktów jako bloki\OT_OIOR\PL.PZGiK.238.BDOT10k.2461__OT_OIOR_A.shx";
+        public override string SHPPath => @"b:\NortaVel\2025\2.00\development\#377 SHP Import  punktów jako bloki\OT_OIOR\PL.PZGiK.238.BDOT10k.2461__OT_OIOR_L.shx";
 
         public override void Evaluate()
         {

@@ -43,9 +43,12 @@ namespace TORSATOR.SHP.Import.tests
                     catch (System.Exception)
                     {
                         Print(shape.Attributes.ToString());
+                        throw;
                     }
                 }
+                progress.Step();
             }
+            progress.Stop();
         }
     }
 

@@ -120,7 +120,7 @@ namespace TORSATOR.SHP.Import.tests
         }
 
     }
-    class t_i_431_import_SKJZ_0010_126 : t_i_431_import_SKDR_base
+    class t_i_431_import_SKJZ_0010_126 : t_i_431_import_SKJZ_base
     {
         protected override string symbol
         {
@@ -129,7 +129,7 @@ namespace TORSATOR.SHP.Import.tests
 
     }
 
-     class t_i_431_import_SKJZ_0010_127 : t_i_431_import_SKDR_base
+     class t_i_431_import_SKJZ_0010_127 : t_i_431_import_SKJZ_base
     {
         protected override string symbol
         {

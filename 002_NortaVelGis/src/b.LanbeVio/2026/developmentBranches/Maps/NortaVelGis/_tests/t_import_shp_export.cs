@@ -29,7 +29,7 @@ namespace TORSATOR.SHP.tests
 				return res;
 			else
 				res = Export();
-			return ErrorStatus.OK;
+			return res;
 		}
 
 		public override void Evaluate()
