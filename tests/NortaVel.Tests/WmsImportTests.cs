@@ -144,6 +144,50 @@ namespace NortaVel.Tests
                 }
         }
 
+        // a server that answers too large a map with an HTTP error status (here: WIDTH=2048) gets the next size asked
+        [Fact]
+        public void After_an_HTTP_error_for_one_size_the_next_size_is_downloaded()
+        {
+            using (var server = new MapServer("WMSServers.cfg"))
+            {
+                var free = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+                free.Start();
+                string u = "http://127.0.0.1:" + ((System.Net.IPEndPoint)free.LocalEndpoint).Port + "/";
+                free.Stop();
+                var http = new System.Net.HttpListener { Prefixes = { u } };
+                http.Start();
+                System.Threading.Tasks.Task.Run(() => { try { for (;;) { var c = http.GetContext();
+                    if (c.Request.Url.Query.Contains("WIDTH=2048")) c.Response.StatusCode = 413; else c.Response.Redirect(server.Url + c.Request.Url.Query);
+                    c.Response.Close(); } } catch (Exception) { } });
+                string dir = Path.Combine(Path.GetTempPath(), "nv_wms_" + Guid.NewGuid().ToString("N"));
+                var v = new WMS_Ver1_3_0();
+                var p = new WMS_SelectedParams { Capabilities = new WMSCapabilities { Server = new WMSServer(u), Version = v }, Image = new WMSPng(), Range = new Library.BBox(500100, 500100, 500900, 500700),
+                    Layers = new GisLayers(new GisLayer("dzialki", "")), CRS = new WMSEPSG_fixed(v, ProjectionInfo.FromEpsgCode(2180)), Styles = new WMSStyles() };
+                p.Styles.Add("");
+                var importer = new WMS_Importer(p, dir, new List<int> { 2048, 64 }, new GIS.Utils.TestDebug_GisImport_Log(""));
+                importer.Evaluate();
+                http.Stop();
+                Assert.Equal(WMS_Importer.Status.OK, importer.Result);
+                Assert.Equal(new Size(64, 48), Map(Directory.GetFiles(dir).Single()).Item1);
+            }
+        }
+
+        // WMS 1.1.1 names a BoundingBox's system in its SRS attribute
+        [Fact]
+        public void A_version_1_1_1_layer_has_the_extent_given_in_each_system()
+        {
+            using (var server = new MapServer("WMSServers.cfg"))
+            {
+                string file = Path.GetTempFileName();
+                using (var client = new System.Net.WebClient())
+                    client.DownloadFile(server.Url + "?SERVICE=WMS&VERSION=1.1.1&REQUEST=GetCapabilities", file);
+                var layer = ((WMSCapabilities)new WMSCapabilitiesReader().Load(file)).Layers["dzialki"];
+                File.Delete(file);
+                string Box(int epsg) { var b = layer.Size(ProjectionInfo.FromEpsgCode(epsg)); return b.Min.X + "," + b.Min.Y + " " + b.Max.X + "," + b.Max.Y; }
+                Assert.Equal(new[] { "500000,500000 501000,500800", "19,52.365947 19.014693,52.373142" }, new[] { Box(2180), Box(4326) });
+            }
+        }
+
         [Fact]
         public void The_validator_refuses_what_is_no_map_of_more_than_one_colour()
         {
@@ -155,6 +199,9 @@ namespace NortaVel.Tests
             var valid = new[] { "", Path.Combine(dir, "none.png"), F("error.png", f => File.WriteAllText(f, "<ServiceExceptionReport><ServiceException>msLoadMap</ServiceException></ServiceExceptionReport>")),
                 F("text.png", f => File.WriteAllText(f, "no image")), Png("one.png", false), Png("two.png", true) }.Select(f => new WMS_Map_Validator(new WMS_Map(f), ref log).IsValid());
             Assert.Equal(new[] { false, false, false, false, false, true }, valid);
+            GIS.Utils.GisImport_Log printed = new GIS.Utils.GisImport_Log(new ZWLibrary.Logger_Command(), "");
+            string svg = F("map.svg", f => File.WriteAllText(f, "<svg xmlns=\"http://www.w3.org/2000/svg\"><rect width=\"8\" height=\"4\" fill=\"red\"/></svg>"));
+            Assert.Contains("MapValidate: Map is invalid image", Cad.Host.Run(() => new WMS_Map_Validator(new WMS_Map(svg), ref printed).IsValid()));   // XML, yet no service exception
         }
 
         [Fact]

@@ -64,7 +64,15 @@ namespace WMS
                     _log.Downloading(Request.ToString());
                     using (WebClient client = new WebClient())
                     {
-                        client.DownloadFile(Request.URI(), map.RasterPath);
+                        try
+                        {
+                            client.DownloadFile(Request.URI(), map.RasterPath);
+                        }
+                        catch (WebException ex) when (ex.Status == WebExceptionStatus.ProtocolError)
+                        {
+                            _log.Exception(ex);
+                            continue;
+                        }
                         string type = client.ResponseHeaders?[HttpResponseHeader.ContentType] ?? "";
                         if (type.StartsWith("image/"))
                         {

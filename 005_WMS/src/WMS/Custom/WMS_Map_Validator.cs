@@ -2,6 +2,7 @@ using GIS.Utils;
 using Library;
 using System;
 using System.IO;
+using System.Linq;
 using System.Xml;
 using System.Drawing;
 
@@ -57,8 +58,8 @@ namespace WMS
         {
             try
             {
-                Bitmap img = new Bitmap(_map.RasterPath);
-                return true;
+                using (Bitmap img = new Bitmap(_map.RasterPath))
+                    return true;
             }
             catch
             {
@@ -81,7 +82,7 @@ namespace WMS
 
                 XmlNodeList nodes = xDoc.GetElementsByTagName("ServiceException");
 
-                return true;
+                return nodes.Count > 0;
             }
 
             catch (SystemException)
@@ -113,7 +114,7 @@ namespace WMS
 
                 XmlNodeList nodes = xDoc.GetElementsByTagName("ServiceException");
 
-                log.Print("MapValidate: ErrorDownloaded ! " + xDoc.Value);
+                log.Print("MapValidate: ErrorDownloaded ! " + string.Join(" ", nodes.Cast<XmlNode>().Select(n => n.InnerText.Trim())));
             }
 
             catch

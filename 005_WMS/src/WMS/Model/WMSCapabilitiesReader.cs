@@ -69,7 +69,7 @@ namespace WMS
                             }
                             else if (reader.Name == "Layer")
                             {
-                                XElement node = XNode.ReadFrom(reader) as XElement;
+                                XElement node = XElement.Load(reader.ReadSubtree());
 
                                 if (node == null)
                                     continue;
@@ -97,7 +97,7 @@ namespace WMS
         //obraz
         private bool encodeMap(XmlReader reader)
         {
-            XElement node = XNode.ReadFrom(reader) as XElement;
+            XElement node = XElement.Load(reader.ReadSubtree());
 
             if (node == null)
                 return false;
@@ -120,7 +120,7 @@ namespace WMS
 
         private bool encodeService(XmlReader reader)
         {
-            XElement node = XNode.ReadFrom(reader) as XElement;
+            XElement node = XElement.Load(reader.ReadSubtree());
 
             if (node == null)
             {
@@ -342,7 +342,7 @@ namespace WMS
                         result.SetMinY(Convert.ToDouble(attr.Value, nfi));
                     else if (attr.Name == "maxy")
                         result.SetMaxY(Convert.ToDouble(attr.Value, nfi));
-                    else if (attr.Name == "CRS")
+                    else if (attr.Name == "CRS" || attr.Name == "SRS")
                     {
                         string crs = attr.Value;
                         string[] crsParams = crs.Split(':');

@@ -78,6 +78,8 @@ namespace WMS.Dialogs.Controls
                 SetFormatsError();
                 valid = false;
             }
+            else
+                UnSetFormatsError();
             return valid;
         }
         public NumberFormatInfo format => new NumberFormatInfo();
