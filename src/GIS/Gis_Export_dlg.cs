@@ -174,7 +174,9 @@ namespace GIS
         bool leavePath()
         {
             string path = path_edit.Text.Trim();
-            string folder = path.Length > 0 ? Path.GetDirectoryName(Path.GetFullPath(path)) : null;
+            string folder = null;
+            try { folder = path.Length > 0 ? Path.GetDirectoryName(Path.GetFullPath(path)) : null; }
+            catch (Exception) { }
             if (folder != null && Directory.Exists(folder)) return true;
             path_edit.Focus();
             return false;

@@ -298,18 +298,22 @@ namespace GIS
         void onLabelOptions(object sender, EventArgs e)
         {
             readShape();
-            var d = newlabelingDlg();
-            d.Attachements = Attachements;
-            d.TextStyles = TextStyles;
-            d.Options = _options.Labeling ?? new Label_options();
-            if (d.ShowDialog(this) == DialogResult.OK) _options.Labeling = d.Options;
+            using (var d = newlabelingDlg())
+            {
+                d.Attachements = Attachements;
+                d.TextStyles = TextStyles;
+                d.Options = _options.Labeling ?? new Label_options();
+                if (d.ShowDialog(this) == DialogResult.OK) _options.Labeling = d.Options;
+            }
         }
 
         void onHatchOptions(object sender, EventArgs e)
         {
-            var d = newHatchOptionsSelector();
-            d.Options = _options.Hatching ?? new Hatch_Options();
-            if (d.ShowDialog(this) == DialogResult.OK) _options.Hatching = d.Options;
+            using (var d = newHatchOptionsSelector())
+            {
+                d.Options = _options.Hatching ?? new Hatch_Options();
+                if (d.ShowDialog(this) == DialogResult.OK) _options.Hatching = d.Options;
+            }
         }
 
         void onOK(object sender, EventArgs e)

@@ -44,7 +44,7 @@ namespace ZWLibrary
                 polyline.SetDatabaseDefaults();
             }
             foreach (Point2d px in points) polyline.AddVertexAt(polyline.NumberOfVertices, px, 0, 0, 0);
-            Add(polyline, tr, space);
+            if (polyline.ObjectId.IsNull) Add(polyline, tr, space);
             return ErrorStatus.OK;
         }
 
@@ -60,7 +60,7 @@ namespace ZWLibrary
                 line.StartPoint = sp;
                 line.EndPoint = ep;
             }
-            Add(line, tr, space);
+            if (line.ObjectId.IsNull) Add(line, tr, space);
             return ErrorStatus.OK;
         }
     }

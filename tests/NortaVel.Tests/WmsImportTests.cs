@@ -157,6 +157,22 @@ namespace NortaVel.Tests
             Assert.Equal(new[] { false, false, false, false, false, true }, valid);
         }
 
+        // ZWDrawer (the area frame's drawer) takes a line or polyline already in the drawing as it is: moved or extended, not added again
+        [Fact]
+        public void The_drawer_moves_a_line_and_extends_a_polyline_of_the_drawing()
+        {
+            Cad.Host.NewDrawing();
+            string l = Add(new Line(Point3d.Origin, new Point3d(1, 0, 0))), p = Add(Poly(0, 0, 1, 0));
+            Assert.Equal("(2,2,0) 3 2", Tr(tr =>
+            {
+                Line line = Get<Line>(l, tr); var pl = Get<Db.Polyline>(p, tr);
+                line.UpgradeOpen(); pl.UpgradeOpen();
+                ZWLibrary.ZWDrawer.AddLine(new Point3d(2, 0, 0), new Point3d(2, 2, 0), tr, ref line);
+                ZWLibrary.ZWDrawer.AddPolyline(new List<Point2d> { new Point2d(1, 1) }, tr, ref pl);
+                return line.EndPoint + " " + pl.NumberOfVertices + " " + ((BlockTableRecord)tr.GetObject(ZWLibrary.Blocks.ModelSpace(tr), OpenMode.ForRead)).Cast<ObjectId>().Count();
+            }));
+        }
+
         [Fact]
         public void Erasing_a_raster_that_is_no_WMS_map_asks_nothing_and_keeps_its_definition()
         {

@@ -54,7 +54,8 @@ namespace TORSATOR.SHP.Import {
             if(tab.Length != 2) return ushort.MaxValue;
             string number = tab[1];
             string lowpopulation = number.Replace("k", "000");
-            uint l_population = Convert.ToUInt32(lowpopulation);
+            uint l_population;
+            if(!uint.TryParse(lowpopulation, out l_population)) return ushort.MaxValue;
             return l_population;
         }
         private string content(Shape shape) {

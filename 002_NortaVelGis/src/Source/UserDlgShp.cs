@@ -60,6 +60,7 @@ namespace TORSATOR
 			if (status != ZwSoft.ZwCAD.Runtime.ErrorStatus.OK)
 			{
 				ZWPrinter.Print (status);
+				return;
 			}
 
 			AddTable (newTable);

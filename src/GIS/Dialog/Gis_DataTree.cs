@@ -72,6 +72,7 @@ namespace GIS.Dialog
             ContextMenuStrip menu = new ContextMenuStrip();
             menu.Items.Add("Mark children", null, (s, a) => { SetChecked(e.Node.Nodes, true); NodeChecked?.Invoke(this, new DataEventArgs(Data())); });
             menu.Items.Add("Unmark children", null, (s, a) => { SetChecked(e.Node.Nodes, false); NodeChecked?.Invoke(this, new DataEventArgs(Data())); });
+            menu.Closed += (s, a) => BeginInvoke(new Action(menu.Dispose));
             menu.Show(tree, e.Location);
         }
 

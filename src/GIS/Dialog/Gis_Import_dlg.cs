@@ -294,7 +294,15 @@ namespace GIS.Dialog
             {
                 if (ofd.ShowDialog(this) != DialogResult.OK)
                     return;
-                _mem = Gis_Import_dlg_state.Read(ofd.FileName);
+                try
+                {
+                    _mem = Gis_Import_dlg_state.Read(ofd.FileName);
+                }
+                catch (Exception ex)
+                {
+                    log.Exception(ex);
+                    return;
+                }
                 Restore(_mem);
             }
         }

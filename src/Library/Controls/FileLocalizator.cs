@@ -60,6 +60,8 @@ namespace Library.Controls
         {
             if (disposing && components != null)
                 components.Dispose();
+            if (disposing)
+                errorProvider.Dispose();
             base.Dispose(disposing);
         }
 

@@ -41,7 +41,7 @@ namespace TORSATOR.WFS
 		private void onDrawComplete()
 		{
 			Cursor.Current = Cursors.Default;
-			Print(_txts.get("IDS_WFS_Import_Complete"));
+			log.Print(_txts.get("IDS_WFS_Import_Complete"));
 			ZWPrinter.Print(_txts.get("IDS_WFS_Import_Complete"));
 		}
 		protected override void Print(string msg)

@@ -229,7 +229,8 @@ public class ZWWMS_ImporterInArea : ZWWMS_Importer, Library.UserInput.IAreaSelec
 
         image.IsClipped = true;
       }
-      catch(System.Exception) {
+      catch(System.Exception ex) {
+        _log.Exception(ex);
       }
       tr.Commit();
     }

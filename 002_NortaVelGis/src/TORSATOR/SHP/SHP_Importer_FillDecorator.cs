@@ -12,9 +12,9 @@ namespace TORSATOR
         public SHP_Importer_FillDecorator(Hatch_Options hatching) { options = hatching; }
         public override ErrorStatus Evaluate(ObjectId id)
         {
+            Hatch hatch = new Hatch();
             try
             {
-                Hatch hatch = new Hatch();
                 hatch.SetDatabaseDefaults();
                 hatch.SetHatchPattern(HatchPatternType.PreDefined, options.Pattern);
                 hatch.Associative = true;
@@ -32,6 +32,8 @@ namespace TORSATOR
             catch (System.Exception ex)
             {
                 ZWPrinter.Print(ex );
+                if (!hatch.ObjectId.IsNull) hatch.Erase();
+                return ErrorStatus.InvalidInput;
             }
 
             return ErrorStatus.OK;

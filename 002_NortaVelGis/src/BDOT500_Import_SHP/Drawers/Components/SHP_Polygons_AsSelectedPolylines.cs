@@ -64,6 +64,8 @@ namespace TORSATOR.SHP.Drawers.Components {
 				return ply;
 			}
 			catch (System.Exception ex){
+				if (sk.IsErased) sk.Erase(false);
+				_items.Add(sk.ObjectId);
 				return sk;
 			}
 		}

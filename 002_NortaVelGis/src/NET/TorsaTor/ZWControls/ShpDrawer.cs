@@ -61,6 +61,7 @@ namespace TORSATOR
         {
             if (sr.Count == 0) return;
 
+            ZWLibrary.ProgressBar progress = null;
             try
             {
                 var doc = ZwSoft.ZwCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
@@ -68,7 +69,7 @@ namespace TORSATOR
                 using (doc.LockDocument())
                 {
                     //wykonaj narysowanie każdego obiektu
-                    var progress = new ZWLibrary.ProgressBar(ProgressLabel, sr.Count);
+                    progress = new ZWLibrary.ProgressBar(ProgressLabel, sr.Count);
                     for (int i = 0; i < sr.Count; i++)
                     {
                         progress.Step();
@@ -82,7 +83,7 @@ namespace TORSATOR
 
 
             }
-            catch (System.Exception exc) { ZWLibrary.ZWPrinter.Print(exc.Message); }
+            catch (System.Exception exc) { progress?.Stop(); ZWLibrary.ZWPrinter.Print(exc.Message); }
         }
 
         void DebugPrint(Shape shape, SHP_Drawer drawer)

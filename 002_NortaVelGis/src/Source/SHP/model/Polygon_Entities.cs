@@ -54,7 +54,7 @@ class ShpCircle : ShpPolygon
       double step = end_param / PRECISION;
 
       Point3dCollection rs = new Point3dCollection();
-      while (start_param < end_param)
+      while (start_param < end_param - step / 2)
         {
         Point3d point_i = p.GetPointAtDist(start_param);
         rs.Add(point_i);
