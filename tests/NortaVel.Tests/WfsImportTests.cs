@@ -72,10 +72,11 @@ namespace NortaVel.Tests
 
         // A server that nests one FeatureCollection per type (as WFS 2.0 does for several types): a full page of 500 + 500 features is
         // followed by the next one from index 1000, and the merged file holds each feature once, directly under its root.
+        // A server that gives at most 400 a page: the short pages are followed up to its numberMatched.
         [Fact]
         public void Pages_nested_per_type_are_counted_and_merged_by_their_features()
         {
-            string Collection(string members) => "<wfs:FeatureCollection xmlns:wfs=\"" + Wfs + "\" xmlns:gml=\"" + Gml + "\" xmlns:ms=\"http://mapserver.gis.umn.edu/mapserver\">" + members + "</wfs:FeatureCollection>";
+            string Collection(string members, string matched = "") => "<wfs:FeatureCollection" + matched + " xmlns:wfs=\"" + Wfs + "\" xmlns:gml=\"" + Gml + "\" xmlns:ms=\"http://mapserver.gis.umn.edu/mapserver\">" + members + "</wfs:FeatureCollection>";
             string Type(string t, int from, int n) => "<wfs:member>" + Collection(string.Concat(Enumerable.Range(from, n).Select(i =>
                 $"<wfs:member><ms:{t} gml:id=\"{t}.{i}\"><ms:geom><gml:Point gml:id=\"g{t}{i}\"><gml:pos>{i} 0</gml:pos></gml:Point></ms:geom></ms:{t}></wfs:member>"))) + "</wfs:member>";
             var l = new TcpListener(IPAddress.Loopback, 0);
@@ -96,7 +97,7 @@ namespace NortaVel.Tests
                             var c = http.GetContext();
                             string start = c.Request.QueryString["STARTINDEX"];
                             requests.Add(start + "/" + c.Request.QueryString["COUNT"]);
-                            byte[] page = Encoding.UTF8.GetBytes(Collection(start == "0" ? Type("a", 0, 500) + Type("b", 0, 500) : start == "1000" ? Type("b", 500, 3) : ""));
+                            byte[] page = Encoding.UTF8.GetBytes(c.Request.Url.AbsolutePath == "/capped" ? Collection(Type("a", int.Parse(start), Math.Min(400, 1003 - int.Parse(start))), " numberMatched=\"1003\"") : Collection(start == "0" ? Type("a", 0, 500) + Type("b", 0, 500) : start == "1000" ? Type("b", 500, 3) : ""));
                             c.Response.OutputStream.Write(page, 0, page.Length);
                             c.Response.Close();
                         }
@@ -119,10 +120,15 @@ namespace NortaVel.Tests
                 Assert.Equal(1003, ids.Distinct().Count());
                 Assert.Equal(1003, ids.Count);
                 Assert.Equal(new[] { "merged.xml" }, Directory.GetFiles(Dir).Select(Path.GetFileName));
+                requests.Clear();
+                new WFS_Client(Path.Combine(Dir, "capped.xml"), url + "capped", request, ref log).Evaluate();
+                Assert.Equal(new[] { "0/1000", "400/1000", "800/1000" }, requests);
+                Assert.Equal(1003, Ids(Path.Combine(Dir, "capped.xml")).Distinct().Count());
             }
         }
 
-        // The user's culture writes numbers with a comma; the server's bounding boxes use points.
+        // The user's culture writes numbers with a comma; the server's bounding boxes use points. A type with no title shows its name,
+        // one with several titles its first.
         [Fact]
         public void Capabilities_give_the_types_their_crss_and_the_wgs84_range_in_a_comma_culture()
         {
@@ -139,6 +145,11 @@ namespace NortaVel.Tests
                     Assert.Equal(2180, caps.DefaultCRS.AuthorityCode);
                     var a = caps.Area.BBox;
                     Assert.Equal((19.0, 52.365947, 19.014693, 52.373142), (a.Min.X, a.Min.Y, a.Max.X, a.Max.Y));
+                    File.WriteAllText(Path.Combine(Dir, "titles.xml"), "<WFS_Capabilities xmlns=\"" + Wfs + "\"><FeatureTypeList><FeatureType><Name>ms:a</Name></FeatureType>"
+                        + "<FeatureType><Name>ms:b</Name><Title>B</Title><Title xml:lang=\"en\">B en</Title></FeatureType></FeatureTypeList></WFS_Capabilities>");
+                    caps = new WFS_Capabilities_Response(Path.Combine(Dir, "titles.xml"));
+                    Assert.Equal(new Dictionary<string, string> { ["ms:a"] = "ms:a", ["ms:b"] = "B" }, caps.Typenames);
+                    Assert.Equal(new[] { "ms:a ms:a", "ms:b B" }, caps.Layers.Layers.Select(t => t.Name + " " + t.Title));
                 }
                 finally { Thread.CurrentThread.CurrentCulture = culture; }
         }

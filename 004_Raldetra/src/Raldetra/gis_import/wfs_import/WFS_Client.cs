@@ -63,6 +63,7 @@ namespace WFS
                 catch (Exception ex)
                 {
                     _log.Exception(ex);
+                    return;
                 }
 
                 _log.DownloadComplete();
@@ -116,7 +117,7 @@ namespace WFS
 
                 int featuresInBatch = batchDoc.Descendants(gml + "member").Where(m => m.Element(gml + "FeatureCollection") == null).Count();
 
-                if (featuresInBatch == 0 || featuresInBatch < count)
+                if (featuresInBatch == 0 || (featuresInBatch < count && totalFeatures == int.MaxValue))
                 {
                     BatchDownloaded?.Invoke(batchFile); // Letzten Batch bereitstellen
                     break;

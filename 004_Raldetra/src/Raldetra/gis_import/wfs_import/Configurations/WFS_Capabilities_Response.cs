@@ -25,12 +25,12 @@ namespace WFS
             {
                 GisLayers result = new GisLayers();
                 List<string> titles = Features
-                    .Descendants(Ns + "Title")
+                    .Select(f => f.Element(Ns + "Title") ?? f.Element(Ns + "Name"))
                     .Cast<XElement>()
                     .Select(n => n.Value)
                     .ToList();
                 List<string> names = Features
-                    .Descendants(Ns + "Name")
+                    .Select(f => f.Element(Ns + "Name"))
                     .Cast<XElement>()
                     .Select(n => n.Value)
                     .ToList();
@@ -56,12 +56,12 @@ namespace WFS
             {
                 Dictionary<string, string> dataypes = new Dictionary<string, string>();
                 List<string> titles = Features
-                    .Descendants(Ns + "Title")
+                    .Select(f => f.Element(Ns + "Title") ?? f.Element(Ns + "Name"))
                     .Cast<XElement>()
                     .Select(n => n.Value)
                     .ToList();
                 List<string> names = Features
-                    .Descendants(Ns + "Name")
+                    .Select(f => f.Element(Ns + "Name"))
                     .Cast<XElement>()
                     .Select(n => n.Value)
                     .ToList();
