@@ -31,7 +31,7 @@ namespace TORSATOR
         [CommandMethod("GML_Import")]
         public static void GML_Import()
         {
-            GML_Import_cmd c = new GML_Import_cmd();
+            using GML_Import_cmd c = new GML_Import_cmd();
             if (c.initialize() != ErrorStatus.OK)
                 return;
 

@@ -27,7 +27,7 @@ namespace TORSATOR
         [CommandMethod("TorsaTor_Select_ByArea", CommandFlags.UsePickSet)]
         public static void Select()
         {
-            Shp_SelectByArea_cmd c = new Shp_SelectByArea_cmd();
+            using Shp_SelectByArea_cmd c = new Shp_SelectByArea_cmd();
             if (c.initialize() != ErrorStatus.OK)
                 return;
 

@@ -28,7 +28,7 @@ namespace TORSATOR
         [CommandMethod("TorsaTor_Select")]
         public static void Select()
         {
-            Shp_Select_cmd c = new Shp_Select_cmd();
+            using Shp_Select_cmd c = new Shp_Select_cmd();
             if (c.initialize() != ErrorStatus.OK)
                 return;
             c.evaluate();
@@ -46,7 +46,7 @@ namespace TORSATOR
 
             startTransaction();
 
-            Shp_Select_dlg dlg = new Shp_Select_dlg(tr);
+            using Shp_Select_dlg dlg = new Shp_Select_dlg(tr);
             dlg.StartPosition = FormStartPosition.CenterParent;
             if (dlg.ShowDialog() != DialogResult.OK)
             {

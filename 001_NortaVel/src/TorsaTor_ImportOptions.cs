@@ -32,7 +32,7 @@ namespace TorsaTor.Commands
         [CommandMethod("Gis_Import")]
         public static void DrawSHP()
         {
-            SHP_Import_cmd c = new TorsaTor_SHP_Import_cmd();
+            using SHP_Import_cmd c = new TorsaTor_SHP_Import_cmd();
             c.Run();
         }
         protected override SHP_Import_options createOptions()

@@ -35,6 +35,9 @@ namespace NortaVel.Tests
 
         string H(string name) => names.Single(n => n.Value == name).Key;
 
+        // the undo groups the commands have begun and not ended (the stand-in only counts them)
+        static int UndoGroups() => (int)typeof(ZwSoft.ZwCAD.Internal.Utils).GetField("UndoGroups", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+
         // what was printed, and the pickfirst set afterwards by NAZWA
         (string printed, string selected) Run(params string[] lines)
         {
@@ -49,12 +52,14 @@ namespace NortaVel.Tests
         [Fact]
         public void TorsaTor_Select_selects_the_features_of_the_chosen_table_matching_the_query_and_prints_it()
         {
+            int groups = UndoGroups();
             var (printed, selected) = Select("[query_text]=[KOD] = 'A'", "[select_btn]");
             Assert.Equal("a1,a2", selected);   // not l1: KOD A too, in the lines table
             Assert.Contains("\n[KOD] = 'A'\n", printed.Replace("\r", ""));
             Assert.Equal("", Select("[query_text]=[KOD] = 'Z'", "[select_btn]").selected);
             (printed, selected) = Select("[query_text]=[KOD] = 'A'", "[cancel_btn]");
             Assert.Equal(("", false), (selected, printed.Replace("\r", "").Contains("\n[KOD] = 'A'\n")));
+            Assert.Equal(groups, UndoGroups());   // each run ends its undo group
         }
 
         // the table keeps the fields' types; a query it cannot run is printed and the dialog waits for another

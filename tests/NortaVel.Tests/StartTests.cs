@@ -13,9 +13,12 @@ namespace NortaVel.Tests
 {
     public class StartTests
     {
-        // A fresh CAD in its own application domain: loading runs Initialize, QUIT runs Terminate.
-        [Fact]
-        public void Load_builds_the_palette_and_the_erase_reactor_and_quit_unhooks_it()
+        // A fresh CAD in its own application domain: loading runs Initialize, QUIT runs Terminate. Loaded with no drawing open,
+        // the erase reactor comes with the next new drawing.
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void Load_builds_the_palette_and_the_erase_reactor_and_quit_unhooks_it(bool noDrawing)
         {
             AppDomainSetup setup = AppDomain.CurrentDomain.SetupInformation;
             setup.ShadowCopyFiles = "false";
@@ -25,7 +28,7 @@ namespace NortaVel.Tests
                 var session = (StartSession)domain.CreateInstanceAndUnwrap(typeof(StartSession).Assembly.FullName, typeof(StartSession).FullName);
                 string dir = Path.Combine(Path.GetTempPath(), "nv_start_" + Guid.NewGuid().ToString("N"));
                 Directory.CreateDirectory(dir);
-                string[] r = session.Run(Cad.PluginPath, dir);
+                string[] r = session.Run(Cad.PluginPath, dir, noDrawing);
                 Assert.Equal("GIS|GML", r[0]);
                 Assert.DoesNotContain("failed", r[1]);
                 Assert.False(File.Exists(Path.Combine(dir, "erased.png")));
@@ -38,9 +41,11 @@ namespace NortaVel.Tests
 
     public class StartSession : MarshalByRefObject
     {
-        public string[] Run(string plugin, string dir)
+        public string[] Run(string plugin, string dir, bool noDrawing)
         {
+            if (noDrawing) ZwCADHost.Host.Start(null).Run("CLOSE");
             var host = ZwCADHost.Host.Start(plugin);
+            if (noDrawing) host.NewDrawing();
             string tabs = host.Invoke(() => string.Join("|", Forms.Application.OpenForms.Cast<Form>().First(f => f.Text == "TorsaTor")
                 .Controls.OfType<TabControl>().Single().TabPages.Cast<TabPage>().Select(p => p.Text)));
             Document doc = host.Invoke(() => ZwSoft.ZwCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument);

@@ -168,5 +168,23 @@ namespace NortaVel.Tests
             Assert.True(File.Exists(png));
             Assert.Single(Tr(tr => ((DBDictionary)tr.GetObject(RasterImageDef.GetImageDictionary(Db), OpenMode.ForRead)).Cast<DBDictionaryEntry>().ToList()));
         }
+
+        // Two maps of one file share its definition: erasing the first asks nothing and keeps it, the last asks; its erase undone asks nothing.
+        [Fact]
+        public void Erasing_one_of_two_maps_of_a_file_keeps_its_definition_and_undoing_an_erase_asks_nothing()
+        {
+            Cad.Host.NewDrawing();
+            string png = Path.Combine(Path.GetTempPath(), "nv_wms_" + Guid.NewGuid().ToString("N") + ".png");
+            new Bitmap(4, 4).Save(png);
+            var maps = Tr(tr => new[] { 0, 20 }.Select(x => new ZWLibrary.Raster(png).Insert(new Point2d(x, 0), new Vector2d(10, 10), tr)).ToList());
+            Tr(tr => maps.Select(m => tr.GetObject(m.ObjectId, OpenMode.ForWrite).XData = ZWMS.ZWMS_Map_Marker.CreateMarker("request")).ToList());
+            Assert.DoesNotContain("MessageBox", Cad.Host.Run("ERASE " + maps[0].Handle, "[Yes]"));
+            Assert.False(maps[0].ImageDefId.IsErased);
+            Assert.Contains("[MessageBox]", Cad.Host.Run("ERASE " + maps[1].Handle, "[No]"));
+            Assert.DoesNotContain("MessageBox", Cad.Host.Run(() => Tr(tr => new[] { maps[1].ImageDefId, maps[1].ObjectId }.Select(id => { tr.GetObject(id, OpenMode.ForWrite, true).Erase(false); return id; }).ToList())));
+            Assert.False(maps[1].ImageDefId.IsErased);
+            Assert.True(File.Exists(png));
+            File.Delete(png);
+        }
     }
 }

@@ -18,14 +18,14 @@ namespace ZWMS
 		{
             texts = txts;
             _log = log;
-            InitEraseMapReactor();
+            InitEraseMapReactor(Core.Application.DocumentManager.MdiActiveDocument);
 			DocumentCollection dm = Core.Application.DocumentManager;
 			dm.DocumentCreated += new DocumentCollectionEventHandler(OnOpenDocument);
 		}		
 
 		private static void OnOpenDocument(object sender, DocumentCollectionEventArgs e)
 		{
-			InitEraseMapReactor();
+			InitEraseMapReactor(e.Document);
 		}
 
 		public static void Terminate()
@@ -36,9 +36,10 @@ namespace ZWMS
 			database.ObjectErased -= OnObjectErased;
 		}
 
-		private static void InitEraseMapReactor()
+		private static void InitEraseMapReactor(Document doc)
 		{
-			Database thisDrawing = Core.Application.DocumentManager.MdiActiveDocument.Database;
+			if (doc == null) return;
+			Database thisDrawing = doc.Database;
 			thisDrawing.ObjectErased += OnObjectErased;
 		}
 
@@ -47,7 +48,7 @@ namespace ZWMS
             try
             {
                 DBObject obj = e.DBObject;
-                if (!(obj is RasterImage)) return;  //фильтруем и удаляем только RasterImage
+                if (!e.Erased || !(obj is RasterImage)) return;  //фильтруем и удаляем только RasterImage
                 ZWMS_Map_Eraser map_Eraser = new ZWMS_Map_Eraser(obj, texts, ref _log);
                 map_Eraser.Erase();
             } catch (System.SystemException x)
@@ -76,7 +77,7 @@ namespace ZWMS
                     RasterImageDef rasterImageDef = tr.GetObject(img.ImageDefId, OpenMode.ForRead) as RasterImageDef;
                     if (rasterImageDef != null) rasterImagePath = rasterImageDef.ActiveFileName;
 
-                    img.PurgeDefinition(tr);       //Удалить все определения растровой привязки
+                    if (img.PurgeDefinition(tr) != ErrorStatus.OK) return ErrorStatus.OK;       //Удалить все определения растровой привязки
 
                     tr.Commit();
                 }
@@ -178,6 +179,10 @@ namespace ZWMS
     {
         public static ErrorStatus PurgeDefinition(this RasterImage img, Transaction tr)
         {
+            foreach (ObjectId btrId in tr.GetObject(img.Database.BlockTableId, OpenMode.ForRead) as BlockTable)
+                foreach (ObjectId id in tr.GetObject(btrId, OpenMode.ForRead) as BlockTableRecord)
+                    if (id != img.ObjectId && tr.GetObject(id, OpenMode.ForRead) is RasterImage other && other.ImageDefId == img.ImageDefId)
+                        return ErrorStatus.NotApplicable;   //the definition serves other images
             RasterImageDef img_def = tr.GetObject(img.ImageDefId, OpenMode.ForWrite) as RasterImageDef;
 
             img_def.Unload(true);

@@ -18,7 +18,7 @@ namespace NortaVel
 		[ZwSoft.ZwCAD.Runtime.CommandMethod("WMS_Import")]
 		public static void Import()
 		{
-            WMS_Import_cmd i = new WMS_Import_cmd();
+            using WMS_Import_cmd i = new WMS_Import_cmd();
             if (i.Init()  != ZwSoft.ZwCAD.Runtime.ErrorStatus.OK) return;
             i.evaluate();
             i.finalize();

@@ -54,7 +54,7 @@ namespace NortaVel
 		}
 	}
 
-    public abstract class NortaVel_cmd : Cmd
+    public abstract class NortaVel_cmd : Cmd, IDisposable
     {
         protected NortaVel_cmd()
         {
@@ -83,8 +83,9 @@ namespace NortaVel
             return ErrorStatus.OK;
         }
 
-		~NortaVel_cmd()
+		public void Dispose()
 		{
+            tr?.Dispose();
             Utils.SetUndoMark(false);
 		}
 

@@ -113,7 +113,7 @@ namespace NortaVel
         [ZwSoft.ZwCAD.Runtime.CommandMethod("WFS_Import")]
         public static void GML_Import()
         {
-            Import_cmd i = new Import_cmd();
+            using Import_cmd i = new Import_cmd();
             if (i.initialize() != ZwSoft.ZwCAD.Runtime.ErrorStatus.OK) return;
             i.evaluate();
         }
