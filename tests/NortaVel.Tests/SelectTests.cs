@@ -66,6 +66,22 @@ namespace NortaVel.Tests
             Assert.Equal("a1,a2", selected);   // POW 1.25 and 3.25 (as text "3.25" > "10")
         }
 
+        // the selector over entities that it reads in a transaction of its own
+        [Fact]
+        public void A_selector_made_from_entities_alone_keeps_their_table_and_selects_by_query()
+        {
+            var selector = Cad.Host.Invoke(() =>
+            {
+                var ids = new ObjectIdCollection();
+                using (var tr = doc.Database.TransactionManager.StartTransaction())
+                    foreach (ObjectId i in (BlockTableRecord)tr.GetObject(doc.Database.CurrentSpaceId, OpenMode.ForRead))
+                        if (names[i.Handle.ToString()] is "a1" or "b1" or "a2") ids.Add(i);
+                return new ZwShp_Selector(ids);
+            });
+            var selected = Cad.Host.Invoke(() => selector.Select("[KOD] = 'A'")).Cast<ObjectId>().Select(i => names[i.Handle.ToString()]);
+            Assert.Equal(("sel_obszary", "a1,a2"), (selector.Table.TableName, string.Join(",", selected.OrderBy(n => n))));
+        }
+
         [Fact]
         public void TorsaTor_Select_ByArea_selects_what_crosses_the_buffered_outline_of_the_preselected_or_picked_entity()
         {

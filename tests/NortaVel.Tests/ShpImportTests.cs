@@ -52,7 +52,7 @@ namespace NortaVel.Tests
             var doc = Cad.Host.NewDrawing();
             foreach (var f in files)
                 Import(f, "[library_list]=", "[useFieldValuesForLayer_check]=true", "[layers_list]=KOD", "[label_check]=true",
-                    "[label_options]", "[attributes_list]=NAZWA", "[height_edit]=5", "[OK_btn]",
+                    "[label_options]", "[attributes_list]=NAZWA", "[height_edit]=5", "[multilabel_check]=true", "[multilabel_distance]=1000", "[OK_btn]",
                     "[fillByHatch_check]=true", "[hatch_advanced_button]", "[pattern_list]=ANSI37", "[OK_button]", "[targetCRC_list]=PUWG 2000 strefa 7");
             Check(doc, (tr, f) =>
             {
@@ -61,7 +61,7 @@ namespace NortaVel.Tests
                 {
                     Assert.Equal(s.Data["KOD"], e.Layer);
                     Assert.Equal(s.Data["NR"] is int nr ? nr + 0.25 : -1, s.Data["POW"]);
-                    Assert.Contains(Grouped(e, tr), g => g is MText m && m.Contents == (string)s.Data["NAZWA"] && m.TextHeight == 5);
+                    Assert.Single(Grouped(e, tr), g => g is MText m && m.Contents == (string)s.Data["NAZWA"] && m.TextHeight == 5);   // one label, one group: lines shorter than the multilabel distance too
                 }
                 Assert.Equal(new[] { "punkty", "punkty", "linie", "linie", "obszary", "obszary" }, new[] { "Łódź", "Źródło", "Żółta", "Ścieżka", "Łąka", "Jezioro Śniardwy" }.Select(n => f[n].s.Tablename));
                 // 21°E, 52°N lies on the central meridian of PUWG 2000 zone 7: x = 7 500 000, y = 0.999923 × meridian arc (GRS 80)
@@ -88,12 +88,13 @@ namespace NortaVel.Tests
         {
             string lib = Path.Combine(Dir, "biblioteka");
             Directory.CreateDirectory(Path.Combine(lib, "Symbols"));
-            File.WriteAllText(Path.Combine(lib, "Symbols.ini"), "[PT01]\n[LN01]\nIsLinear=+\n[AR01]\nJoinAsBlock=+\n");
+            File.WriteAllText(Path.Combine(lib, "Symbols.ini"), "[PT01]\n[LN01]\nIsLinear=+\n[LN03]\nIsEmbankment=+\nPerpLines=OneSideExternal\n[AR01]\nJoinAsBlock=+\n");
             File.WriteAllText(Path.Combine(lib, "config.ini"), "[OT_SKDR_L]\nNumberOfLanes=NR\n");
-            foreach (var code in new[] { "PT01", "LN01" }) File.WriteAllText(Path.Combine(lib, "Symbols", code + ".dwg"), "");
+            foreach (var code in new[] { "PT01", "LN01", "LN03" }) File.WriteAllText(Path.Combine(lib, "Symbols", code + ".dwg"), "");
             var files = new[] {
                 Shp("s_punkty", Cs92, (G.CreatePoint(new Coordinate(500000, 500000)), "PT01", "Ławka"), (G.CreatePoint(new Coordinate(500100, 500050)), "PT02", "Słup")),
-                Shp("s_linie", Cs92, (Ls(500000, 500000, 500100, 500000, 500100, 500100), "LN01", "Rów"), (Ls(500000, 500200, 500100, 500200), "LN02", "Miedza")),
+                Shp("s_linie", Cs92, (Ls(500000, 500000, 500100, 500000, 500100, 500100), "LN01", "Rów"), (Ls(500000, 500200, 500100, 500200), "LN02", "Miedza"),
+                    (Ls(500000, 500300, 500100, 500300), "LN03", "Skarpa")),
                 Shp("s_obszary", Cs92, (Sq(500000, 500000, 100), "AR01", "Staw"), (Sq(500200, 500000, 100), "AR02", "Łąka")) };
             var doc = Cad.Host.NewDrawing();
             Cad.Host.Invoke(() =>   // the fill of AR01: a block already in the drawing, with a contour and a hatch
@@ -116,7 +117,7 @@ namespace NortaVel.Tests
                     "[label_check]=false", "[fillByHatch_check]=false", "[targetCRC_list]=");
             Check(doc, (tr, f) =>
             {
-                Assert.Equal(6, f.Count);
+                Assert.Equal(7, f.Count);
                 Assert.All(f.Values, v => Assert.Equal("SYMBOLE", v.e.Layer));
                 var pt = (BlockReference)f["Ławka"].e;
                 Assert.Equal(("PT01", new Point3d(500000, 500000, 0)), (pt.Name, pt.Position));
@@ -124,10 +125,26 @@ namespace NortaVel.Tests
                 Assert.Equal("ShpLineAsBlock", f["Rów"].s.GetType().Name);
                 Assert.Equal(C(500000, 500000, 500100, 500000, 500100, 500100), f["Rów"].s.feature.Coordinates.Select(c => new Coordinate(c.X, c.Y)));
                 Assert.IsType<Polyline>(f["Miedza"].e);
+                Assert.Equal("ShpLineAsBlock", f["Skarpa"].s.GetType().Name);   // a PerpLines kind the drawer does not know: drawn without them
                 Assert.Equal("ShpAreaAsBlock", f["Staw"].s.GetType().Name);
                 Assert.Contains(Inside((BlockReference)f["Staw"].e, tr), e => e is Hatch h && h.PatternName == "ANSI37" && h.NumberOfLoops == 1);
                 Assert.Equal("ShpPolygon", f["Łąka"].s.GetType().Name);
             });
+        }
+
+        // a numeric field wider than 19 digits (as GDAL writes reals, N 24.15) comes as a decimal column: the table records its type as "null"
+        [Fact]
+        public void A_table_with_a_wide_numeric_field_is_read_back()
+        {
+            string shp = Path.Combine(Directory.CreateDirectory(Dir).FullName, "szerokie.shp");
+            using (var w = NetTopologySuite.IO.Esri.Shapefile.OpenWrite(shp, new NetTopologySuite.IO.Esri.Shapefiles.Writers.ShapefileWriterOptions(
+                NetTopologySuite.IO.Esri.ShapeType.PolyLine, new NetTopologySuite.IO.Esri.Dbf.Fields.DbfNumericDecimalField("DLUGOSC", 24, 15))))
+            {
+                w.Fields[0].Value = 100.5m; w.Geometry = G.CreateMultiLineString(new[] { Ls(0, 0, 100, 0) }); w.Write();
+            }
+            Cad.Host.NewDrawing();
+            Import(shp, "[library_list]=", "[useFieldValuesForLayer_check]=false", "[layers_list]=0", "[label_check]=false", "[fillByHatch_check]=false", "[targetCRC_list]=");
+            Assert.Equal("DLUGOSC", Cad.Host.Invoke(() => new ShpTables().Tables.Single(t => t.TableName == "szerokie").Columns[0].ColumnName));
         }
 
         [Fact]

@@ -71,7 +71,7 @@ namespace TORSATOR.SHP.Drawers.BDOT10k {
 					this.formatPerpLines, this.tr, this.drawn);
 
 
-			this.perpLinesDrawer.Draw();
+			this.perpLinesDrawer?.Draw();
 
 
 

@@ -64,19 +64,19 @@ namespace TORSATOR
     {
       if (dataType == typeof (string) & val is System.DBNull)
       {
-        return new TypedValue (Convert.ToInt32 (code (dataType)), "");
+        return new TypedValue (Convert.ToInt32 (DxfCode.ExtendedDataAsciiString), "");
       }
       else if (dataType == typeof (Int32) & val is System.DBNull)
       {
-        return new TypedValue (Convert.ToInt32 (code (dataType)), 0);
+        return new TypedValue (Convert.ToInt32 (DxfCode.ExtendedDataInteger32), 0);
       }
 
       else if (dataType == typeof (double) & val is System.DBNull)
       {
-        return new TypedValue (Convert.ToInt32 (code (dataType)), 0.0);
+        return new TypedValue (Convert.ToInt32 (DxfCode.ExtendedDataReal), 0.0);
       }
 
-      return new TypedValue (Convert.ToInt32 (code (dataType)), val);
+      return new TypedValue (Convert.ToInt32 (code (val)), val);
     }
 
     

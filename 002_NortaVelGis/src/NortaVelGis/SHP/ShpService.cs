@@ -512,10 +512,10 @@ namespace TORSATOR
       string colName = colname.Value.ToString();
       object o = def.Value.ToString();
       if (o == null) return new DataColumn(colName);
-      string[] desc = o.ToString().Split(":".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+      string[] desc = o.ToString().Split(":".ToCharArray(), 2, StringSplitOptions.RemoveEmptyEntries);
       if (desc == null) return new DataColumn(colName);
       string typeDescr = desc[0];
-      Type type = null;
+      Type type = typeof(string);
       if (typeDescr == ShpTableCreator.STRING) type = typeof(string);
       else if (typeDescr == ShpTableCreator.DOUBLE) type = typeof(double);
       else if (typeDescr == ShpTableCreator.INTEGER) type = typeof(int);
@@ -657,7 +657,7 @@ namespace TORSATOR
         /// таблиц и содержащие префикс.
 
         List<string> list = XDatas.Names;
-        if (list.Count == 0) { return null; }
+        if (list.Count == 0) { return new List<string>(); }
 
         List<string> results = new List<string>();
         foreach (string item in list)

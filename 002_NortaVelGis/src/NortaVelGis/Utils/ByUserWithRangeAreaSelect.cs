@@ -122,7 +122,8 @@ namespace TORSATOR.Utils
             }
             else
                 Log("Point 2 selected: " + cs.Selected);
-            Extents3d ex = new Extents3d(ps.Selected, cs.Selected);
+            Extents3d ex = new Extents3d(ps.Selected, ps.Selected);
+            ex.AddPoint(cs.Selected);
             return ex.ToBBox();
         }
         void Log(string v)

@@ -30,9 +30,13 @@ namespace TORSATOR
 			ShpEntities ret = new ShpEntities();
 			Document doc = ZwSoft.ZwCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
 			TransactionManager tm = doc.Database.TransactionManager;
-			Transaction tr = tm.StartTransaction();
-			ret.init(items, tr);
-			tr.Commit();
+			using (Transaction tr = tm.StartTransaction())
+			{
+				ret.init(items, tr);
+				//the entities read their data while the transaction lasts
+				foreach (ShpEntity ent in ret) { var data = ent.Data; }
+				tr.Commit();
+			}
 			return ret;
 		}
 

@@ -17,6 +17,7 @@ namespace TORSATOR
         protected ObjectId _id;
         public Transaction Tr;
         private Dictionary<string, object> _data;
+        private string _tablename;
 
         protected static string AppName = "NortaVel_SHP";
 
@@ -121,6 +122,7 @@ namespace TORSATOR
         {
             get
             {
+                if (_tablename != null) return _tablename;
                 string ret;
                 try
                 {
@@ -131,6 +133,7 @@ namespace TORSATOR
                 {
                     ret = null;
                 }
+                _tablename = ret;
                 return ret;
             }
         }

@@ -15,7 +15,7 @@ namespace TORSATOR
             Polyline pl = _item.Tr.GetObject(_item.Id, OpenMode.ForRead) as Polyline;
             if (pl == null) return;
             double len = pl.Length;
-            if (len < _opts.Linear.MultilabelingDistance) base.Draw();
+            if (len < _opts.Linear.MultilabelingDistance) { base.Draw(); return; }
             for (double i = 0; i < len; i += _opts.Linear.MultilabelingDistance)
             {
                 Draw(i);

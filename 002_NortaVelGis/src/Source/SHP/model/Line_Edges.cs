@@ -17,6 +17,7 @@ namespace TORSATOR.SHP.model
       {
       // create line sting
       Point3dCollection c = Coordinates;
+      if (c == null) return null;
       Coordinate[] seq = new Coordinate[c.Count];
 
       for (int i = 0; i < c.Count; i++)
