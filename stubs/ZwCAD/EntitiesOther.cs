@@ -165,10 +165,14 @@ namespace ZwSoft.ZwCAD.DatabaseServices
         public HatchLoopTypes LoopType { get; set; }
         public Curve2dCollection Curves { get; internal set; } = new Curve2dCollection();
         public bool IsPolyline => false;
+        public BulgeVertexCollection Polyline { get; } = new BulgeVertexCollection();   // loops are kept as curves: never a polyline
         internal List<ObjectId> sources = new List<ObjectId>();
         internal HatchLoop TransformedBy(Matrix3d m) => new HatchLoop(LoopType) { Curves = new Curve2dCollection(Curves.Select(c => c.TransformedBy(m)).ToArray()), sources = sources };
         internal IEnumerable<Seg> Segs(double z) => Curves.Select(c => new Seg(new Point3d(c.StartPoint.X, c.StartPoint.Y, z), new Point3d(c.EndPoint.X, c.EndPoint.Y, z), c is CircularArc2d a ? a.Bulge : 0));
     }
+
+    public partial class BulgeVertex { public Point2d Vertex { get; set; } public double Bulge { get; set; } }
+    public partial class BulgeVertexCollection : List<BulgeVertex> { }
 
     // Hatch: loops are kept as 2d curves taken from the boundary objects; Explode gives the pattern lines
     // (continuous lines of a few standard patterns, others drawn as ANSI31; SOLID gives none).

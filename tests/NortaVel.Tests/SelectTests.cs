@@ -73,6 +73,26 @@ namespace NortaVel.Tests
             Assert.Equal("b1,l2", Run("SELECT " + H("a1") + " " + H("b1"), "TorsaTor_Select_ByArea", H("b1")).selected);   // two preselected: it asks for one
         }
 
+        // the outline of a hatch is its outer loop, whose type holds more flags than one (CAD reads a loop made of an entity back as External)
+        [Fact]
+        public void TorsaTor_Select_ByArea_takes_the_outline_of_a_hatch_from_its_outer_loop()
+        {
+            names[Cad.Host.Invoke(() =>
+            {
+                using (var tr = doc.Database.TransactionManager.StartTransaction())
+                {
+                    var hatch = new Hatch();
+                    ((BlockTableRecord)tr.GetObject(doc.Database.CurrentSpaceId, OpenMode.ForWrite)).AppendEntity(hatch);
+                    tr.AddNewlyCreatedDBObject(hatch, true);
+                    hatch.AppendLoop(HatchLoopTypes.External | HatchLoopTypes.Outermost,
+                        new ObjectIdCollection { doc.Database.GetObjectId(false, new Handle(System.Convert.ToInt64(H("a1"), 16)), 0) });
+                    tr.Commit();
+                    return hatch.Handle.ToString();
+                }
+            })] = "h1";
+            Assert.Equal("a1,h1,l1", Run("SELECT", "", "TorsaTor_Select_ByArea", H("h1")).selected);
+        }
+
         // the envelope of an axis-parallel segment is a line, of a point a point
         [Fact]
         public void The_buffer_follows_the_size_of_an_axis_parallel_line_and_a_point_selects_nothing()

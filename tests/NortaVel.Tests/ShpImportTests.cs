@@ -88,13 +88,16 @@ namespace NortaVel.Tests
         {
             string lib = Path.Combine(Dir, "biblioteka");
             Directory.CreateDirectory(Path.Combine(lib, "Symbols"));
-            File.WriteAllText(Path.Combine(lib, "Symbols.ini"), "[PT01]\n[LN01]\nIsLinear=+\n[AR01]\nJoinAsBlock=+\n");
+            File.WriteAllText(Path.Combine(lib, "Symbols.ini"), "[PT01]\n[LN01]\nIsLinear=+\n[AR01]\nJoinAsBlock=+\n[BR01]\nIsBridge=+\nLENGTH=10\nWIDTH=4\n"
+                + "[EM01]\nIsEmbankment=+\nPerpLines=OneSiedeExternal\n[EM02]\nIsEmbankment=+\nPerpLines=OneSiedeInternal\n");
             File.WriteAllText(Path.Combine(lib, "config.ini"), "[OT_SKDR_L]\nNumberOfLanes=NR\n");
-            foreach (var code in new[] { "PT01", "LN01" }) File.WriteAllText(Path.Combine(lib, "Symbols", code + ".dwg"), "");
+            foreach (var code in new[] { "PT01", "LN01", "BR01", "EM01", "EM02" }) File.WriteAllText(Path.Combine(lib, "Symbols", code + ".dwg"), "");
             var files = new[] {
                 Shp("s_punkty", Cs92, (G.CreatePoint(new Coordinate(500000, 500000)), "PT01", "Ławka"), (G.CreatePoint(new Coordinate(500100, 500050)), "PT02", "Słup")),
                 Shp("s_linie", Cs92, (Ls(500000, 500000, 500100, 500000, 500100, 500100), "LN01", "Rów"), (Ls(500000, 500200, 500100, 500200), "LN02", "Miedza")),
-                Shp("s_obszary", Cs92, (Sq(500000, 500000, 100), "AR01", "Staw"), (Sq(500200, 500000, 100), "AR02", "Łąka")) };
+                Shp("s_obszary", Cs92, (Sq(500000, 500000, 100), "AR01", "Staw"), (Sq(500200, 500000, 100), "AR02", "Łąka")),
+                Shp("s_budowle", Cs92, (G.CreateMultiLineString(new[] { Ls(500000, 500300, 500050, 500300), Ls(500000, 500320, 500050, 500320) }), "BR01", "Most"),
+                    (Ls(500000, 500400, 500050, 500400), "EM01", "Nasyp"), (Ls(500000, 500500, 500050, 500500), "EM02", "Wykop")) };
             var doc = Cad.Host.NewDrawing();
             Cad.Host.Invoke(() =>   // the fill of AR01: a block already in the drawing, with a contour and a hatch
             {
@@ -108,6 +111,15 @@ namespace NortaVel.Tests
                     var fill = new Hatch();
                     fill.SetHatchPattern(HatchPatternType.PreDefined, "ANSI37");
                     foreach (Entity e in new Entity[] { contour, fill }) { block.AppendEntity(e); tr.AddNewlyCreatedDBObject(e, true); }
+                    foreach (var name in new[] { "EM01_l", "EM02_l" })   // the slope edge of an embankment: 2 beside its axis
+                    {
+                        var edge = new BlockTableRecord { Name = name };
+                        ((BlockTable)tr.GetObject(doc.Database.BlockTableId, OpenMode.ForWrite)).Add(edge);
+                        tr.AddNewlyCreatedDBObject(edge, true);
+                        var line = new Polyline();
+                        line.AddVertexAt(0, new Point2d(0, 2), 0, 0, 0); line.AddVertexAt(1, new Point2d(1, 2), 0, 0, 0);
+                        edge.AppendEntity(line); tr.AddNewlyCreatedDBObject(line, true);
+                    }
                     tr.Commit();
                 }
             });
@@ -116,7 +128,7 @@ namespace NortaVel.Tests
                     "[label_check]=false", "[fillByHatch_check]=false", "[targetCRC_list]=");
             Check(doc, (tr, f) =>
             {
-                Assert.Equal(6, f.Count);
+                Assert.Equal(9, f.Count);
                 Assert.All(f.Values, v => Assert.Equal("SYMBOLE", v.e.Layer));
                 var pt = (BlockReference)f["Ławka"].e;
                 Assert.Equal(("PT01", new Point3d(500000, 500000, 0)), (pt.Name, pt.Position));
@@ -127,6 +139,10 @@ namespace NortaVel.Tests
                 Assert.Equal("ShpAreaAsBlock", f["Staw"].s.GetType().Name);
                 Assert.Contains(Inside((BlockReference)f["Staw"].e, tr), e => e is Hatch h && h.PatternName == "ANSI37" && h.NumberOfLoops == 1);
                 Assert.Equal("ShpPolygon", f["Łąka"].s.GetType().Name);
+                // each part of a bridge: its 10 long axis offset 4 to both sides; an embankment: 6 slope lines across its edge, 2 beside the axis
+                Assert.Equal(4, Inside((BlockReference)f["Most"].e, tr).OfType<BlockReference>().SelectMany(b => Inside(b, tr)).OfType<Polyline>().Count(p => Math.Abs(p.Length - 10) < 1e-9));
+                foreach (var slope in new[] { "Nasyp", "Wykop" })
+                    Assert.Equal(6, Inside((BlockReference)f[slope].e, tr).OfType<Polyline>().Count(p => Math.Abs(p.StartPoint.Y + 2) < 1e-9 && Math.Abs(p.StartPoint.X - p.EndPoint.X) < 1e-9));
             });
         }
 

@@ -74,6 +74,8 @@ namespace TORSATOR
 
 			ZwSoft.ZwCAD.EditorInput.PromptDoubleOptions pno = new ZwSoft.ZwCAD.EditorInput.PromptDoubleOptions (TorsaTor_Text.Get("IDS_TableMover_NewScalePrompt"));
 			ZwSoft.ZwCAD.EditorInput.PromptDoubleResult pdresult = ed.GetDouble (pno);
+			if (pdresult.Status != ZwSoft.ZwCAD.EditorInput.PromptStatus.OK)
+				return Scale;
 
 			return pdresult.Value;
 		}

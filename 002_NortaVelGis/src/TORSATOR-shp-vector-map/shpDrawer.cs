@@ -447,7 +447,7 @@ namespace TORSATOR.SHP.Drawers
         {
             var result = new Polyline();
             Vertex vs = _part.ElementAt(0);
-            Vertex ve = _part.ElementAt(_part.EndIndex);
+            Vertex ve = _part.ElementAt(_part.NumVertices - 1);
             Point2d p = new Point2d(vs.X, vs.Y);
             Point2d p1 = new Point2d(ve.X, ve.Y);
             Vector2d v = p1 - p;

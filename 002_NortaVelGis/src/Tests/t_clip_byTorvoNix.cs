@@ -465,7 +465,10 @@ namespace TORSATOR.Tests
                                     {
                                         using (Group mGroup = new Group())
                                         {
-                                            groupDictionary.SetAt("ZGroup", mGroup);
+                                            string groupName = "ZGroup";
+                                            for (int n = 1; groupDictionary.Contains(groupName); n++)
+                                                groupName = "ZGroup" + n;
+                                            groupDictionary.SetAt(groupName, mGroup);
                                             foreach (ObjectId oid in selSet)
                                             {
                                                 mGroup.Append(oid);
@@ -1570,7 +1573,7 @@ namespace TORSATOR.Tests
                     return "#,##0." + decStr;
                 }
                 else
-                    return "{0:F" + dec + "}";
+                    return "0." + decStr;
             }
             else if (isThousand)
             {
@@ -1674,7 +1677,6 @@ namespace TORSATOR.Tests
         /// </summary>
         private bool IsEqual(object val1, object val2, object tol)
         {
-            tol = 0.000000001;
             return Operators.ConditionalCompareObjectLessEqual(NewLateBinding.LateGet(null, typeof(Math), "Abs", new object[]
                         {
                     Operators.SubtractObject(val1, val2)

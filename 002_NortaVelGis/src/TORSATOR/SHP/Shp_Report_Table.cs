@@ -57,6 +57,7 @@ namespace TORSATOR
             foreach (DataRow row in data.Rows)
             {
                 var nr =  res.NewRow();
+                nr["HANDLE"] = row["HANDLE"];
                 foreach(string name in FilteredColumns)
                 {
                     nr[name] = row[name];

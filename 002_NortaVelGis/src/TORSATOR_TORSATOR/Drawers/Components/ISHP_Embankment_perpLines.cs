@@ -225,7 +225,7 @@ namespace TORSATOR.SHP.Drawers.Components
         protected override Vector3d perpVector(Polyline edge, Point3d px)
         {
             var closestpx = edge.GetClosestPointTo(px, false);
-            var v = edge.GetFirstDerivative(px);
+            var v = edge.GetFirstDerivative(closestpx);
             v = v.RotateBy(System.Math.PI / 2, Vector3d.ZAxis);
             v /= v.Length;                  // skierowany na zewnątrz
             return v * perplength;
@@ -284,7 +284,7 @@ namespace TORSATOR.SHP.Drawers.Components
         protected override Vector3d perpVector(Polyline edge, Point3d px)
         {
             var closestpx = edge.GetClosestPointTo(px, false);
-            var v = edge.GetFirstDerivative(px);
+            var v = edge.GetFirstDerivative(closestpx);
             v = v.RotateBy(-System.Math.PI / 2, Vector3d.ZAxis);
             v /= v.Length;                  // skierowany do środka
             return v * perplength;

@@ -25,7 +25,10 @@ namespace TORSATOR.Model.Geometry.services
             Points3d result = new Points3d();
             if (hatch.NumberOfLoops > 0) {
                 HatchLoop frame = hatch.GetLoopAt(0);
-                if (frame.LoopType == HatchLoopTypes.Outermost || frame.LoopType == HatchLoopTypes.Default) {
+                if ((frame.LoopType & (HatchLoopTypes.Outermost | HatchLoopTypes.External)) != 0 || frame.LoopType == HatchLoopTypes.Default) {
+                    if (frame.IsPolyline)
+                        foreach (BulgeVertex vertex in frame.Polyline)
+                            AddIfNotAlreadyAdded(ref result, vertex.Vertex);
                     Curve2dCollection contour = frame.Curves;
                     IEnumerator enumerator = contour.GetEnumerator();
                     while (enumerator.MoveNext()) {

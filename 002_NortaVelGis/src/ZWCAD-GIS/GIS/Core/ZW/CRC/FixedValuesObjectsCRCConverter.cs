@@ -163,6 +163,8 @@ namespace TORSATOR
 				var point = transform(spline.GetFitPointAt(i));
 				spline.SetFitPointAt(i, point);
 			}
+			if (spline.NumFitPoints > 0)
+				return;
 			for (int i = 0; i < spline.NumControlPoints; i++)
 			{
 				var point = transform(spline.GetControlPointAt(i));
