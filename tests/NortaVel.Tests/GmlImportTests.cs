@@ -133,6 +133,15 @@ namespace NortaVel.Tests
             }));
         }
 
+        // coordinates laid out over lines and with runs of spaces, or as "x,y" pairs, are read as written
+        [Fact]
+        public void Coordinates_over_lines_or_as_pairs_draw_the_same_geometry()
+        {
+            Import(File(LineString.Replace("500000 600200 500050 600250", "\n    500000 600200\n    500050  600250\n   "), MultiCurve.Replace(" 500050 600450", "\n\t500050\t600450"),
+                Member("rowy", 6, "<gml:LineString gml:id=\"g6\"><gml:coordinates>500000,600500 500100,600500</gml:coordinates></gml:LineString>", "<ms:nazwa>Rów</ms:nazwa>")), "Normal");
+            Assert.Equal(new[] { "O 500000,600200 500050,600250 500100,600200", "[O 500000,600400 500050,600450 500100,600400 | O 500000,600300 500100,600300]", "O 500000,600500 500100,600500" }, Drawing());
+        }
+
         [Fact]
         public void A_file_that_is_not_gml_ends_with_import_failed()
         {

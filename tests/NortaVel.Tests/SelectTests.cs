@@ -73,6 +73,25 @@ namespace NortaVel.Tests
             Assert.Equal("b1,l2", Run("SELECT " + H("a1") + " " + H("b1"), "TorsaTor_Select_ByArea", H("b1")).selected);   // two preselected: it asks for one
         }
 
+        // a picked text is no feature: the command fails and leaves no transaction open in the drawing
+        [Fact]
+        public void A_picked_text_leaves_no_transaction_open()
+        {
+            string text = Cad.Host.Invoke(() =>
+            {
+                using (var tr = doc.Database.TransactionManager.StartTransaction())
+                {
+                    var t = new MText { Contents = "opis" };
+                    ((BlockTableRecord)tr.GetObject(doc.Database.CurrentSpaceId, OpenMode.ForWrite)).AppendEntity(t);
+                    tr.AddNewlyCreatedDBObject(t, true);
+                    tr.Commit();
+                    return t.Handle.ToString();
+                }
+            });
+            Assert.Contains("Command TORSATOR_SELECT_BYAREA", Run("SELECT", "", "TorsaTor_Select_ByArea", text).printed);
+            Assert.Null(Cad.Host.Invoke(() => doc.TransactionManager.TopTransaction));
+        }
+
         // the envelope of an axis-parallel segment is a line, of a point a point
         [Fact]
         public void The_buffer_follows_the_size_of_an_axis_parallel_line_and_a_point_selects_nothing()

@@ -108,6 +108,39 @@ namespace NortaVel.Tests
             }
         }
 
+        // a file that cannot be written (no such folder), or a value its column cannot hold (NR, an integer, edited to text), is no OK and leaves no file
+        [Fact]
+        public void A_file_that_cannot_be_written_or_a_value_its_column_cannot_hold_is_not_reported_as_written()
+        {
+            var doc = Drawing();
+            Assert.Equal((ErrorStatus.Default, false), (Export(doc, Path.Combine("brak", "linie"), Lines).status, Directory.Exists(Path.Combine(Dir, "brak"))));
+            var (status, path) = Export(doc, "nr_tekst", Lines, null, (tr, ids) => ShpEntityFactory.Create(ids[1], tr).Update("NR", "2a"));
+            Assert.Equal((ErrorStatus.Default, false), (status, File.Exists(path)));
+        }
+
+        // an area of two parts, one with a hole, is kept as a block; a block of two parts put in it: the hole is exported as its part's and the nested block's loops with the area's
+        [Fact]
+        public void An_area_block_is_exported_with_the_loops_of_a_block_nested_in_it()
+        {
+            var doc = Cad.Host.NewDrawing();
+            ShpImportTests.Import(Shp("e_czesci", Cs92, (G.CreateMultiPolygon(new[] { Sq(500000, 500000, 100, true), Sq(500200, 500000, 100) }), "AR01", "Wyspy")), "[library_list]=", "[useFieldValuesForLayer_check]=false", "[layers_list]=0", "[label_check]=false", "[fillByHatch_check]=false", "[targetCRC_list]=");
+            var (status, path) = Export(doc, "czesci", e => e is BlockReference, null, (tr, ids) =>
+            {
+                var part = new BlockTableRecord { Name = "CZESC" };
+                ((BlockTable)tr.GetObject(doc.Database.BlockTableId, OpenMode.ForWrite)).Add(part);
+                foreach (var dx in new[] { 0.0, 10.0 })
+                {
+                    var ring = new CadPolyline { Closed = true };
+                    foreach (var (x, y) in new[] { (dx, 0.0), (dx + 5, 0.0), (dx + 5, 5.0) }) ring.AddVertexAt(ring.NumberOfVertices, new ZwSoft.ZwCAD.Geometry.Point2d(x, y), 0, 0, 0);
+                    part.AppendEntity(ring);
+                }
+                var area = (BlockTableRecord)tr.GetObject(((BlockReference)tr.GetObject(ids[0], OpenMode.ForRead)).BlockTableRecord, OpenMode.ForWrite);
+                area.AppendEntity(new BlockReference(new CadPoint(500400, 500000, 0), part.ObjectId));
+            });
+            Assert.Equal(ErrorStatus.OK, status);
+            Assert.Equal(10000 - 400 + 10000 + 2 * 12.5, Shapefile.OpenFile(path).Features.Single().Geometry.Area, 6);
+        }
+
         // the attributes as the entity holds them now (one added in the palette's way becomes a column, empty for the others), typed, under a Polish culture
         [Fact]
         public void Attributes_are_written_with_their_types_and_an_attribute_of_one_entity_becomes_a_column_left_empty_for_the_others()

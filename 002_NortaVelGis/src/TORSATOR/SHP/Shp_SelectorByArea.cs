@@ -22,7 +22,7 @@ namespace TORSATOR
         public void Evaluate() {
             Document doc = Core.Application.DocumentManager.MdiActiveDocument;
             TransactionManager tm = doc.Database.TransactionManager;
-            Transaction tr = tm.StartTransaction();
+            using Transaction tr = tm.StartTransaction();
             ShpEntity en = ShpEntityFactory.Create(Item,tr); ;
             var g =  en.feature;
             var env = g.Envelope;

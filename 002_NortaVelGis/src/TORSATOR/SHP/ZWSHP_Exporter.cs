@@ -167,6 +167,7 @@ namespace TORSATOR
             catch (System.Exception ex)
             {
                 ZWPrinter.Print(ex);
+                throw;
             }
         }
 
@@ -210,6 +211,7 @@ namespace TORSATOR
             catch (System.Exception ex)
             {
                 ZWPrinter.Print(ex);
+                throw;
             }
         }
     }

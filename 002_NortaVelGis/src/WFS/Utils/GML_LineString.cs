@@ -36,7 +36,7 @@ namespace TORSATOR
         }
         protected List<Coordinate> ReadCoordinates(string coords_str)
         {
-            var arr     = coords_str.Split( " ".ToArray() );
+            var arr     = coords_str.Split( " \t\r\n,".ToArray(), StringSplitOptions.RemoveEmptyEntries );
             var enum1   = arr.GetEnumerator();
             var result  = new List<Coordinate>();
             var nfi     = CultureInfo.InvariantCulture.NumberFormat;

@@ -24,10 +24,12 @@ namespace TORSATOR.Model.Geometry
                 var g = z.asGeometry();
                 if (g is LinearRing) geometries.Add(new Polygon(g as LinearRing));
                 else if (g is Polygon) geometries.Add(g as Polygon);
+                else if (g is MultiPolygon) foreach (Polygon p in (g as MultiPolygon).Geometries) geometries.Add(p);
             }
 
             var resultArray = geometries.ToArray();
-            MultiPolygon res = new MultiPolygon(resultArray);
+            IGeometry res = new MultiPolygon(new Polygon[0]);
+            foreach (var loop in resultArray) res = res.SymmetricDifference(loop);   // a loop inside another is its hole
             return res;
         }
 

@@ -28,10 +28,11 @@ namespace TORSATOR
                 importNameSpaces();
                 importSchemas();
                 DrawFeatures();
+                _tr?.Commit();
             }
             finally
             {
-                _tr?.Commit();
+                _tr?.Dispose();
                 _tr = null;
             }
         }

@@ -113,6 +113,7 @@ namespace TORSATOR
                     }
                 }
 
+                var filled = new HashSet<string>();
                 foreach (var shpTable in this)
                 {
                     if (shpTable.Value == null) continue;
@@ -122,7 +123,7 @@ namespace TORSATOR
                     {
                         var target = result[sourceKvp.Key];
 
-                        if (string.IsNullOrEmpty(target.ToString()))
+                        if (filled.Add(sourceKvp.Key))
                         {
                             result[sourceKvp.Key] = sourceKvp.Value;
                             continue;

@@ -51,7 +51,7 @@ namespace TORSATOR
 
 		protected System.Collections.Generic.List<Coordinate> ReadCoordinates(string coords_str)
 		{
-			var coords_str_array = coords_str.Split(" ".ToArray());
+			var coords_str_array = coords_str.Split(" \t\r\n,".ToArray(), StringSplitOptions.RemoveEmptyEntries);
 
 			var e = coords_str_array.GetEnumerator();
 

@@ -29,7 +29,7 @@ namespace TORSATOR.SHP.services
             if (value is string)
             {
                 double d;
-                if (double.TryParse(value as string, out d))
+                if (double.TryParse(value as string, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out d))
                     return d;
             }
             return 0;
@@ -39,7 +39,7 @@ namespace TORSATOR.SHP.services
         {
             var attReader = new SHP_AttributesReader(items);
             var attributes=attReader.Attributes(tr);
-            var dialog = new Library.Dialog.OptionsDialog(attributes, texts, texts.get("IDS_Elevation_BySHP_ChooseElevation_prompt"));
+            using var dialog = new Library.Dialog.OptionsDialog(attributes, texts, texts.get("IDS_Elevation_BySHP_ChooseElevation_prompt"));
             dialog.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
 
           var answer=  dialog.ShowDialog();

@@ -98,6 +98,7 @@ namespace TORSATOR.SHP
 
 		protected virtual bool needToEraseContour()
 		{
+			if (origin == null) return false;
 			var refE = origin.GetEnumerator();
 			while (refE.MoveNext())
 			{
@@ -109,6 +110,7 @@ namespace TORSATOR.SHP
 
 		protected virtual void drawFilling()
 		{
+			if (origin == null) return;
 			var refE = origin.GetEnumerator();
 			while (refE.MoveNext())
 			{

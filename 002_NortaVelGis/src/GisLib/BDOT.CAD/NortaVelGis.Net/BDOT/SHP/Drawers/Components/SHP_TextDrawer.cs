@@ -23,7 +23,7 @@ namespace TORSATOR.SHP
 			text.Contents = Content;
 			if (Style.IsValid) text.TextStyleId = Style;
 			text.Location = Position;
-			TextStyleTableRecord st = tr.GetObject(Style, OpenMode.ForRead) as TextStyleTableRecord;
+			TextStyleTableRecord st = Style.IsValid ? tr.GetObject(Style, OpenMode.ForRead) as TextStyleTableRecord : null;
 			if (st != null)
 				text.TextHeight = st.TextSize;
 			Drawn = text;
