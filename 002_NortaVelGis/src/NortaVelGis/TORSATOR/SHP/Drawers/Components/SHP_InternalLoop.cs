@@ -59,7 +59,7 @@ namespace TORSATOR.SHP.Drawers.Components
             using (doc.LockDocument())
             {
                 BlockClip clip = new BlockClip(block, tr);
-                ErrorStatus result = clip.Clip(collection, true);
+                ErrorStatus result = clip.Clip(collection, Inverted);
                 return result;
             }
         }
@@ -70,6 +70,7 @@ namespace TORSATOR.SHP.Drawers.Components
             {
                 SpatialFilterDefinition definition = new SpatialFilterDefinition(boundary, Vector3d.ZAxis, 0.0, 0.0, 0.0, true);
                 filter.Definition = definition;
+                filter.Inverted = Inverted;
 
                 String subDictName = "ACAD_FILTER";
                 String filterName = "SPATIAL";
