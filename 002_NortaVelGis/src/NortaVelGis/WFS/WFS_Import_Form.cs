@@ -42,7 +42,6 @@ namespace TORSATOR.WFS
 		{
 			Cursor.Current = Cursors.Default;
 			log.Print(_txts.get("IDS_WFS_Import_Complete"));
-			ZWPrinter.Print(_txts.get("IDS_WFS_Import_Complete"));
 		}
 		protected override void Print(string msg)
 		{
