@@ -28,7 +28,7 @@ namespace Gis_browser
             } catch (System.SystemException x) {
                 _log.Exception(x);
             }
-			NortaVel.Import_cmd.drawerType = typeof(SimpleWFSDrawer);
+			NortaVel.WFS_Import_cmd.drawerType = typeof(SimpleWFSDrawer);
 
             NortaVel.NortaVel_Txt texts = new NortaVel.NortaVel_Txt();
             ZWMS.ZWMS_Module.Initialize(texts, _log);

@@ -104,16 +104,16 @@ namespace NortaVel
 		}
     }
 
-    class Import_cmd : TORSATOR.Gis_cmd
+    class WFS_Import_cmd : TORSATOR.Gis_cmd
     {
         const string commandName = "WFS_Import";
         public static Type drawerType;
         public override string cmdname() { return commandName; }
 
         [ZwSoft.ZwCAD.Runtime.CommandMethod("WFS_Import")]
-        public static void GML_Import()
+        public static void WFS_Import()
         {
-            using Import_cmd i = new Import_cmd();
+            using WFS_Import_cmd i = new WFS_Import_cmd();
             if (i.initialize() != ZwSoft.ZwCAD.Runtime.ErrorStatus.OK) return;
             i.evaluate();
         }

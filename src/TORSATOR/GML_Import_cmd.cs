@@ -97,7 +97,7 @@ namespace TORSATOR
         void evaluate()
         {
             importer.Inverted = DrawInverted;
-            GML_Importer.drawer = (IWFSDrawer)System.Activator.CreateInstance(Import_cmd.drawerType);
+            GML_Importer.drawer = (IWFSDrawer)System.Activator.CreateInstance(WFS_Import_cmd.drawerType);
             importer.Evaluate(Path);
         }
 

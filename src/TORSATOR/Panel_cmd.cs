@@ -10,7 +10,7 @@ namespace TORSATOR
         public override string cmdname() { return commandName; }
 
         [CommandMethod("TorsaTor_Panel")]
-        public static void GML_Import()
+        public static void TorsaTor_Panel()
         {
             NortaVel_Panel_mem.Enable();
             NortaVel_Panel.Initialize();
