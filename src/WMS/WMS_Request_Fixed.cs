@@ -2,11 +2,11 @@ using System;
 
 namespace WMS
 {
-    public class WFS_Request_Fixed : IWMSRequest, GIS.Model.IGisRequest
+    public class WMS_Request_Fixed : IWMSRequest, GIS.Model.IGisRequest
     {
         string _server;
         string _request;
-        public WFS_Request_Fixed(string server, string request)
+        public WMS_Request_Fixed(string server, string request)
         {
             _server = server;
             _request = request;
