@@ -22,8 +22,7 @@ namespace NortaVel {
 
             try
             {
-                string s = resourceManager.GetString(ID);
-                return s;
+                return resourceManager.GetString(ID);
             }
             catch (Exception e)
             {
