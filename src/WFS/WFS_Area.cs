@@ -37,8 +37,7 @@ namespace WFS
         {
             get
             {
-                Point result = new Point(BBox.Min.X, BBox.Min.Y, 0);
-                return result;
+                return new Point(BBox.Min.X, BBox.Min.Y, 0);
             }
         }
 
@@ -46,8 +45,7 @@ namespace WFS
         {
             get
             {
-                Point result = new Point(BBox.Max.X, BBox.Max.Y, 0);
-                return result;
+                return new Point(BBox.Max.X, BBox.Max.Y, 0);
             }
         }
 

@@ -13,8 +13,7 @@ namespace WFS
         {
             if (!File.Exists(path))
                 return null;
-            var result = new WFS_Capabilities_Response(path);
-            return result;
+            return new WFS_Capabilities_Response(path);
         }
     }
 }

@@ -26,12 +26,10 @@ namespace WFS
                 GisLayers result = new GisLayers();
                 List<string> titles = Features
                     .Select(f => f.Element(Ns + "Title") ?? f.Element(Ns + "Name"))
-                    .Cast<XElement>()
                     .Select(n => n.Value)
                     .ToList();
                 List<string> names = Features
                     .Select(f => f.Element(Ns + "Name"))
-                    .Cast<XElement>()
                     .Select(n => n.Value)
                     .ToList();
                 for (int i = 0; i < titles.Count; i++)
@@ -54,22 +52,20 @@ namespace WFS
         {
             get
             {
-                Dictionary<string, string> dataypes = new Dictionary<string, string>();
+                Dictionary<string, string> typenames = new Dictionary<string, string>();
                 List<string> titles = Features
                     .Select(f => f.Element(Ns + "Title") ?? f.Element(Ns + "Name"))
-                    .Cast<XElement>()
                     .Select(n => n.Value)
                     .ToList();
                 List<string> names = Features
                     .Select(f => f.Element(Ns + "Name"))
-                    .Cast<XElement>()
                     .Select(n => n.Value)
                     .ToList();
                 for (int i = 0; i < titles.Count; i++)
                 {
-                    dataypes.Add(names[i], titles[i]);
+                    typenames.Add(names[i], titles[i]);
                 }
-                return dataypes;
+                return typenames;
             }
         }
 
@@ -101,8 +97,7 @@ namespace WFS
 
                 ProjectionInfo crc = ProjectionInfo.FromEpsgCode(4326);
 
-                WFS_Area area = new WFS_Area(lb, rt, crc);
-                return area;
+                return new WFS_Area(lb, rt, crc);
             }
         }
 
@@ -110,9 +105,7 @@ namespace WFS
         {
             get
             {
-                CultureInfo cultureInfo = CultureInfo.CurrentCulture;
-                NumberFormatInfo result = cultureInfo.NumberFormat;
-                return result;
+                return CultureInfo.CurrentCulture.NumberFormat;
             }
         }
 
@@ -147,8 +140,7 @@ namespace WFS
         {
             get
             {
-                string crs = Features.Descendants(Ns + "DefaultCRS").First().Value;
-                return crs;
+                return Features.Descendants(Ns + "DefaultCRS").First().Value;
             }
         }
 

@@ -107,7 +107,7 @@ namespace WFS
 
                 // Prüfen, wie viele Features in der letzten Antwort zurückkamen
                 XDocument batchDoc = XDocument.Load(batchFile);
-                XNamespace gml = "http://www.opengis.net/wfs/2.0";
+                XNamespace wfs = "http://www.opengis.net/wfs/2.0";
                 XAttribute numberMatched = batchDoc.Root?.Attribute("numberMatched");
 
                 if (numberMatched != null && numberMatched.Value != "unknown")
@@ -115,7 +115,7 @@ namespace WFS
                 else
                     totalFeatures = int.MaxValue;
 
-                int featuresInBatch = batchDoc.Descendants(gml + "member").Where(m => m.Element(gml + "FeatureCollection") == null).Count();
+                int featuresInBatch = batchDoc.Descendants(wfs + "member").Where(m => m.Element(wfs + "FeatureCollection") == null).Count();
 
                 if (featuresInBatch == 0 || (featuresInBatch < count && totalFeatures == int.MaxValue))
                 {
@@ -143,21 +143,21 @@ namespace WFS
 
         private void MergeBatches(List<string> batchFiles, string outputPath)
         {
-            XNamespace gml = "http://www.opengis.net/wfs/2.0";
+            XNamespace wfs = "http://www.opengis.net/wfs/2.0";
 
             // Ersten Batch laden als Basis
             XDocument baseDoc = XDocument.Load(batchFiles[0]);
-            List<XElement> allMembers = new List<XElement>(baseDoc.Descendants(gml + "member").Where(m => m.Element(gml + "FeatureCollection") == null));
+            List<XElement> allMembers = new List<XElement>(baseDoc.Descendants(wfs + "member").Where(m => m.Element(wfs + "FeatureCollection") == null));
 
             // Restliche Batches durchgehen und deren Features hinzufügen
             for (int i = 1; i < batchFiles.Count; i++)
             {
                 XDocument batchDoc = XDocument.Load(batchFiles[i]);
-                allMembers.AddRange(batchDoc.Descendants(gml + "member").Where(m => m.Element(gml + "FeatureCollection") == null));
+                allMembers.AddRange(batchDoc.Descendants(wfs + "member").Where(m => m.Element(wfs + "FeatureCollection") == null));
             }
 
             // Entferne alle vorhandenen <member> aus der Basis-Datei
-            baseDoc.Root.Elements(gml + "member").Remove();
+            baseDoc.Root.Elements(wfs + "member").Remove();
 
             // Füge alle gesammelten Features zurück ein
             foreach (var member in allMembers)

@@ -87,8 +87,7 @@ namespace WFS
             get
             {
                 List<string> typenames = datas.Data();
-                string result = string.Join(",", typenames);
-                return result;
+                return string.Join(",", typenames);
             }
         }
 
@@ -97,14 +96,13 @@ namespace WFS
         {
             get
             {
-                WFS_Data_Request result = new WFS_Data_Request()
+                return new WFS_Data_Request()
                 {
                     CRC = crc.CRC,
                     Area = SelectedArea(),
                     Typenames = Typenames,
                     Typename = Typename
                 };
-                return result;
             }
         }
 
@@ -127,8 +125,7 @@ namespace WFS
 
         protected override IGisDataConfig GetConfig(string address)
         {
-            IGisDataConfig cfg = gisServers.GetConfig(address);
-            return cfg;
+            return gisServers.GetConfig(address);
         }
 
         protected override BBox DataRange()
@@ -204,8 +201,7 @@ namespace WFS
             client.ProgressChanged += Client_ProgressChanged;
             log.Print(client.Request.ToString());
 
-            var task = Task.Run(() => Import(client));
-            return task;
+            return Task.Run(() => Import(client));
         }
 
         protected virtual void draw()
