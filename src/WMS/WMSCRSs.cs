@@ -13,10 +13,10 @@ namespace WMS
             _CRSs = new List<WMSCoordinates>();
         }
 
-        public WMSCRSs(WMSCoordinates l)
+        public WMSCRSs(WMSCoordinates crs)
         {
             _CRSs = new List<WMSCoordinates>();
-            _CRSs.Add(l);
+            _CRSs.Add(crs);
         }
 
         public int Count
@@ -37,11 +37,11 @@ namespace WMS
         {
             get
             {
-                foreach (WMSCoordinates layer in _CRSs)
+                foreach (WMSCoordinates crs in _CRSs)
                 {
-                    if (layer.Value().Equals(key, StringComparison.InvariantCultureIgnoreCase))
+                    if (crs.Value().Equals(key, StringComparison.InvariantCultureIgnoreCase))
                     {
-                        return layer;
+                        return crs;
                     }
 
                 }

@@ -40,12 +40,10 @@ namespace WMS
 
             this.Capabilities = new WMSCapabilities();
 
-            string filename = path;
-
             XmlReaderSettings settings = new XmlReaderSettings();
             settings.DtdProcessing = DtdProcessing.Parse;
             settings.XmlResolver = null;
-            using (XmlReader reader = XmlReader.Create(filename, settings))
+            using (XmlReader reader = XmlReader.Create(path, settings))
             {
                 while (reader.Read())
                 {
@@ -248,13 +246,13 @@ namespace WMS
             string testval = elem.Value;
             WMSCoordinates wgs84 = new WGS84(Capabilities.Version);
             WMSCoordinates puwg1992 = new PUWG1992(Capabilities.Version);
-            WMSCoordinates CRS84 = new CRS84(Capabilities.Version);
+            WMSCoordinates crs84 = new CRS84(Capabilities.Version);
             if (testval.Equals(wgs84.Value(), StringComparison.InvariantCultureIgnoreCase))
                 Capabilities.CRS.Add(wgs84);
             else if (testval.Equals(puwg1992.Value(), StringComparison.InvariantCultureIgnoreCase))
                 Capabilities.CRS.Add(puwg1992);
-            else if (testval.Equals(CRS84.Value(), StringComparison.InvariantCultureIgnoreCase))
-                Capabilities.CRS.Add(CRS84);
+            else if (testval.Equals(crs84.Value(), StringComparison.InvariantCultureIgnoreCase))
+                Capabilities.CRS.Add(crs84);
             else
                 Capabilities.CRS.Add(new WMSEPSG_fixed(Capabilities.Version, testval));
 

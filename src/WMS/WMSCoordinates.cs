@@ -65,10 +65,9 @@ namespace WMS
             _epsg = epsg;
         }
 
-        public WMSEPSG_fixed(WMSVersion v, DotSpatial.Projections.ProjectionInfo epsg) : base(v)
+        public WMSEPSG_fixed(WMSVersion v, DotSpatial.Projections.ProjectionInfo projection) : base(v)
         {
-            string newepsg = epsg.AuthorityCode.ToString();
-            this._epsg = newepsg;
+            this._epsg = projection.AuthorityCode.ToString();
         }
 
         public override string EPSG()

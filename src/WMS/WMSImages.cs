@@ -27,11 +27,11 @@ namespace WMS
         {
             get
             {
-                foreach (WMSImage layer in _images)
+                foreach (WMSImage image in _images)
                 {
-                    if (layer.Value().Equals(key, StringComparison.InvariantCultureIgnoreCase))
+                    if (image.Value().Equals(key, StringComparison.InvariantCultureIgnoreCase))
                     {
-                        return layer;
+                        return image;
                     }
 
                 }
@@ -40,9 +40,9 @@ namespace WMS
             }
         }
 
-        public void Add(WMSImage layer)
+        public void Add(WMSImage image)
         {
-            _images.Add(layer);
+            _images.Add(image);
         }
 
         public WMSImages()
@@ -51,10 +51,10 @@ namespace WMS
         }
 
 
-        public WMSImages(WMSImage l)
+        public WMSImages(WMSImage image)
         {
             _images = new List<WMSImage>();
-            _images.Add(l);
+            _images.Add(image);
         }
 
         public override string Label()

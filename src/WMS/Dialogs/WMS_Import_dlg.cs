@@ -126,8 +126,7 @@ namespace WMS.Dialogs
 
         protected override IGisDataConfig GetConfig(String address)
         {
-            IGisDataConfig cfg = ConfigServersRepo.GetConfig(address);
-            return cfg;
+            return ConfigServersRepo.GetConfig(address);
         }
         private WMS_Import_Model wms_model => model as WMS_Import_Model;  
 
@@ -153,8 +152,7 @@ namespace WMS.Dialogs
         protected override BBox DataRange()
         {
             List<String> layers = this.layers().Names;
-            BBox r = new WMS_RangeReader(log).Range(wms_model.Response, layers, CRC); 
-            return r;
+            return new WMS_RangeReader(log).Range(wms_model.Response, layers, CRC); 
         }
         protected virtual void Insert_Click(object sender, EventArgs e)
         {
@@ -243,8 +241,7 @@ namespace WMS.Dialogs
         }
         private WMSCoordinates crs()
         {
-            WMSCoordinates r = new WMSEPSG_fixed(wms_model.Version, CRC);
-            return r;
+            return new WMSEPSG_fixed(wms_model.Version, CRC);
         }
         private WMSImage image()
         {
@@ -270,8 +267,7 @@ namespace WMS.Dialogs
             {
                 log.Print("error trapped while SelectedParams");
                 log.Exception(e);
-                WMS_SelectedParams WMS = new WMS_SelectedParams();
-                return WMS;
+                return new WMS_SelectedParams();
             }
         }
         private void InsertArea_btn_Click(object sender, EventArgs e)

@@ -30,8 +30,7 @@ namespace WMS.Dialogs.Controls
         {
             get
             {
-                WMSImage image = WMSImageFactory.Create(ImageFormats_list.Text);
-                return image;
+                return WMSImageFactory.Create(ImageFormats_list.Text);
             }
         }
         public ImageFormat(GisImport_Log log)
