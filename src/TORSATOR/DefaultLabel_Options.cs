@@ -1,5 +1,6 @@
 using GIS;
 using ZWLibrary;
+using ZwSoft.ZwCAD.DatabaseServices;
 
 namespace TORSATOR
 {
@@ -20,7 +21,7 @@ namespace TORSATOR
         {
             StyleName = TextStyles.Active;
             TextHeight = 0.0025;
-            Attachment = 5; //MiddleCenter
+            Attachment = (int)AttachmentPoint.MiddleCenter;
             Wipeout = true;
             Linear = new DefaultLinear_Label_options();
             JoinAsMText = true; //Zmiana domyślnych właściwości etykiet tekstowych

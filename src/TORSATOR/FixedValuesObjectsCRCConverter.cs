@@ -146,13 +146,12 @@ namespace TORSATOR
 
 		private void transform(BlockReference block)
 		{
-			BlockReference b = block;
-			var point = b.Position;
+			var point = block.Position;
 			var newpoint = transform(point);
 			var translation = (newpoint - point);
 
 			var displacement = Matrix3d.Displacement(translation);
-			b.TransformBy(displacement);
+			block.TransformBy(displacement);
 		}
 
 		private void transform(Spline spline)
@@ -174,8 +173,7 @@ namespace TORSATOR
 
 		private Point3d transform(Point3d px)
 		{
-			var res = ZWPointConverter.Convert(px, Source, Target);
-			return res;
+			return ZWPointConverter.Convert(px, Source, Target);
 		}
 
 		private void transform(Polyline2d pl)

@@ -30,8 +30,7 @@ namespace TORSATOR
             string xml = XElement.Parse(data.OuterXml).ToString();
             xml = xml.Trim();
             string pattern = " xmlns:(.*?)=(\".*?\")";
-            string result = Regex.Replace(xml, pattern, "");
-            return result;
+            return Regex.Replace(xml, pattern, "");
         }
 
         public ErrorStatus Save(XmlNode data)
@@ -52,9 +51,7 @@ namespace TORSATOR
                 throw new ArgumentNullException();
             List<string> cds;
             XRecord.Read(_store,key,_tr,out cds);
-            var result = string.Join("", cds);
-
-            return result;
+            return string.Join("", cds);
         }
 
         public bool HasData()

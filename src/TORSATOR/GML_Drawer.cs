@@ -120,7 +120,7 @@ namespace TORSATOR
 		protected IGeometry Geometry(XmlNode gmlNode)
 		{
 			var reader = new NetTopologySuite.IO.GML2.GMLReader();
-			return reader.Read(gmlNode.OuterXml.ToString());
+			return reader.Read(gmlNode.OuterXml);
 		}
 
 		protected virtual void joinAsGroup()
@@ -130,7 +130,7 @@ namespace TORSATOR
 			if (_disableGroup)
 				return;
 
-			var nerr = GroupCreator.Join(Drawn,_tr, ref _group);
+			GroupCreator.Join(Drawn,_tr, ref _group);
         }
 	}
 }

@@ -21,12 +21,12 @@ namespace TORSATOR
 		{
 			GML_FeatureCollection_Reader reader = new GML_FeatureCollection_Reader(Items,tr);
             GMLWriter writer = new GMLWriter();
-			var ns = reader.AsXMLNode();
+			var features = reader.AsXMLNode();
 
-            if (ns == null)
+            if (features == null)
                 return;
 
-			writer.Features = ns;
+			writer.Features = features;
 			writer.Save(Path);
 		}
 

@@ -15,12 +15,12 @@ namespace TORSATOR
         {
             try
             {
-                var curveNodes = node.SelectNodes( xItemsPath, NameSpaceManager );
-                if( curveNodes.Count == 0 )
+                var pointNodes = node.SelectNodes( xItemsPath, NameSpaceManager );
+                if( pointNodes.Count == 0 )
                     return;
-                foreach( XmlNode curveNode in curveNodes )
+                foreach( XmlNode pointNode in pointNodes )
                 {
-                    GML_Point point = new GML_Point( curveNode.ParentNode, _drawInverted, _tr );
+                    GML_Point point = new GML_Point( pointNode.ParentNode, _drawInverted, _tr );
                     point.Draw();
                     Drawn.Add( point.Drawn );
                 }

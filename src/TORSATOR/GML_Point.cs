@@ -17,8 +17,8 @@ namespace TORSATOR
         }
         protected override void Draw( XmlNode gmlPoint )
         {
-            var ngWkbGeometryWrap = Geometry( gmlPoint );
-            Point pt = ngWkbGeometryWrap as Point;
+            var geometry = Geometry( gmlPoint );
+            Point pt = geometry as Point;
             Draw( pt );
         }
 

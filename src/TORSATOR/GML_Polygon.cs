@@ -24,13 +24,13 @@ namespace TORSATOR
             Polygon polygon = Geometry( gmlPolygon ) as Polygon;
             try
             {
-                var enrterior = polygon.ExteriorRing.Coordinates.ToList();
-                Polygon geompolygon = new Polygon( new LinearRing( enrterior.ToArray() ) );
+                var exterior_coords = polygon.ExteriorRing.Coordinates.ToList();
+                Polygon geompolygon = new Polygon( new LinearRing( exterior_coords.ToArray() ) );
                 Draw( geompolygon );
                 foreach( var interior_ring in polygon.InteriorRings )
                 {
-                    var exterior_coords = interior_ring.Coordinates.ToList();
-                    Polygon geompolygon_2 = new Polygon( new LinearRing( exterior_coords.ToArray() ) );
+                    var interior_coords = interior_ring.Coordinates.ToList();
+                    Polygon geompolygon_2 = new Polygon( new LinearRing( interior_coords.ToArray() ) );
                     Draw( geompolygon_2 );
                 }
             }

@@ -238,8 +238,7 @@ namespace TORSATOR
                 return;
             }
 
-            ShpEntity_View a = new ShpEntity_View(_gisEntities);
-            gisEntity_properties.SelectedObject = a;
+            gisEntity_properties.SelectedObject = new ShpEntity_View(_gisEntities);
         }
 
         internal void Display(Dictionary<string, BDOT.FeatureBase> feature)
@@ -346,8 +345,7 @@ namespace TORSATOR
             /*
             Obsługa funkcją z kernela. Wersja 2020.
             */
-            var selectedIds = SSGet.GetActive();
-            return selectedIds;
+            return SSGet.GetActive();
         }
     }
 }

@@ -58,8 +58,7 @@ namespace TORSATOR
                 var ars = Directory.EnumerateFiles(Options.FormatsPath, "Symbols.ini",SearchOption.AllDirectories ).ToArray();
                 if (ars.Length == 0) return new Configs();
                 var cr = new Config_Reader(ars[0], "=");
-                var res = cr.Configs;
-                return res;
+                return cr.Configs;
                 }
         }
 

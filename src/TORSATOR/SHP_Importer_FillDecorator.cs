@@ -41,10 +41,9 @@ namespace TORSATOR
 
         private Transparency TransparentFactor(int percentage)
         {
-            byte alpha = (byte)(((int)percentage * 255) / 100);
+            byte alpha = (byte)((percentage * 255) / 100);
             byte numVal = (byte)((255 - alpha));
-            var tr = new Transparency(numVal);
-            return tr;
+            return new Transparency(numVal);
 
         }
     }

@@ -112,12 +112,10 @@ namespace TORSATOR
 
                 drawer.Draw();
 
-                Shape item = shape;
-
                 var ids = new ObjectIdCollection();
                 ids.Add(drawer.Drawn.ObjectId);
 
-                saveData(item, ids);
+                saveData(shape, ids);
             }
             catch (System.SystemException exc) { ZWLibrary.ZWPrinter.Print(exc); }
         }

@@ -90,13 +90,13 @@ namespace TORSATOR
                 string val = tvs[i].Value as string;
                 if (val.Contains("[" + tag.ToString() + "]"))
                 {
-                    tvs[i + 1] = TorsaTorData.asTypedValue((object)newVal);
+                    tvs[i + 1] = TorsaTorData.asTypedValue(newVal);
                     modified = true;
                 }
             }
             if (!modified)
             {
-                tvs = tvs.Concat(new TypedValue[] { new TypedValue(1000, "[" + tag.ToString() + "]"), new TypedValue(1000, newVal) }).ToArray();
+                tvs = tvs.Concat(new TypedValue[] { new TypedValue((int)DxfCode.ExtendedDataAsciiString, "[" + tag.ToString() + "]"), new TypedValue((int)DxfCode.ExtendedDataAsciiString, newVal) }).ToArray();
             }
             ResultBuffer rb2 = new ResultBuffer(tvs);
             ent.XData = rb2;

@@ -93,8 +93,7 @@ namespace TORSATOR
         }
         public AttributeCollection GetAttributes()
         {
-            AttributeCollection attributes = TypeDescriptor.GetAttributes(this, true);
-            return attributes;
+            return TypeDescriptor.GetAttributes(this, true);
         }
 
         public string GetClassName()

@@ -28,7 +28,6 @@ namespace TORSATOR
         {
             try
             {
-                Database db = HostApplicationServices.WorkingDatabase;                
                 Document doc = ZwSoft.ZwCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
                 TransactionManager tm = doc.Database.TransactionManager;
                 tr = tm.StartTransaction();

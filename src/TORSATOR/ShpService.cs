@@ -448,7 +448,6 @@ namespace TORSATOR
     private zwRT.ErrorStatus erase()
     {
       removeInEntities();
-      zwDB.ObjectId model = this.model;
       XData.Remove(model, XDName, tr);
       XDatas.EraseDefinition(XDName);
       return zwRT.ErrorStatus.OK;
@@ -599,8 +598,7 @@ namespace TORSATOR
         zwDB.Database db = zwDB.HostApplicationServices.WorkingDatabase;
         zwDB.BlockTable bt = tr.GetObject(db.BlockTableId,
                                 zwDB.OpenMode.ForRead) as zwDB.BlockTable;
-        zwDB.ObjectId model = bt[zwDB.BlockTableRecord.ModelSpace];
-        return model;
+        return bt[zwDB.BlockTableRecord.ModelSpace];
       }
     }
 
@@ -780,7 +778,7 @@ namespace TORSATOR
     protected zwDB.Transaction tr;
 
     public SHP_Drawer(ref zwDB.BlockTableRecord space, ref zwDB.Transaction tr)
-      : this((Library.Config)null, ref space, ref tr)
+      : this(null, ref space, ref tr)
     { }
 
     public SHP_Drawer(Library.Config config, ref zwDB.BlockTableRecord space, ref zwDB.Transaction tr)

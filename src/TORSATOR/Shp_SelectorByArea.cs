@@ -26,8 +26,8 @@ namespace TORSATOR
             ShpEntity en = ShpEntityFactory.Create(Item,tr); ;
             var g =  en.feature;
             var env = g.Envelope;
-            double area = env.Coordinates[0].Distance(env.Coordinates[env.Coordinates.Length / 2])  * 0.001;
-            g = g.Buffer(area);
+            double bufferDistance = env.Coordinates[0].Distance(env.Coordinates[env.Coordinates.Length / 2])  * 0.001;
+            g = g.Buffer(bufferDistance);
             ObjectIdCollection res = SSGet.ByCrossingPoligon(Coordinates(g));
             if (res == null)
             {

@@ -29,15 +29,15 @@ namespace TORSATOR
 
 		public override void Append (string v)
 		{
-			var drawn = _tr.GetObject (Store, OpenMode.ForWrite);
-			XRecord.Append (drawn, _key, v, _tr);
+			var modelSpace = _tr.GetObject (Store, OpenMode.ForWrite);
+			XRecord.Append (modelSpace, _key, v, _tr);
 		}
 
 
 		public override void Read (out List<string> data)
 		{
-			var drawn = _tr.GetObject (Store, OpenMode.ForRead);
-			XRecord.Read (drawn, _key, _tr, out data);
+			var modelSpace = _tr.GetObject (Store, OpenMode.ForRead);
+			XRecord.Read (modelSpace, _key, _tr, out data);
 		}
 	}
 }

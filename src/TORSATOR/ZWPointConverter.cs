@@ -12,8 +12,7 @@ namespace TORSATOR
         {
             var toConvert_px = new NetTopologySuite.Geometries.Point(px.X, px.Y, px.Z);
             var converted_px = PointConverter.Convert(toConvert_px, source, target);
-            var res = new Point3d(converted_px.X, converted_px.Y, converted_px.Z);
-            return res;
+            return new Point3d(converted_px.X, converted_px.Y, converted_px.Z);
         }
     }
 }

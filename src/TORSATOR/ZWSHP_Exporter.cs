@@ -193,8 +193,7 @@ namespace TORSATOR
                             var f = new DotSpatial.Data.Field(pair.Key);
                             if (!_data.Columns.Contains(pair.Key))
                             {
-                                object val = pair.Value; 
-                                DataColumn dc = new DataColumn(f.ToString(), val.GetType());
+                                DataColumn dc = new DataColumn(f.ToString(), pair.Value.GetType());
                                 _data.Columns.Add(dc);
                             }
                         }

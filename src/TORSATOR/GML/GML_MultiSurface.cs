@@ -28,8 +28,8 @@ namespace TORSATOR.GML
             try {
                 XmlNodeList polygonsData = node.SelectNodes(xItemsPath, NameSpaceManager);
                 if (polygonsData.Count == 0) return;
-                foreach (XmlNode data2 in polygonsData) {
-                    GML_Polygon drawer = new GML_Polygon(data2.ParentNode, _drawInverted, _tr);
+                foreach (XmlNode polygonData in polygonsData) {
+                    GML_Polygon drawer = new GML_Polygon(polygonData.ParentNode, _drawInverted, _tr);
                     _drawers.Add(drawer);
                 }
                 base.Draw();

@@ -82,8 +82,7 @@ namespace TORSATOR.Tests
 		private static Point2dCollection GetPolygonBoundary(IEnumerable<Point3d> points, Matrix3d blkTransform)
 		{
 			IEnumerable<Point2d> pts2d = points.Select(pt => pt.TransformBy(blkTransform.Inverse())).Select(pt => new Point2d(pt.X, pt.Y));
-			var pts2dCol = new Point2dCollection(pts2d.ToArray());
-			return pts2dCol;
+			return new Point2dCollection(pts2d.ToArray());
 		}
 	}
 }

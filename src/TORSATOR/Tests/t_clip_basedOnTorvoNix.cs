@@ -23,15 +23,15 @@ namespace TORSATOR.Tests
         const string FILTER_DICT_NAME = "ACAD_FILTER";
         const string SPATIAL_DICT_NAME = "SPATIAL";
         SpatialFilter spatialFilter = new SpatialFilter();
-        DBDictionary dBDictionary = null;
+        DBDictionary extDict = null;
 
         public override ErrorStatus Initialize()
         {
             startTransaction();
 
             def = BlockFactory.CreatePseudoAnonymous("", tr);
-            var emap = new Raster(rasterPath);
-            emap.Insert(Point2d.Origin, new Vector2d(1000, 1000), tr, def);
+            var raster = new Raster(rasterPath);
+            raster.Insert(Point2d.Origin, new Vector2d(1000, 1000), tr, def);
 
             reference = new BlockReference(Point3d.Origin, def.Id);
             var db = HostApplicationServices.WorkingDatabase;
@@ -75,7 +75,7 @@ namespace TORSATOR.Tests
 
                 Point2dCollection coords = transformToClippingBoundary(boundary, reference.BlockTransform);
                 spatialFilter.Definition = new SpatialFilterDefinition(coords, Vector3d.ZAxis, 0.0, double.PositiveInfinity, double.NegativeInfinity, true);
-                dBDictionary = tr.GetObject(reference.ExtensionDictionary, OpenMode.ForWrite) as DBDictionary;
+                extDict = tr.GetObject(reference.ExtensionDictionary, OpenMode.ForWrite) as DBDictionary;
                 createFilter(invert);
             }
             catch (System.Exception ex)
@@ -97,14 +97,14 @@ namespace TORSATOR.Tests
         }
         private Point2dCollection transformToClippingBoundary(Point2dCollection coords, Matrix3d matrix)
         {
-            Matrix3d invert = matrix.Inverse();
+            Matrix3d inverse = matrix.Inverse();
             Point2dCollection ret = new Point2dCollection(coords.Count);
-            Point2dCollectionEnumerator Point2dCollectionEnumerator = coords.GetEnumerator();
-            while (Point2dCollectionEnumerator.MoveNext())
+            Point2dCollectionEnumerator enumerator = coords.GetEnumerator();
+            while (enumerator.MoveNext())
             {
-                Point2d curPoint = Point2dCollectionEnumerator.Current;
+                Point2d curPoint = enumerator.Current;
                 Point3d point = new Point3d(curPoint.X, curPoint.Y, 0);
-                point = point.TransformBy(invert);
+                point = point.TransformBy(inverse);
                 ret.Add(new Point2d(point.X, point.Y));
             }
             return ret;
@@ -112,21 +112,21 @@ namespace TORSATOR.Tests
         private void createFilter(bool invert)
         {
             spatialFilter.Inverted = invert;
-            if (dBDictionary.Contains(FILTER_DICT_NAME))
+            if (extDict.Contains(FILTER_DICT_NAME))
             {
-                DBDictionary dBDictionary2 = (DBDictionary)tr.GetObject(dBDictionary.GetAt(FILTER_DICT_NAME), OpenMode.ForWrite);
-                if (dBDictionary2.Contains(SPATIAL_DICT_NAME))
+                DBDictionary filterDict = (DBDictionary)tr.GetObject(extDict.GetAt(FILTER_DICT_NAME), OpenMode.ForWrite);
+                if (filterDict.Contains(SPATIAL_DICT_NAME))
                 {
-                    dBDictionary2.Remove(SPATIAL_DICT_NAME);
+                    filterDict.Remove(SPATIAL_DICT_NAME);
                 }
-                dBDictionary2.SetAt(SPATIAL_DICT_NAME, spatialFilter);
+                filterDict.SetAt(SPATIAL_DICT_NAME, spatialFilter);
             }
             else
             {
-                DBDictionary dBDictionary3 = new DBDictionary();
-                dBDictionary.SetAt(FILTER_DICT_NAME, dBDictionary3);
-                tr.AddNewlyCreatedDBObject(dBDictionary3, true);
-                dBDictionary3.SetAt(SPATIAL_DICT_NAME, spatialFilter);
+                DBDictionary filterDict = new DBDictionary();
+                extDict.SetAt(FILTER_DICT_NAME, filterDict);
+                tr.AddNewlyCreatedDBObject(filterDict, true);
+                filterDict.SetAt(SPATIAL_DICT_NAME, spatialFilter);
             }
             tr.AddNewlyCreatedDBObject(spatialFilter, true);
         }

@@ -15,8 +15,8 @@ using ZwSoft.ZwCAD.Geometry;
 using IQ = ZwSoft.ZwCAD.Geometry.Point3d;
 using LN = ZwSoft.ZwCAD.DatabaseServices.Line;
 using PL = ZwSoft.ZwCAD.DatabaseServices.Polyline;
-using PL2 = ZwSoft.ZwCAD.DatabaseServices.Polyline3d;
-using PL3 = ZwSoft.ZwCAD.DatabaseServices.Polyline2d;
+using PL2 = ZwSoft.ZwCAD.DatabaseServices.Polyline2d;
+using PL3 = ZwSoft.ZwCAD.DatabaseServices.Polyline3d;
 using CIR = ZwSoft.ZwCAD.DatabaseServices.Circle;
 using ARC = ZwSoft.ZwCAD.DatabaseServices.Arc;
 using EL = ZwSoft.ZwCAD.DatabaseServices.Ellipse;
@@ -52,8 +52,8 @@ namespace TORSATOR.Tests
             // Create block reference of raster
             reference = new BlockReference(Point3d.Origin, def.Id);
             // Add the block reference to the open
-            Database x = HostApplicationServices.WorkingDatabase;
-            BlockTableRecord blockTableRecord = tr.GetObject(x.CurrentSpaceId, OpenMode.ForWrite) as BlockTableRecord;
+            Database db = HostApplicationServices.WorkingDatabase;
+            BlockTableRecord blockTableRecord = tr.GetObject(db.CurrentSpaceId, OpenMode.ForWrite) as BlockTableRecord;
             blockTableRecord.AppendEntity(reference);
             tr.AddNewlyCreatedDBObject(reference, true);
 
@@ -75,13 +75,13 @@ namespace TORSATOR.Tests
         {
             try
             { // Document
-                var dm = _app.DocumentManager.MdiActiveDocument;
-                using (dm.LockDocument())
+                var doc = _app.DocumentManager.MdiActiveDocument;
+                using (doc.LockDocument())
                 {
                     // Database
-                    Database db = dm.Database;
+                    Database db = doc.Database;
                     // Editor
-                    Editor ed = dm.Editor;
+                    Editor ed = doc.Editor;
 
                     startTransaction();
 
@@ -118,11 +118,11 @@ namespace TORSATOR.Tests
         private void Xclip(ObjectId id)
         {
             // Document
-            var dm = _app.DocumentManager.MdiActiveDocument;
+            var doc = _app.DocumentManager.MdiActiveDocument;
             // Database
-            Database db = dm.Database;
+            Database db = doc.Database;
             // Editor
-            Editor ed = dm.Editor;
+            Editor ed = doc.Editor;
 
             var img = tr.GetObject(id, OpenMode.ForWrite) as BlockReference;
 
@@ -150,7 +150,7 @@ namespace TORSATOR.Tests
         private SpatialFilter spatialFilter = new SpatialFilter();
 
         // Defines a local variable for an instance of a DBDictionary.
-        private DBDictionary dBDictionary = null;
+        private DBDictionary extDict = null;
 
         /// <summary>
         /// Support of Xclip
@@ -162,9 +162,9 @@ namespace TORSATOR.Tests
             try
             {
                 // Gets the clipping object.
-                var dm = _app.DocumentManager.MdiActiveDocument;
-                Database db = dm.Database;
-                Editor ed = dm.Editor;
+                var doc = _app.DocumentManager.MdiActiveDocument;
+                Database db = doc.Database;
+                Editor ed = doc.Editor;
 
                 // Converts all the points to the clipping boundary coordinate system.
                 var pt = Point3d.Origin;
@@ -174,7 +174,7 @@ namespace TORSATOR.Tests
                 spatialFilter.Definition = new SpatialFilterDefinition(dwfPts, yDir, 0, double.PositiveInfinity, double.NegativeInfinity, true);
 
                 // Creates a spatial filter.
-                dBDictionary = tr.GetObject(img.ExtensionDictionary, OpenMode.ForWrite) as DBDictionary;
+                extDict = tr.GetObject(img.ExtensionDictionary, OpenMode.ForWrite) as DBDictionary;
 
                 // Adds a filter to a database.
                 createFilter();
@@ -218,10 +218,10 @@ namespace TORSATOR.Tests
             spatialFilter.Inverted = true;
 
             //Opens or creates a filter dictionary.
-            if (dBDictionary.Contains(name))
+            if (extDict.Contains(name))
             {
                 // Query the dictionary from the main dictionary if it exists
-                var filterDic = (DBDictionary)tr.GetObject(dBDictionary.GetAt(name), OpenMode.ForWrite);
+                var filterDic = (DBDictionary)tr.GetObject(extDict.GetAt(name), OpenMode.ForWrite);
                 // Remove prior filter if it exists.
                 if (filterDic.Contains(filterName))
                     filterDic.Remove(filterName);
@@ -233,7 +233,7 @@ namespace TORSATOR.Tests
             {
                 // Create a filter dictionary as a subdictionary
                 var filterDic = new DBDictionary();
-                dBDictionary.SetAt(name, filterDic);
+                extDict.SetAt(name, filterDic);
                 tr.AddNewlyCreatedDBObject(filterDic, true);
                 // Add our filter object to the ACAD_FILTER dictionary
                 filterDic.SetAt(filterName, spatialFilter);
@@ -253,8 +253,8 @@ namespace TORSATOR.Tests
             p.Closed = true;
 
             // Add the new object to the block table record and the transaction.
-            var dm = _app.DocumentManager.MdiActiveDocument;
-            Database db = dm.Database;
+            var doc = _app.DocumentManager.MdiActiveDocument;
+            Database db = doc.Database;
             BlockTableRecord blockTableRecord = tr.GetObject(db.CurrentSpaceId, OpenMode.ForWrite) as BlockTableRecord;
             blockTableRecord.AppendEntity(p);
             tr.AddNewlyCreatedDBObject(p, true);
@@ -268,9 +268,9 @@ namespace TORSATOR.Tests
         {
             get
             {
-                var dm = _app.DocumentManager.MdiActiveDocument;
-                Database db = dm.Database;
-                Editor ed = dm.Editor;
+                var doc = _app.DocumentManager.MdiActiveDocument;
+                Database db = doc.Database;
+                Editor ed = doc.Editor;
 
                 PromptSelectionOptions opts = new PromptSelectionOptions()
                 {
@@ -593,12 +593,12 @@ namespace TORSATOR.Tests
                             {
                                 foreach (ObjectId eId in reactor)
                                 {
-                                    using (var tr = transaction.GetObject(eId, OpenMode.ForRead))
+                                    using (var obj = transaction.GetObject(eId, OpenMode.ForRead))
                                     {
-                                        if (!(tr is Group))
+                                        if (!(obj is Group))
                                             continue;
 
-                                        List<ObjectId> ids = ((Group)tr).GetAllEntityIds().ToList();
+                                        List<ObjectId> ids = ((Group)obj).GetAllEntityIds().ToList();
 
                                         if (ids.Count > 0)
                                         {
@@ -637,12 +637,12 @@ namespace TORSATOR.Tests
                         {
                             foreach (ObjectId tId in reactor)
                             {
-                                using (var tr = transaction.GetObject(tId, OpenMode.ForRead))
+                                using (var obj = transaction.GetObject(tId, OpenMode.ForRead))
                                 {
-                                    if (!(tr is Group))
+                                    if (!(obj is Group))
                                         continue;
 
-                                    using (var mGroup = tr is Group ? (Group)tr : null)
+                                    using (var mGroup = obj is Group ? (Group)obj : null)
                                     {
                                         if (mGroup != null)
                                         {
@@ -686,8 +686,8 @@ namespace TORSATOR.Tests
                     database.DeepCloneObjects(objectIds, database.CurrentSpaceId, mapping, false);
                     IdPair pair = mapping[img.ObjectId];
 
-                    DBObject tr = transaction.GetObject(pair.Value, OpenMode.ForWrite);
-                    BlockReference imgBlock = tr is BlockReference ? (BlockReference)tr : null;
+                    DBObject clonedObj = transaction.GetObject(pair.Value, OpenMode.ForWrite);
+                    BlockReference imgBlock = clonedObj is BlockReference ? (BlockReference)clonedObj : null;
 
                     if (imgBlock == null)
                         return false;
@@ -778,10 +778,10 @@ namespace TORSATOR.Tests
         {
             try
             {
-                var dm = _app.DocumentManager.MdiActiveDocument;
-                using (var tr = dm.Database.TransactionManager.StartTransaction())
+                var doc = _app.DocumentManager.MdiActiveDocument;
+                using (var tr = doc.Database.TransactionManager.StartTransaction())
                 {
-                    Matrix3d mtxUcs2Wcs = dm.Editor.CurrentUserCoordinateSystem;
+                    Matrix3d mtxUcs2Wcs = doc.Editor.CurrentUserCoordinateSystem;
 
                     // 取得 WCS 及 UCS 轉換
                     // WCS 轉成 UCS mtxWcs2Ucs
@@ -794,7 +794,7 @@ namespace TORSATOR.Tests
                     Point3dCollection retPoints = new Point3dCollection();
 
                     // Polyline2d 轉成 Polyline
-                    if (ent is PL3)
+                    if (ent is PL2)
                         ent = Poly2dToPoly(id);
 
                     string format = "0." + "0000000";
@@ -905,10 +905,10 @@ namespace TORSATOR.Tests
                         }
 
                     }
-                    else if (ent is PL2)
+                    else if (ent is PL3)
                     {
                         // PolylinePoint3d
-                        PL2 pl3 = (PL2)(ent is PL2 ? ent : null);
+                        PL3 pl3 = (PL3)(ent is PL3 ? ent : null);
                         if (pl3 != null)
                         {
                             var mPl = pl3;
@@ -1021,9 +1021,8 @@ namespace TORSATOR.Tests
                         CIR cir = (CIR)(ent is CIR ? ent : null);
                         if (cir != null)
                         {
-                            var mCir = cir;
-                            Point3d center = mCir.Center;
-                            double radius = mCir.Radius;
+                            Point3d center = cir.Center;
+                            double radius = cir.Radius;
 
                             // 由90度開始逆時針方向
                             double dividedAngle = Math.PI * 2 / divMax;
@@ -1049,17 +1048,15 @@ namespace TORSATOR.Tests
                         EL ellipse = (EL)(ent is EL ? ent : null);
                         if (ellipse != null)
                         {
-                            var mEllipse = ellipse;
-
-                            Point3d center = mEllipse.Center;
-                            double a = mEllipse.MajorAxis.Length;
-                            double b = mEllipse.MinorAxis.Length;
+                            Point3d center = ellipse.Center;
+                            double a = ellipse.MajorAxis.Length;
+                            double b = ellipse.MinorAxis.Length;
                             double startAngle = 0;
                             int loopCount = 60;
                             // 分成 60 等分
                             double dividedAngle = Math.PI * 2 / loopCount;
                             double ratio = b / a;
-                            double MajorAxis = AngleFromXAxis(new Point2d(mEllipse.MajorAxis.X, mEllipse.MajorAxis.Y), new Point2d(0, 0));
+                            double majorAxisAngle = AngleFromXAxis(new Point2d(ellipse.MajorAxis.X, ellipse.MajorAxis.Y), new Point2d(0, 0));
 
                             double[] convPars = new double[2];
                             for (int k = 0, loopTo7 = loopCount; k <= loopTo7; k++)
@@ -1077,8 +1074,8 @@ namespace TORSATOR.Tests
 
                                 Point3d dtTemp = new Point3d(convPars[0], convPars[1], 0);
 
-                                if (MajorAxis != 0)
-                                    dtTemp = dtTemp.RotateBy(MajorAxis, Vector3d.ZAxis, center);
+                                if (majorAxisAngle != 0)
+                                    dtTemp = dtTemp.RotateBy(majorAxisAngle, Vector3d.ZAxis, center);
 
                                 if (isConvert)
                                     dtTemp = dtTemp.TransformBy(mtxWcs2Ucs);
@@ -1097,10 +1094,8 @@ namespace TORSATOR.Tests
                         SP spline = (SP)(ent is SP ? ent : null);
                         if (spline != null)
                         {
-                            var mSpline = spline;
-
                             divMax *= 2;
-                            double beforeDist = CurveLengths(mSpline);
+                            double beforeDist = CurveLengths(spline);
                             double dividedDist = beforeDist / divMax, startDist = dividedDist;
 
                             for (int k = 0, loopTo8 = divMax; k <= loopTo8; k++)
@@ -1109,17 +1104,17 @@ namespace TORSATOR.Tests
 
                                 if (k == 0)
                                 {
-                                    var pt2d = mSpline.StartPoint;
+                                    var pt2d = spline.StartPoint;
                                     endPt = new Point3d(pt2d.X, pt2d.Y, 0);
                                 }
                                 else if (k == divMax)
                                 {
-                                    var pt2d = mSpline.EndPoint;
+                                    var pt2d = spline.EndPoint;
                                     endPt = new Point3d(pt2d.X, pt2d.Y, 0);
                                 }
                                 else
                                 {
-                                    endPt = mSpline.GetPointAtDist(startDist);
+                                    endPt = spline.GetPointAtDist(startDist);
                                     startDist += dividedDist;
                                 }
 
@@ -1133,9 +1128,7 @@ namespace TORSATOR.Tests
                     }
 
                     // 取得線物件中 - 檢查是否有連接起始點
-                    Point3dCollection points = GetClosedPt3ds(retPoints);
-
-                    return points;
+                    return GetClosedPt3ds(retPoints);
                 }
             }
             catch
@@ -1261,8 +1254,8 @@ namespace TORSATOR.Tests
         /// </summary>
         private Point3d ToWcs(Point3d pointUcs)
         {
-            var dm = _app.DocumentManager.MdiActiveDocument;
-            Editor ed = dm.Editor;
+            var doc = _app.DocumentManager.MdiActiveDocument;
+            Editor ed = doc.Editor;
 
             Matrix3d mtxUcs2Wcs = ed.CurrentUserCoordinateSystem;
             return pointUcs.TransformBy(mtxUcs2Wcs);
@@ -1309,10 +1302,9 @@ namespace TORSATOR.Tests
 
                     default:
                         {
-                            Polyline tempPoly = newPoly;
-                            tempPoly.ConvertFrom(poly2D, false);
+                            newPoly.ConvertFrom(poly2D, false);
                             if (!isZvalue)
-                                tempPoly.Elevation = 0;
+                                newPoly.Elevation = 0;
                             break;
                         }
                 }
@@ -1408,12 +1400,12 @@ namespace TORSATOR.Tests
         {
             try
             {
-                var dm = _app.DocumentManager.MdiActiveDocument;
-                Editor ed = dm.Editor;
+                var doc = _app.DocumentManager.MdiActiveDocument;
+                Editor ed = doc.Editor;
 
-                using (ViewTableRecord view = dm.Editor.GetCurrentView())
+                using (ViewTableRecord view = doc.Editor.GetCurrentView())
                 {
-                    Database db = dm.Database;
+                    Database db = doc.Database;
                     int cvport = Convert.ToInt32(_app.GetSystemVariable("CVPORT"));
 
                     // Determine the display range.
@@ -1504,7 +1496,7 @@ namespace TORSATOR.Tests
 
                     // Zoom to specified view.
                     view.CenterPoint = lastCenter;
-                    dm.Editor.SetCurrentView(view);
+                    doc.Editor.SetCurrentView(view);
                 }
 
             }
@@ -1535,8 +1527,7 @@ namespace TORSATOR.Tests
         private double GetEncloseAng(Point3d vSpnt, Point3d vIpnt, Point3d vEpnt)
         {
             double sm = vSpnt.DistanceTo(vIpnt), mj = vIpnt.DistanceTo(vEpnt), sj = vSpnt.DistanceTo(vEpnt);
-            double oraAng = Math.Acos((Math.Pow(sm, 2.0) + Math.Pow(mj, 2.0) - Math.Pow(sj, 2.0)) / (2.0 * sm * mj));
-            return oraAng;
+            return Math.Acos((Math.Pow(sm, 2.0) + Math.Pow(mj, 2.0) - Math.Pow(sj, 2.0)) / (2.0 * sm * mj));
         }
 
         /// <summary>
@@ -1622,11 +1613,10 @@ namespace TORSATOR.Tests
                 }
                 else if (ent is Polyline2d)
                 {
-                    Polyline2d pl3 = ent is Polyline2d ? (Polyline2d)ent : null;
-                    if (pl3 != null)
+                    Polyline2d pl2 = ent is Polyline2d ? (Polyline2d)ent : null;
+                    if (pl2 != null)
                     {
-                        var mPl = pl3;
-                        foreach (var aId in mPl)
+                        foreach (var aId in pl2)
                         {
                             ObjectId aId2 = aId != null ? (ObjectId)aId : ObjectId.Null;
                             Point3d pt3d = ((Vertex2d)aId2.GetObject(OpenMode.ForWrite)).Position;
@@ -1642,11 +1632,10 @@ namespace TORSATOR.Tests
                 }
                 else if (ent is Polyline3d)
                 {
-                    Polyline3d pl2 = ent is Polyline3d ? (Polyline3d)ent : null;
-                    if (pl2 != null)
+                    Polyline3d pl3 = ent is Polyline3d ? (Polyline3d)ent : null;
+                    if (pl3 != null)
                     {
-                        var mPl = pl2;
-                        foreach (var k in mPl)
+                        foreach (var k in pl3)
                         {
                             ObjectId aId = k != null ? (ObjectId)k : ObjectId.Null;
                             Point3d pt3d = ((PolylineVertex3d)aId.GetObject(OpenMode.ForWrite)).Position;

@@ -39,8 +39,8 @@ namespace TORSATOR.WFS
 			
 			string path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "/Maps/";
             model = new WFS_Import_Model(null, path);
-            var client = new Test_ZWWFS_Import();
-            client.Run();
+            var test = new Test_ZWWFS_Import();
+            test.Run();
         }
 		private void Run()
 		{
@@ -128,8 +128,7 @@ namespace TORSATOR.WFS
 				log.NullRangeSelected();
 				return null;
 			}
-			WFS_Area pArea = new WFS_Area(new Point(area.Min.X, area.Min.Y), new Point(area.Max.X, area.Max.Y), CRC());
-			return pArea;
+			return new WFS_Area(new Point(area.Min.X, area.Min.Y), new Point(area.Max.X, area.Max.Y), CRC());
 		}
 		GisImport_Log log = new GisImport_Log(new ZWLibrary.Logger_Command(), "Test_WFS");
 

@@ -43,8 +43,7 @@ public class ZWWMS_Import_Form : WMS_Import_dlg {
   }
 
   protected override WMS_Importer NewImporter() {
-    var importer = new ZWWMS_Importer(SelectedParams(), MapsLocalization, _imageSizes, log);
-    return importer;
+    return new ZWWMS_Importer(SelectedParams(), MapsLocalization, _imageSizes, log);
   }
 
   protected override void InsertInRange() {

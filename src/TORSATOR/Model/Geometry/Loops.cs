@@ -27,9 +27,8 @@ namespace TORSATOR.Model.Geometry
                 else if (g is MultiPolygon) foreach (Polygon p in (g as MultiPolygon).Geometries) geometries.Add(p);
             }
 
-            var resultArray = geometries.ToArray();
             IGeometry res = new MultiPolygon(new Polygon[0]);
-            foreach (var loop in resultArray) res = res.SymmetricDifference(loop);   // a loop inside another is its hole
+            foreach (var loop in geometries) res = res.SymmetricDifference(loop);   // a loop inside another is its hole
             return res;
         }
 

@@ -73,8 +73,7 @@ internal class LockRotationCalculator
         var e3 = Math.Abs(px.X - bbox.MinPoint.X);
         var e4 = Math.Abs(px.X - bbox.MaxPoint.X);
 
-        var mindist = new[] { e1, e2, e4, e3 }.Min();
-        return mindist;
+        return new[] { e1, e2, e4, e3 }.Min();
 
     }
 

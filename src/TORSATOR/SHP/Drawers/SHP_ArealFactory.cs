@@ -42,10 +42,10 @@ namespace TORSATOR.SHP.Drawers
             if (isByClip(Kod))
                 if (isFillByRaster(Kod))
                 {
-                    string notRange = rasterName(Kod);
-                    if (string.IsNullOrEmpty(notRange))
-                        return new SHP_ProxyAreal_ShapeDrawer(shape, notRange, _configs.Get(Kod), ref Space, ref tr);
-                    return new SHP_ClippedMultiRasterShapeDrawer(shape, notRange, _configs.Get(Kod), ref Space, ref tr);
+                    string rasterPath = rasterName(Kod);
+                    if (string.IsNullOrEmpty(rasterPath))
+                        return new SHP_ProxyAreal_ShapeDrawer(shape, rasterPath, _configs.Get(Kod), ref Space, ref tr);
+                    return new SHP_ClippedMultiRasterShapeDrawer(shape, rasterPath, _configs.Get(Kod), ref Space, ref tr);
                 }
                 else
                 {

@@ -437,10 +437,10 @@ namespace TORSATOR.SHP.Drawers
     
     class SHP_FixedLengthLineDrawer : SHP_FormatedPolyLineDrawer
     {
-        private double l;
-        public SHP_FixedLengthLineDrawer(PartRange part, double l, BlockTableRecord format, ref BlockTableRecord space, ref Transaction tr) : base(part,  format, ref space, ref tr)
+        private double length;
+        public SHP_FixedLengthLineDrawer(PartRange part, double length, BlockTableRecord format, ref BlockTableRecord space, ref Transaction tr) : base(part,  format, ref space, ref tr)
         {
-            this.l = l;
+            this.length = length;
         }
 
         override protected Polyline sketch()
@@ -452,7 +452,7 @@ namespace TORSATOR.SHP.Drawers
             Point2d p1 = new Point2d(ve.X, ve.Y);
             Vector2d v = p1 - p;
             Point2d center = p + v * 0.5;
-            Vector2d shiftVector = v / v.Length * (l * 0.5);
+            Vector2d shiftVector = v / v.Length * (length * 0.5);
             Point2d start = center - shiftVector;
             Point2d end = center + shiftVector;
             result.AddVertexAt(0, start, 0, 0, 0);
@@ -576,8 +576,7 @@ namespace TORSATOR.SHP.Drawers
 
             var p1 = intersects[0];
             var p2 = intersects[1];
-            var result = p1.DistanceTo(p2);
-            return result;
+            return p1.DistanceTo(p2);
         }
 
         protected double calSymbolRotation()
@@ -591,8 +590,7 @@ namespace TORSATOR.SHP.Drawers
             Point3d axis = contour.GetClosestPointTo(EdgeCenter, false);
             Vector3d normal = EdgeCenter - axis;
             normal = normal / normal.Length * (calSymbolSize() * 0.5);
-            Point3d result = axis + normal;
-            return result;
+            return axis + normal;
         }
     }
 }

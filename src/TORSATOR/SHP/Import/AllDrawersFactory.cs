@@ -3,7 +3,7 @@ using ZwSoft.ZwCAD.DatabaseServices;
 using ZwSoft.ZwCAD.Runtime;
 using ZWLibrary = ZWLibrary;
 using Dr = TORSATOR.SHP.Drawers;
-using DrOIUM = TORSATOR.SHP.Drawers.DrawersFactories;
+using DrawersFactories = TORSATOR.SHP.Drawers.DrawersFactories;
 
 namespace TORSATOR.SHP.Import {
     public class AllDrawersFactory : DrawersFactory {

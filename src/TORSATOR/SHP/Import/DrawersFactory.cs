@@ -73,9 +73,7 @@ namespace TORSATOR.SHP.Import {
                 return ErrorStatus.InvalidFileLock; }
         }
         protected int IndexOf(string column) {
-            System.Data.DataColumnCollection coll = this.DataTable.Columns;
-            int n = coll.IndexOf(column);
-            return n;
+            return DataTable.Columns.IndexOf(column);
         }
         protected string Kod { get {
                 if (string.IsNullOrEmpty(this.Column)) return "";

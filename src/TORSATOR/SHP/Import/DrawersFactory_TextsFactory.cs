@@ -17,15 +17,13 @@ namespace TORSATOR.SHP.Import {
         public override SHP_Drawer CreateDrawer(PartRange part, Shape shape) {
             ObjectId style = LabelTemplate(shape);
             if(style.IsNull) return null;
-            var drawer = new SHP_TextDrawer(part, content(shape), style, ref Space, ref tr);
-            return drawer;
+            return new SHP_TextDrawer(part, content(shape), style, ref Space, ref tr);
         }
         private ObjectId LabelTemplate(Shape shape) {
             if(_config == null) return ObjectId.Null;
             if(_ranges == null) readRanges();
             uint population = Population(shape);
-            ObjectId style = getStyleFor(population);
-            return style;
+            return getStyleFor(population);
         }
         private ObjectId getStyleFor(uint population) {
             if(_ranges == null) return ObjectId.Null;

@@ -27,7 +27,7 @@ namespace TORSATOR.SHP.model
     internal static bool IsMarked(BlockReference block, Transaction tr)
     {
       var tag = new Tagged(AppName, tr);
-      return tag.IsMarked(block, LinearMark);
+      return tag.IsMarked(block, AreaMark);
     }
 
     internal static void Mark(Entity block, Transaction tr)
@@ -35,24 +35,20 @@ namespace TORSATOR.SHP.model
       var tag = new Tagged(AppName, tr);
 
       // Mark the block entity itself as ShpArea
-      var rs = tag.Mark(block, LinearMark);
+      var rs = tag.Mark(block, AreaMark);
     }
 
     #endregion
 
     public override Point3d Centroid()
     {
-      Point3d rs;
-
       Entity entity = Tr.GetObject(_id, OpenMode.ForRead) as Entity;
  
       // get block's position
-      rs = entity.GeomExtents.Center();
-
-      return rs;
+      return entity.GeomExtents.Center();
     }
 
-    protected static string LinearMark = "Shp_Area";
+    protected static string AreaMark = "Shp_Area";
 
     public override IGeometry feature
       {
@@ -103,8 +99,7 @@ namespace TORSATOR.SHP.model
 
   public override Point3d Centroid()
     {
-    Point3d rs = ZWLibrary.ExtentsExtender.Center(hatch.GeometricExtents);
-    return rs;
+    return ZWLibrary.ExtentsExtender.Center(hatch.GeometricExtents);
     }
   }
 }

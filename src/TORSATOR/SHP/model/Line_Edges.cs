@@ -26,8 +26,7 @@ namespace TORSATOR.SHP.model
         seq[i] = new CoordinateZ(pi.X, pi.Y, pi.Z);
       }
 
-      LineString rs = new LineString(seq);
-      return rs;
+      return new LineString(seq);
       }
   }
   }

@@ -24,8 +24,7 @@ internal class ShpPoint : ShpEntity
 
       var vtx = new Vertex { X = p.Position.X, Y = p.Position.Y };
 
-      Point rs = new Point(p.Position.X, p.Position.Y);
-      return rs;
+      return new Point(p.Position.X, p.Position.Y);
       }
     }
 

@@ -27,8 +27,7 @@ public class ShpPointAsBlock : ShpEntity
 
       var p = new Vertex { X = bld.Position.X, Y = bld.Position.Y };
 
-      Point rs = new Point(bld.Position.X, bld.Position.Y);
-      return rs;
+      return new Point(bld.Position.X, bld.Position.Y);
       }
     }
 

@@ -49,9 +49,7 @@ internal class ShpPolygon : ShpEntity
     // get polyline's extents
     ZwSoft.ZwCAD.DatabaseServices.Extents3d extent = LWP.GeometricExtents;
 
-    Point3d rs = extent.MinPoint + (extent.MaxPoint - extent.MinPoint) / 2;
-
-    return rs;
+    return extent.MinPoint + (extent.MaxPoint - extent.MinPoint) / 2;
   }
 
   }

@@ -35,8 +35,7 @@ class ShpCircle : ShpPolygon
         // add closed point - first point
         coordinates.Add(new CoordinateZ(c[0].X, c[0].Y, c[0].Z));
 
-        Polygon rs = new Polygon(new LinearRing(coordinates.ToArray()));
-        return rs;
+        return new Polygon(new LinearRing(coordinates.ToArray()));
      }
   }
 
@@ -67,8 +66,7 @@ class ShpCircle : ShpPolygon
 
   public override Point3d Centroid()
   {
-    Point3d rs = circle.Center;
-    return rs;
+    return circle.Center;
   }
 }
 

@@ -39,8 +39,7 @@ class ShpPolyLine : ShpLinear
 
       double tparam = start_param + (end_param - start_param) * 0.5;
 
-      Point3d rs = Curve.GetPointAtParameter(tparam);
-      return rs;
+      return Curve.GetPointAtParameter(tparam);
       }
     }
 

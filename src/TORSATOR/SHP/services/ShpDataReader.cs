@@ -37,8 +37,7 @@ namespace TORSATOR.SHP.services
                 reb.MoveNext();
                 if (!s.Equals(selectedAttribute))
                     continue;
-                var value = reb.Current.Value;
-                return value;
+                return reb.Current.Value;
             }
             return null;
         }
@@ -115,7 +114,7 @@ namespace TORSATOR.SHP.services
         {
             if (!TorsaTorData.fits(tv, DxfCode.ExtendedDataAsciiString))
                 return false;
-            var brackets = ((Object)tv.Value).ToString();
+            var brackets = tv.Value.ToString();
             if (string.IsNullOrEmpty(brackets))
                 return false;
             if (brackets.StartsWith("[") && brackets.EndsWith("]"))

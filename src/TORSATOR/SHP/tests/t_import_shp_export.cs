@@ -140,14 +140,13 @@ namespace TORSATOR.SHP.tests
 		{
 			get
 			{  
-				Gis_Export_options o= new Gis_Export_options()
+				return new Gis_Export_options()
 				{
 					Path = SHPResultPath,
 					Mode = Gis_Export_options.SelectionMode.All_objectsGIS,
 					CurentProjection = ProjectionInfo.FromEpsgCode(2180),
 					TargetProjection = ProjectionInfo.FromEpsgCode(2180)
 				};
-				return o;
 			}
 		}
 		/// <summary>
@@ -208,7 +207,7 @@ namespace TORSATOR.SHP.tests
 			{
 				BlockTableRecord btr = tr.GetObject(db.CurrentSpaceId, OpenMode.ForWrite) as BlockTableRecord;
 
-			    AllDrawersFactory fact = new AllDrawersFactory( 
+			    return new AllDrawersFactory( 
 				    LibraryPath,
 				    sf.DataTable, 
 					"KOD10K",
@@ -218,8 +217,6 @@ namespace TORSATOR.SHP.tests
 				    FeatureType,
 				    new SHP_ImportLog(new Logger_Command(), "")
 				    );
-
-				return fact;
 			}
 		}
 
@@ -228,7 +225,7 @@ namespace TORSATOR.SHP.tests
 			get 
 			{
 				BlockTableRecord btr = tr.GetObject(db.CurrentSpaceId, OpenMode.ForWrite) as BlockTableRecord;
-				AllDrawersFactory fact = new AllDrawersFactory( 
+				return new AllDrawersFactory( 
 				    LibraryPath,
 				    rf.DataTable, 
 					"KOD10K",
@@ -238,8 +235,6 @@ namespace TORSATOR.SHP.tests
 				    FeatureType,
 				    new SHP_ImportLog(new Logger_Command(), "")
 				    );
-
-				return fact;
 			}
 		}
 
@@ -254,8 +249,7 @@ namespace TORSATOR.SHP.tests
 			get 
 			{
 				string path = LibraryPath+"Symbols.ini";
-				Configs c = (new Config_Reader(path, "=")).Configs;
-				return c;
+				return (new Config_Reader(path, "=")).Configs;
 			}
 		}
 

@@ -32,13 +32,12 @@ namespace TORSATOR.SHP.tests
 
         GIS.Gis_Export_options options {
             get {
-                GIS.Gis_Export_options opt = new GIS.Gis_Export_options() {
+                return new GIS.Gis_Export_options() {
                     Path = @"b:\NortaVel\2026\SP1\development\#676 eksport SHP\result\t_shp_export_block_i676.shp",
                     CurentProjection = ProjectionInfo.FromEpsgCode(2179),
                     Mode = GIS.Gis_Export_options.SelectionMode.Chain,
                     TargetProjection = ProjectionInfo.FromEpsgCode(2179),
                 };
-                return opt;
             }
         }
     }

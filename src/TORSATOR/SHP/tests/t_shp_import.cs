@@ -46,9 +46,8 @@ namespace TORSATOR.SHP.tests
      {
          get
          {
-             string s0 = LibraryPath + @"Symbols.ini";
-             Library.Configs confs = new Library.Config_Reader(s0, "=").Configs;
-             return confs;
+             string iniPath = LibraryPath + @"Symbols.ini";
+             return new Library.Config_Reader(iniPath, "=").Configs;
          }
 
      }
@@ -91,8 +90,7 @@ namespace TORSATOR.SHP.tests
            get
            {
                var curSpace = tr.GetObject(db.CurrentSpaceId, OpenMode.ForWrite) as BlockTableRecord;
-               var drawers = new AllDrawersFactory(LibraryPath, sf.DataTable, "KOD10K", configs , ref curSpace, tr, FeatureType, new SHP_ImportLog(new Logger_Command(), ""));
-               return drawers;
+               return new AllDrawersFactory(LibraryPath, sf.DataTable, "KOD10K", configs , ref curSpace, tr, FeatureType, new SHP_ImportLog(new Logger_Command(), ""));
            }
        }
 
@@ -101,8 +99,8 @@ namespace TORSATOR.SHP.tests
          if (DataColumns == null) return;
          foreach (ObjectId id in ids)
          {
-             var dal = new ShpDataAppender(id, tr);
-             dal.AppendData(sf.Name, DataColumns, shape.Attributes);
+             var appender = new ShpDataAppender(id, tr);
+             appender.AppendData(sf.Name, DataColumns, shape.Attributes);
          }
       } 
 
@@ -244,8 +242,7 @@ namespace TORSATOR.SHP.tests
       {
           get
           {
-              var all= sf.SelectByAttribute("[KOD10K] IN('" + symbol + "')");
-              return all;
+              return sf.SelectByAttribute("[KOD10K] IN('" + symbol + "')");
           }
       }
 }
@@ -273,8 +270,7 @@ namespace TORSATOR.SHP.tests
           get
           {
               var all= sf.Features;
-              var list = all.ToList();
-              return list;
+              return all.ToList();
           }
       }
 }
@@ -320,8 +316,7 @@ namespace TORSATOR.SHP.tests
         {
             get
             {
-                var all = sf.SelectByAttribute("[KOD10K] IN('" + symbol + "')");
-                return all;
+                return sf.SelectByAttribute("[KOD10K] IN('" + symbol + "')");
             }
         }
 

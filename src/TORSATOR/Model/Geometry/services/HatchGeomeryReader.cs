@@ -16,8 +16,7 @@ namespace TORSATOR.Model.Geometry.services
 
         public IGeometry Geometry()
         {
-            IGeometry result = Points3D().asGeometry();
-            return result;
+            return Points3D().asGeometry();
         }
 
         public IZWGeometry Points3D()

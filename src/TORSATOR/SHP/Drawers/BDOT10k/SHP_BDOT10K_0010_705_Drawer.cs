@@ -15,7 +15,7 @@ namespace TORSATOR.SHP.Drawers.BDOT10k {
 		ref BlockTableRecord Space, ref Transaction tr) : base(shape,null,null,
 			ref Space, ref tr) {
 
-			this.config = ((List<Library.Config>)new Library.Config_Reader(configPath,"=").Configs.Get("0010_705"))[0];
+			this.config = new Library.Config_Reader(configPath,"=").Configs.Get("0010_705")[0];
 			this._segment = Blocks.ByName(config.AsString("Segment"));
 
 		}

@@ -61,24 +61,24 @@ namespace TORSATOR.SHP.Drawers.BDOT10k
 
             formatter.Draw();
             axis.Visible = true;
-            var osColor = formatter.Drawn as Polyline;
-            var upOffset = osColor.GetOffsetCurves(offset);
+            var formattedAxis = formatter.Drawn as Polyline;
+            var upOffset = formattedAxis.GetOffsetCurves(offset);
             foreach (Entity parallel in upOffset)
             {
-                drawn.AppendEntity(parallel as Entity);
-                tr.AddNewlyCreatedDBObject(parallel as Entity, true);
+                drawn.AppendEntity(parallel);
+                tr.AddNewlyCreatedDBObject(parallel, true);
             }
 
-            var downOffset = osColor.GetOffsetCurves(-offset);
+            var downOffset = formattedAxis.GetOffsetCurves(-offset);
             foreach (Entity parallel in downOffset)
             {
-                drawn.AppendEntity(parallel as Entity);
-                tr.AddNewlyCreatedDBObject(parallel as Entity, true);
+                drawn.AppendEntity(parallel);
+                tr.AddNewlyCreatedDBObject(parallel, true);
 
             }
 
-            osColor.ColorIndex = 1;
-            osColor.Erase();
+            formattedAxis.ColorIndex = 1;
+            formattedAxis.Erase();
 
             axis.Erase();
             return;

@@ -78,16 +78,15 @@ namespace TORSATOR.SHP.Drawers.BDOT10k
         {
             get
             {
-                Point3d p0 = new Point3d(_part.Vertices[0], _part.Vertices[1], 0);
-                return p0;
+                return new Point3d(_part.Vertices[0], _part.Vertices[1], 0);
             }
         }
 
-        protected BlockTableRecord findBlock(string v)
+        protected BlockTableRecord findBlock(string name)
         {
             var database = ZwSoft.ZwCAD.DatabaseServices.HostApplicationServices.WorkingDatabase;
-            if(!Blocks.Has(v, database, tr)) return null;
-            return Blocks.ByName(v, tr);
+            if(!Blocks.Has(name, database, tr)) return null;
+            return Blocks.ByName(name, tr);
         }
 
         void drawEnding()
@@ -151,8 +150,7 @@ namespace TORSATOR.SHP.Drawers.BDOT10k
         protected virtual int IndexOf(string column)
         {
             DataColumnCollection columns = DataTable.Columns;
-            var index = columns.IndexOf(column);
-            return index;
+            return columns.IndexOf(column);
         }
 
         protected double AttributeAsDouble(string attributeName)

@@ -56,8 +56,7 @@ namespace TORSATOR.SHP.Drawers.BDOT10k
             var Vector = ax.GetFirstDerivative(ending);
             var PerpendicularVector = Vector.GetPerpendicularVector();
             var unitvector = PerpendicularVector.DivideBy(PerpendicularVector.Length);
-            var diff = unitvector.MultiplyBy(EndingLength);
-            return diff;
+            return unitvector.MultiplyBy(EndingLength);
         }
 
         private double EndingLength
@@ -75,8 +74,7 @@ namespace TORSATOR.SHP.Drawers.BDOT10k
             {
                 var i = origin.GetEnumerator();
                 i.MoveNext();
-                Polyline d = tr.GetObject(i.Current, OpenMode.ForRead) as Polyline;
-                return d;
+                return tr.GetObject(i.Current, OpenMode.ForRead) as Polyline;
             }
         }
     }

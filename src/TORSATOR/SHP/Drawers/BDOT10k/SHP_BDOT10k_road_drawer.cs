@@ -99,8 +99,7 @@ namespace TORSATOR.SHP.Drawers.BDOT10k
                 {
                     var index = IndexOf(NumLanesAttribute);
                     var val = shape.Attributes[index].ToString();
-                    var result = int.Parse(val);
-                    return result;
+                    return int.Parse(val);
                 }
                 catch { return 1; }
             }

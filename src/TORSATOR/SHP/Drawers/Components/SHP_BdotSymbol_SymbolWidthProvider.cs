@@ -51,8 +51,7 @@ namespace TORSATOR.SHP.Drawers.Components
             if (colidx < 0) return 0;
             var v = attributes[colidx].ToString();
             v = v.Replace(",", ".");
-            var n = UIS_String.AsDouble(v);
-            return n;
+            return UIS_String.AsDouble(v);
         }
     }
 }

@@ -24,7 +24,7 @@ namespace TORSATOR.SHP.Drawers.Components
         /// <param name="prevoius">Entity to wrap</param>
         /// <param name="space">Block to render in</param>
         /// <param name="tr">Transaction</param>
-        public SHP_BlockWrapper(Entity prevoius, ref BlockTableRecord space, ref Transaction tr) : base((Config)null, ref space, ref tr)
+        public SHP_BlockWrapper(Entity prevoius, ref BlockTableRecord space, ref Transaction tr) : base(null, ref space, ref tr)
         {
             Prevoius = prevoius;
         }

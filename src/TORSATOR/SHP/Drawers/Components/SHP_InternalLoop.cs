@@ -59,8 +59,7 @@ namespace TORSATOR.SHP.Drawers.Components
             using (doc.LockDocument())
             {
                 BlockClip clip = new BlockClip(block, tr);
-                ErrorStatus result = clip.Clip(collection, Inverted);
-                return result;
+                return clip.Clip(collection, Inverted);
             }
         }
 

@@ -67,8 +67,7 @@ namespace TORSATOR.SHP.Drawers.Components
                 var dif = ep - sp;
                 double angle = dif.GetAngleTo(Vector3d.XAxis);
                 double azimute = dif.Azimuth();
-                double toRad = Math.Atan2(dif.Y, dif.X);
-                return toRad;
+                return Math.Atan2(dif.Y, dif.X);
             }
         }
 

@@ -66,10 +66,10 @@ namespace TORSATOR.SHP.Import.tests
             
             draw(cfg_0010_131_1);
             var e = ShpEntityFactory.Create(drawer.Drawn.ObjectId, tr);
-            var cdn = e.Coordinates;
+            var coordinates = e.Coordinates;
             var prt = shape.Range.Parts[0];
-            ZWAssert.Equals(cdn.Count, prt.NumVertices);
-            ZWAssert.True(cdn[0].DistanceTo(new Point3d(prt.Vertices[0], prt.Vertices[1], 0)) < 0.0001);
+            ZWAssert.Equals(coordinates.Count, prt.NumVertices);
+            ZWAssert.True(coordinates[0].DistanceTo(new Point3d(prt.Vertices[0], prt.Vertices[1], 0)) < 0.0001);
         }
         protected override string symbol => "0010_131_1";
     }
@@ -82,10 +82,10 @@ namespace TORSATOR.SHP.Import.tests
 
             draw(cfg_0010_133_1);
             var e = ShpEntityFactory.Create(drawer.Drawn.ObjectId, tr);
-            var cdn = e.Coordinates;
+            var coordinates = e.Coordinates;
             var prt = shape.Range.Parts[0];
-            ZWAssert.Equals(cdn.Count, prt.NumVertices);
-            ZWAssert.True(cdn[0].DistanceTo(new Point3d(prt.Vertices[0], prt.Vertices[1], 0)) < 0.0001);
+            ZWAssert.Equals(coordinates.Count, prt.NumVertices);
+            ZWAssert.True(coordinates[0].DistanceTo(new Point3d(prt.Vertices[0], prt.Vertices[1], 0)) < 0.0001);
         }
         protected override SHP_Drawer createDrawer()
         {
@@ -126,10 +126,10 @@ namespace TORSATOR.SHP.Import.tests
         {
             draw(cfg_0010_133_1);
             var e = ShpEntityFactory.Create(drawer.Drawn.ObjectId, tr);
-            var cdn = e.Coordinates;
+            var coordinates = e.Coordinates;
             var prt = shape.Range.Parts[0];
-            ZWAssert.Equals(cdn.Count, prt.NumVertices);
-            ZWAssert.True(cdn[0].DistanceTo(new Point3d(prt.Vertices[0], prt.Vertices[1], 0)) < 0.0001);
+            ZWAssert.Equals(coordinates.Count, prt.NumVertices);
+            ZWAssert.True(coordinates[0].DistanceTo(new Point3d(prt.Vertices[0], prt.Vertices[1], 0)) < 0.0001);
 
         }
         protected override SHP_Drawer createDrawer()
@@ -152,9 +152,9 @@ namespace TORSATOR.SHP.Import.tests
         {
             var prt = shape.Range.Parts[0];
             var e = ShpEntityFactory.Create(drawer.Drawn.ObjectId, tr);
-            var cdn = e.Coordinates;
-            ZWAssert.Equals(cdn.Count, prt.NumVertices);
-            ZWAssert.True(cdn[0].DistanceTo(new Point3d(prt.Vertices[0], prt.Vertices[1], 0)) < 0.0001);
+            var coordinates = e.Coordinates;
+            ZWAssert.Equals(coordinates.Count, prt.NumVertices);
+            ZWAssert.True(coordinates[0].DistanceTo(new Point3d(prt.Vertices[0], prt.Vertices[1], 0)) < 0.0001);
         }
 
         protected override SHP_Drawer createDrawer()

@@ -19,8 +19,7 @@ namespace TORSATOR.SHP.Import.tests
         protected AllDrawersFactory drawersFactory {
             get {
                 var ms = tr.GetObject(db.CurrentSpaceId, OpenMode.ForWrite) as BlockTableRecord;
-                var factory = new AllDrawersFactory(LibraryPath, sf.DataTable, "KOD10K", configs, ref ms, tr, FeatureType.Line, new SHP_ImportLog(new Logger_Command(), this.GetType().FullName));
-                return factory;
+                return new AllDrawersFactory(LibraryPath, sf.DataTable, "KOD10K", configs, ref ms, tr, FeatureType.Line, new SHP_ImportLog(new Logger_Command(), this.GetType().FullName));
             }
         }
 

@@ -17,8 +17,7 @@ namespace TORSATOR.SHP.Import.tests
             {
                 var symbolsPath = LibraryPath + @"Symbols.ini";
                 var cr = new Config_Reader(symbolsPath, "=");
-                var cfgs = cr.Configs;
-                return cfgs;
+                return cr.Configs;
             }
         }
         protected AllDrawersFactory drawersFactory
@@ -26,9 +25,8 @@ namespace TORSATOR.SHP.Import.tests
             get
             {
                 var mSpace = tr.GetObject(db.CurrentSpaceId, ZwSoft.ZwCAD.DatabaseServices.OpenMode.ForWrite) as ZwSoft.ZwCAD.DatabaseServices.BlockTableRecord;
-                var drawersFactory = new AllDrawersFactory(LibraryPath, sf.DataTable, "KOD10K", configs, ref mSpace, tr, FeatureType.Polygon,
+                return new AllDrawersFactory(LibraryPath, sf.DataTable, "KOD10K", configs, ref mSpace, tr, FeatureType.Polygon,
                     new SHP_ImportLog(new ZWLibrary.Logger_Command(), GetType().FullName));
-                return drawersFactory;
             }
         }
 
@@ -39,10 +37,10 @@ namespace TORSATOR.SHP.Import.tests
             {
                 var shape = feature.ToShape();
 
-                var importer = drawersFactory;
+                var factory = drawersFactory;
                 foreach (var part in shape.Range.Parts)
                 {
-                    var drawer = importer.CreateDrawer(part, shape);
+                    var drawer = factory.CreateDrawer(part, shape);
                     if (drawer == null)
                         continue;
                     drawer.Draw();

@@ -15,8 +15,7 @@ namespace TORSATOR.SHP.Import.tests
             {
                 var symbolsPath = LibraryPath + @"Symbols.ini";
                 var cr = new Config_Reader(symbolsPath, "=");
-                var cfgs = cr.Configs;
-                return cfgs;
+                return cr.Configs;
             }
         }
         protected AllDrawersFactory drawersFactory
@@ -24,9 +23,8 @@ namespace TORSATOR.SHP.Import.tests
             get
             {
                 var mSpace = tr.GetObject(db.CurrentSpaceId, ZwSoft.ZwCAD.DatabaseServices.OpenMode.ForWrite) as ZwSoft.ZwCAD.DatabaseServices.BlockTableRecord;
-                var drawersFactory = new AllDrawersFactory(LibraryPath, sf.DataTable, "KOD10K", configs, ref mSpace, tr, FeatureType.Line,
+                return new AllDrawersFactory(LibraryPath, sf.DataTable, "KOD10K", configs, ref mSpace, tr, FeatureType.Line,
                     new SHP_ImportLog(new ZWLibrary.Logger_Command(), GetType().FullName));
-                return drawersFactory;
             }
         }
     }

@@ -19,8 +19,7 @@ namespace TORSATOR.SHP.Import.tests
             {
                 var symbolsPath = LibraryPath + @"Symbols.ini";
                 var cr = new Config_Reader(symbolsPath, "=");
-                var cfgs = cr.Configs;
-                return cfgs;
+                return cr.Configs;
 
             }
         }
@@ -29,9 +28,8 @@ namespace TORSATOR.SHP.Import.tests
             get
             {
                 var mSpace = tr.GetObject(db.CurrentSpaceId, ZwSoft.ZwCAD.DatabaseServices.OpenMode.ForWrite) as ZwSoft.ZwCAD.DatabaseServices.BlockTableRecord;
-                var drawersFactory = new AllDrawersFactory(LibraryPath, sf.DataTable, "KOD10K", configs, ref mSpace, tr, FeatureType,
+                return new AllDrawersFactory(LibraryPath, sf.DataTable, "KOD10K", configs, ref mSpace, tr, FeatureType,
                     new SHP_ImportLog(new ZWLibrary.Logger_Command(), GetType().FullName));
-                return drawersFactory;
             }
         }
 
@@ -42,10 +40,10 @@ namespace TORSATOR.SHP.Import.tests
             {
                 var shape = feature.ToShape();
 
-                var importer = drawersFactory;
+                var factory = drawersFactory;
                 foreach (var part in shape.Range.Parts)
                 {
-                    var drawer = importer.CreateDrawer(part, shape);
+                    var drawer = factory.CreateDrawer(part, shape);
                     if (drawer == null)
                         continue;
                     drawer.Draw();

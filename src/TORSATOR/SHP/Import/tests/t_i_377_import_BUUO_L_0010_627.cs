@@ -14,9 +14,9 @@ namespace TORSATOR.SHP.Import.tests
             var feature = features[0];
             var shape = feature.ToShape();
 
-            var importer = drawersFactory;
+            var factory = drawersFactory;
             var part = shape.Range.Parts[0];
-            var drawer = importer.CreateDrawer(part, shape);
+            var drawer = factory.CreateDrawer(part, shape);
             drawer.Draw();
 
             var populator = new ShpDataAppender(drawer.Drawn, tr);

@@ -15,10 +15,10 @@ namespace TORSATOR.SHP.Import.tests
             {
                 var shape = feature.ToShape();
 
-                var importer = drawersFactory;
+                var factory = drawersFactory;
                 foreach (var part in shape.Range.Parts)
                 {
-                    var drawer = importer.CreateDrawer(part, shape);
+                    var drawer = factory.CreateDrawer(part, shape);
                     if (drawer == null)
                         continue;
                     drawer.Draw();

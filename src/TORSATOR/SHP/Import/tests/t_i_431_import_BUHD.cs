@@ -53,8 +53,8 @@ namespace TORSATOR.SHP.Import.tests
             var pline = drawer.Drawn as Polyline;
             Line line = null;
             ZWLibrary.ZWDrawer.AddLine(pline.StartPoint, pline.StartPoint + Vector3d.XAxis, tr, ref line, null);
-            var construct = new Drawers.LockRotationCalculator(pline, tr);
-            var angle = construct.CalRotation(); // in radians
+            var calculator = new Drawers.LockRotationCalculator(pline, tr);
+            var angle = calculator.CalRotation(); // in radians
             line.TransformBy(Matrix3d.Rotation(angle, Vector3d.ZAxis, pline.StartPoint));
             line.ColorIndex = 1;
             ZWTests.ZWAssert.Equals(angle, 2.6592, 0.01);

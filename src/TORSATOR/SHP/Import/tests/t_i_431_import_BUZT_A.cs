@@ -40,8 +40,7 @@ namespace TORSATOR.SHP.Import.tests
         protected int IndexOf(string column)
         {
             var columns = sf.DataTable.Columns;
-            int index = columns.IndexOf(column);
-            return index;
+            return columns.IndexOf(column);
         }
 
         protected override FeatureType FeatureType => FeatureType.Polygon;

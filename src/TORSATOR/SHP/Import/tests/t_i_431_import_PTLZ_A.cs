@@ -13,24 +13,24 @@ namespace TORSATOR.SHP.Import.tests
         public override void Evaluate()
         {
             var features = sf.Features;
-            ZWLibrary.ProgressBar p = new ZWLibrary.ProgressBar(nameof(t_i_431_import_PTLZ_A), features.Count);
+            ZWLibrary.ProgressBar progressBar = new ZWLibrary.ProgressBar(nameof(t_i_431_import_PTLZ_A), features.Count);
             foreach (IFeature target in features)
             {
                 Shape shape = target.ToShape();
-                var d = drawersFactory;
+                var factory = drawersFactory;
                 foreach (var part in shape.Range.Parts)
                 {
-                    SHP_Drawer model = d.CreateDrawer(part, shape);
-                    if (model == null)
+                    SHP_Drawer drawer = factory.CreateDrawer(part, shape);
+                    if (drawer == null)
                         continue;
-                    model.Draw();
-                    ShpDataAppender appender = new ShpDataAppender(model.Drawn, tr);
+                    drawer.Draw();
+                    ShpDataAppender appender = new ShpDataAppender(drawer.Drawn, tr);
                     appender.AppendData(sf.Name, sf.DataTable.Columns, shape.Attributes);
-                    ZWAssert.True(new GML_Entity(model.Drawn.ObjectId).IsInitialized());
+                    ZWAssert.True(new GML_Entity(drawer.Drawn.ObjectId).IsInitialized());
                 }
-                p.Step();
+                progressBar.Step();
             }
-            p.Stop();
+            progressBar.Stop();
         }
 
         public override string SHPPath
@@ -62,13 +62,13 @@ namespace TORSATOR.SHP.Import.tests
             IFeature target = features[0];
             Shape shape = target.ToShape();
             PartRange part = shape.Range.Parts[0];
-            SHP_Drawer model = drawersFactory.CreateDrawer(part, shape);
+            SHP_Drawer drawer = drawersFactory.CreateDrawer(part, shape);
 
-            model.Draw();
-            ShpDataAppender appender = new ShpDataAppender(model.Drawn, tr);
+            drawer.Draw();
+            ShpDataAppender appender = new ShpDataAppender(drawer.Drawn, tr);
 
             appender.AppendData(sf.Name, sf.DataTable.Columns, shape.Attributes);
-            ShpEntity newEntity = ShpEntityFactory.Create(model.Drawn.ObjectId, tr);
+            ShpEntity newEntity = ShpEntityFactory.Create(drawer.Drawn.ObjectId, tr);
             ZWAssert.True(newEntity.IsInitialized());
             ZWAssert.NotNull(newEntity.Data);
         }

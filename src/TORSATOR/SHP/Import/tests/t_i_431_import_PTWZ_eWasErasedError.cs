@@ -25,8 +25,8 @@ namespace TORSATOR.SHP.Import.tests
         {
             var features = sf.Features;
             var progress = new ZWLibrary.ProgressBar(ProgressLabel, features.Count);
-            var dt = sf.DataTable.Columns;
-            var drf = drawersFactory;
+            var columns = sf.DataTable.Columns;
+            var factory = drawersFactory;
             foreach (IFeature feature in features)
             {
                 Shape shape = feature.ToShape();
@@ -34,17 +34,17 @@ namespace TORSATOR.SHP.Import.tests
                 {
                     try
                     {
-                        SHP_Drawer model = drf.CreateDrawer(part, shape);
+                        SHP_Drawer drawer = factory.CreateDrawer(part, shape);
 
-                        if (model == null)
+                        if (drawer == null)
                             continue;
-                        model.Draw();
+                        drawer.Draw();
 
-                        ShpDataAppender appender = new ShpDataAppender(model.Drawn, tr);
+                        ShpDataAppender appender = new ShpDataAppender(drawer.Drawn, tr);
 
-                        appender.AppendData(sf.Name, dt, shape.Attributes);
+                        appender.AppendData(sf.Name, columns, shape.Attributes);
                         progress.Step();
-                        ZWAssert.True(new GML_Entity(model.Drawn.ObjectId).IsInitialized());
+                        ZWAssert.True(new GML_Entity(drawer.Drawn.ObjectId).IsInitialized());
                     }
                     catch (Exception)
                     {

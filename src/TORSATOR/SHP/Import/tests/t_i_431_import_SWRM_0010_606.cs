@@ -19,13 +19,13 @@ namespace TORSATOR.SHP.Import.tests
             IFeature target = features[0];
             Shape shape = target.ToShape();
             PartRange part = shape.Range.Parts[0];
-            SHP_Drawer model = drawersFactory.CreateDrawer(part, shape);
+            SHP_Drawer drawer = drawersFactory.CreateDrawer(part, shape);
 
-            model.Draw();
-            ShpDataAppender appender = new ShpDataAppender(model.Drawn, tr);
+            drawer.Draw();
+            ShpDataAppender appender = new ShpDataAppender(drawer.Drawn, tr);
 
             appender.AppendData(sf.Name, sf.DataTable.Columns, shape.Attributes);
-            ShpEntity newEntity = ShpEntityFactory.Create(model.Drawn.ObjectId, tr);
+            ShpEntity newEntity = ShpEntityFactory.Create(drawer.Drawn.ObjectId, tr);
             ZWAssert.True(newEntity.IsInitialized());
             ZWAssert.NotNull(newEntity.Data);
         }

@@ -38,11 +38,11 @@ namespace TORSATOR.SHP.Import.tests
             var features = sf.SelectByAttribute("[KOD10K] IN('" + symbol + "')");
             IFeature target = features.First();
             Shape shape = target.ToShape();
-            SHP_Drawer model = drawersFactory.CreateDrawer(shape.Range.Parts.First(), shape);
-            model.Draw();
-            ShpDataAppender appender = new ShpDataAppender(model.Drawn, tr);
+            SHP_Drawer drawer = drawersFactory.CreateDrawer(shape.Range.Parts.First(), shape);
+            drawer.Draw();
+            ShpDataAppender appender = new ShpDataAppender(drawer.Drawn, tr);
             appender.AppendData(sf.Name, sf.DataTable.Columns, shape.Attributes);
-            ZWAssert.True(new ShpEntity(model.Drawn.ObjectId, tr).IsInitialized());
+            ZWAssert.True(new ShpEntity(drawer.Drawn.ObjectId, tr).IsInitialized());
         }
     }
 }

@@ -24,9 +24,7 @@ namespace TORSATOR.SHP.Import.tests
             get
             {
                 string iniPath = LibraryPath + @"Symbols.ini";
-                var configs =
-                    new Config_Reader(iniPath, "=").Configs;
-                return configs;
+                return new Config_Reader(iniPath, "=").Configs;
             }
         }
 
@@ -59,10 +57,9 @@ namespace TORSATOR.SHP.Import.tests
             get
             {
                 var model = tr.GetObject(db.CurrentSpaceId, OpenMode.ForWrite) as BlockTableRecord;
-                var dFactory = new AllDrawersFactory(LibraryPath, sf.DataTable, column: "KOD10K",
+                return new AllDrawersFactory(LibraryPath, sf.DataTable, column: "KOD10K",
                 configs, ref model, tr, FeatureType,
                 new SHP_ImportLog(new ZWLibrary.Logger_Command(), "t_i_431_import_base"));
-                return dFactory;
             }
         }
 
