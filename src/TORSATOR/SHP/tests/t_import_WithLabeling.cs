@@ -30,7 +30,7 @@ namespace TORSATOR.SHP.tests
                 Labeling = new Label_options() {
                     StyleName = "STANDARD",
                     TextHeight = 1,
-                    Attachment = 1,
+                    Attachment = (int)AttachmentPoint.TopLeft,
                     Wipeout = false,
                     Attributes = new List<string>() {
                         "BDOT10k",
