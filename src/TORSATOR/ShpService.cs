@@ -208,7 +208,7 @@ namespace TORSATOR
       zwDB.TypedValue[] tva = rbf.AsArray();
       zwDB.TypedValue item = tva.First((zwDB.TypedValue s) => s.Value.ToString() == column.ColumnName);
       int index = Array.IndexOf(tva, item);
-      tva[index+1] = decode(column);
+      tva[index+1] = encode(column);
       zwRT.ErrorStatus e = XData.Save(model, new zwDB.ResultBuffer(tva), XDName, tr);
       if (e != zwRT.ErrorStatus.OK) return e;
       return zwRT.ErrorStatus.OK;
@@ -374,10 +374,10 @@ namespace TORSATOR
     private void addColumn(ref zwDB.ResultBuffer rb, DataColumn column)
     {
       rb.Add(TorsaTorData.asTypedValue(column.ColumnName));
-      rb.Add(decode(column));
+      rb.Add(encode(column));
     }
 
-    protected zwDB.TypedValue decode(DataColumn column)
+    protected zwDB.TypedValue encode(DataColumn column)
     {
       string typeName = 
         (column.DataType == typeof(string)) ?     STRING :
@@ -498,7 +498,7 @@ namespace TORSATOR
         }
         zwDB.TypedValue def = enumerator.Current;
 
-        DataColumn column = encode(colname, def);
+        DataColumn column = decode(colname, def);
         Table.Columns.Add(column);
         
       }
@@ -506,7 +506,7 @@ namespace TORSATOR
       return zwRT.ErrorStatus.OK;
     }
 
-    private DataColumn encode(zwDB.TypedValue colname, zwDB.TypedValue def)
+    private DataColumn decode(zwDB.TypedValue colname, zwDB.TypedValue def)
     {
       string colName = colname.Value.ToString();
       object o = def.Value.ToString();
