@@ -2,7 +2,7 @@ using DotSpatial.Projections;
 using Library;
 using System.Windows.Forms;
 using ZwSoft.ZwCAD.ApplicationServices;
-using IApplication = ZwSoft.ZwCAD.ApplicationServices.Core.Application;
+using zwapp = ZwSoft.ZwCAD.ApplicationServices.Core.Application;
 using ZwSoft.ZwCAD.DatabaseServices;
 using ZwSoft.ZwCAD.DatabaseServices.Filters;
 using ZWLibrary;
@@ -66,7 +66,7 @@ namespace TORSATOR.WFS
         }
         private void OnBatchDownloaded(string batchPath)
         {
-			Document doc = IApplication.DocumentManager.MdiActiveDocument;
+			Document doc = zwapp.DocumentManager.MdiActiveDocument;
 			if (doc == null)
 				return;
 
